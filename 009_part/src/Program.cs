@@ -38,7 +38,7 @@ else
                                 xmlText = System.Text.Encoding.UTF8.GetString(bx);
                                 // The image path appends ".jpg" to the whole input name, so
                                 // "a.xml" becomes "a.xml.jpg".
-                                r = lib_jpg33.jpg33.gen_cbb_arch(pathXML + ".jpg", xmlText);
+                                r = sellaTimbra40.Clases.lib_jpg.jpg33.gen_cbb_arch(pathXML + ".jpg", xmlText);
                                 // Only a non-empty result is printed. An empty string is treated
                                 // as success.
                                 if ((r != ""))

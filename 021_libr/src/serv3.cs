@@ -1,4 +1,4 @@
-using lib00;
+using lib_00;
 using lib_q;
 
 namespace lib_r

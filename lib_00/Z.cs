@@ -1,0 +1,15 @@
+using System;
+using System.IO;
+
+namespace lib_00
+{
+    /// <summary>Where the data lives: catalogos/, procesos/ and xsdRet/ sit under disco.</summary>
+    public class Z
+    {
+        /// <summary>
+        /// The data root: the environment variable EF_DISCO when it is set, else the folder data
+        /// beside the programs.
+        /// </summary>
+        public static string disco = Environment.GetEnvironmentVariable("EF_DISCO") ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
+    }
+}
