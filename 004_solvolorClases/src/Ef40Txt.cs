@@ -1,8 +1,8 @@
 namespace solvolor.Clases
 {
     using System;
-    using Cfdi40Models;
-    using ef40Comple;
+    using static solvolor.Clases.Cfdi40Models;
+    using static solvolor.Clases.ef40Comple;
     using lib_q;
     using System.Collections.Generic;
 
@@ -33,13 +33,13 @@ namespace solvolor.Clases
             // certificate, PAC RFC and stamp legend, even if those fields are filled.
             if (c1.uuid != "")
             {
-                txt += "Folio Fiscal(UUID)= " + c1.uuid + "  FechaTimbre= " + InputValidator.editf(c1.fecha_timbre,"aaaa-mm-dd hh:mm:ss") + lf;
+                txt += "Folio Fiscal(UUID)= " + c1.uuid + "  FechaTimbre= " + Q.editf(c1.fecha_timbre,"aaaa-mm-dd hh:mm:ss") + lf;
                 txt += "NumCertificadoPAC= " + c1.serie_sat + "  RfcPAC= " + c1.rfcPAC + lf;
                 if (c1.leyendaTim != "") txt += "LeyendaTimbrado= " + c1.leyendaTim + lf;
             }
             // Series and folio are joined with no separator, so serie "A" and folio "123" print as
             // "A123".
-            txt += "Serie/Folio= " + c1.serie + c1.folio + "  FechaCFDI= " + InputValidator.editf(c1.fecha, "aaaa-mm-dd hh:mm:ss") + "  TipoComprobante= " + c1.tipo + "  LugarExpedicion= " + c1.lugar_expedicion + lf;
+            txt += "Serie/Folio= " + c1.serie + c1.folio + "  FechaCFDI= " + Q.editf(c1.fecha, "aaaa-mm-dd hh:mm:ss") + "  TipoComprobante= " + c1.tipo + "  LugarExpedicion= " + c1.lugar_expedicion + lf;
             txt += "FormaPago= " + c1.forma_pago + " MetodoPago= " + c1.metodo_pago + "  Exportacion= " + c1.exportacion + " CondicionesPago= " + c1.cond_pago + lf;
             if (c1.confirmacion != "")
             {
@@ -108,7 +108,7 @@ namespace solvolor.Clases
             if (cp == null) return "";
 
             string txt = "";
-            txt += "Partida= " + cp.partida + "  ClaveProd= " + cp.claveProdServ + "  Um= " + cp.unidad + "  CveUm= " + cp.claveUnidad + "\tCantidad= " + InputValidator.dToStr(cp.cantidad) + "  ObjImp= " + cp.objetoImp + lf;
+            txt += "Partida= " + cp.partida + "  ClaveProd= " + cp.claveProdServ + "  Um= " + cp.unidad + "  CveUm= " + cp.claveUnidad + "\tCantidad= " + Q.dToStr(cp.cantidad) + "  ObjImp= " + cp.objetoImp + lf;
             // The description shares a line with the optional identification, so the break after
             // it is added separately, below.
             txt += cp.descripcion;
@@ -181,11 +181,11 @@ namespace solvolor.Clases
             foreach (Nomina12 n1 in nominas)
             {
                 if (n1.clave_nomina != "") txt += "Clave_Nomina= " + n1.clave_nomina + lf;
-                txt += "TipoNomina= " + n1.TipoNomina + "  FechaPago= " + InputValidator.editf(n1.FechaPago, "aaaa-mm-dd") + " NumDiasPagados= " + n1.NumDiasPagados + lf;
+                txt += "TipoNomina= " + n1.TipoNomina + "  FechaPago= " + Q.editf(n1.FechaPago, "aaaa-mm-dd") + " NumDiasPagados= " + n1.NumDiasPagados + lf;
                 if (n1.EmisorCurp != "") txt += "EmisorCurp= " + n1.EmisorCurp + lf;
                 txt += "RegistroPatronal= " + n1.RegistroPatronal + "  EntidadFederativa= " + n1.ClaveEntFed + "  RfcPatronOrigen= " + n1.RfcPatronOrigen + lf;
                 if (n1.SNCF_OrigenRecurso != "") txt += "SNCF: OrigenRecurso=" + n1.SNCF_OrigenRecurso + "  MontoRecursoPropio= " + n1.SNCF_MontoRecursoPropio + lf;
-                txt += "FechaInicioPago= " + InputValidator.editf(n1.FechaInicialPago, "aaaa-mm-dd") + "  FechaFinalPago= " + InputValidator.editf(n1.FechaFinalPago, "aaaa-mm-dd") + lf;
+                txt += "FechaInicioPago= " + Q.editf(n1.FechaInicialPago, "aaaa-mm-dd") + "  FechaFinalPago= " + Q.editf(n1.FechaFinalPago, "aaaa-mm-dd") + lf;
                 txt += "TotalPercepciones= " + n1.TotalPercepciones + "  TotalDeducciones= " + n1.TotalDeducciones + "  TotalOtrosPagos= " + n1.TotalOtrosPagos+lf;
                 txt += "NumEmpleado="+n1.NumEmpleado +", Nombre="+n1.nombre+",  CURP="+n1.CURP+",  IMSS="+n1.NumSeguridadSocial+lf;
                 txt += "Depto=" + n1.Departamento + ",  Puesto=" + n1.Puesto + ", Riesgo=" + n1.RiesgoPuesto+lf;
@@ -195,7 +195,7 @@ namespace solvolor.Clases
                 {
                     txt += "Banco=" + n1.Banco + " " + n1.CuentaBancaria + lf;
                 }
-                txt += "Fecha Inicio Relacion=" + InputValidator.editf(n1.FechaInicioRelLaboral, "aaaa-mm-dd") + "   Antiguedad=" + n1.Antiguedad + lf;
+                txt += "Fecha Inicio Relacion=" + Q.editf(n1.FechaInicioRelLaboral, "aaaa-mm-dd") + "   Antiguedad=" + n1.Antiguedad + lf;
                 txt += "TipoRegimen=" + n1.TipoRegimen + ",  TipoContrato=" + n1.TipoContrato + ",  TipoJornada=" + n1.TipoJornada+" Sindicalizado= "+n1.Sindicalizado+lf ;
                 txt += "Periodicidad=" + n1.PeriodicidadPago + " SalarioBase= "+n1.SalarioBaseCotApor+", SalarioDiarioIntegrado= "+n1.SalarioDiarioIntegrado+lf;
                 // Each nested collection has its own null check, so an entry may leave any of them

@@ -11,7 +11,6 @@ using System.Net;
 
 using lib_r;
 using lib_q;
-using cte_wsV5;
 
 namespace solvolor.Clases
 {
@@ -60,13 +59,13 @@ namespace solvolor.Clases
                 // codes, returns here with UUID, stamp date, SAT seal and SAT serial left at their
                 // defaults of empty strings and 1900-01-01.
                 if (codigo != 0) return;
-                uuid = XmlHelper.get_xml(xml_tim, "UUID");
-                fecha_timbre = XmlHelper.str_dt(XmlHelper.get_xml(xml_tim, "FechaTimbrado"));
-                sello_sat = XmlHelper.get_xml(xml_tim, "selloSAT");
-                serie_sat = XmlHelper.get_xml(xml_tim, "noCertificadoSAT");
+                uuid = R.get_xml(xml_tim, "UUID");
+                fecha_timbre = R.str_dt(R.get_xml(xml_tim, "FechaTimbrado"));
+                sello_sat = R.get_xml(xml_tim, "selloSAT");
+                serie_sat = R.get_xml(xml_tim, "noCertificadoSAT");
                 // The seal is read from the unstamped input so it can be compared with selloCFD in
                 // the returned stamp.
-                string sellotemporal = XmlHelper.get_xml(xml1,"sello"); //obtengo el sello original de la variable
+                string sellotemporal = R.get_xml(xml1,"sello"); //obtengo el sello original de la variable
 
                 // The UUID read from the stamped XML must equal the one sent back in the "uuid"
                 // response header; a mismatch keeps the XML in xml_tim but reports code 766.
@@ -80,7 +79,7 @@ namespace solvolor.Clases
                 // alone is enough to leave the code at 0.
                 if (tipo2 == "TIMBRE")
                 {
-                    string sellocfd = XmlHelper.get_xml(xml_tim, "selloCFD");
+                    string sellocfd = R.get_xml(xml_tim, "selloCFD");
                     if (sellocfd != sellotemporal)
                     {
                         codigo = 767;
@@ -118,7 +117,7 @@ namespace solvolor.Clases
 
 
                //Datos Mínimos Usr_WS y P_WS deben de estar en la ficha de la empresa!
-               if (!(usr_ws.Length >= 12 && usr_ws.Length <= 13) || InputValidator.checkForSQLInjection(usr_ws))
+               if (!(usr_ws.Length >= 12 && usr_ws.Length <= 13) || Q.checkForSQLInjection(usr_ws))
                {
                   codigo = 701;
                   errMsg = "701  Error Usuario/Password Invalido";
@@ -142,7 +141,7 @@ namespace solvolor.Clases
 
                if (email != "")
                {
-                  if (!XmlHelper.valida_email(email) || InputValidator.checkForSQLInjection(email))
+                  if (!R.valida_email(email) || Q.checkForSQLInjection(email))
                   {
                      codigo = 771;
                      errMsg = "771  Error email Invalido";
@@ -216,7 +215,7 @@ namespace solvolor.Clases
                   if (respuesta.GetResponseHeader("saldo") != null)
                   {
                      valo = respuesta.GetResponseHeader("saldo");
-                     saldo = InputValidator.toi(valo);
+                     saldo = Q.toi(valo);
                   }
                   if (respuesta.GetResponseHeader("uuid") != null) uuid = respuesta.GetResponseHeader("uuid");
 
@@ -229,7 +228,7 @@ namespace solvolor.Clases
                   else
                   {
                      valo = respuesta.GetResponseHeader("codigo");
-                     codigo = InputValidator.toi(valo);
+                     codigo = Q.toi(valo);
                   }
 
                }

@@ -1,4 +1,6 @@
 using System;
+using lib_r;
+using lib_q;
 using lib_nomina12;
 using System.Collections.Generic;
 
@@ -46,7 +48,7 @@ namespace solvolor.Clases
                 return "FechaInicialPago es posterior a FechaFinalPago";
             }
             //Emisor
-            else if ((nom5.EmisorCurp != "") && (!XmlHelper.valida_CURP(nom5.EmisorCurp)))
+            else if ((nom5.EmisorCurp != "") && (!R.valida_CURP(nom5.EmisorCurp)))
             {//validacion de CURP
                 return "Curp Emisor invalida " + nom5.EmisorCurp;
             }
@@ -76,7 +78,7 @@ namespace solvolor.Clases
             {
                 return "Num Empleado de 15 caracters maximo";
             }
-            else if ((nom5.CURP == "") || (!XmlHelper.valida_CURP(nom5.CURP)))
+            else if ((nom5.CURP == "") || (!R.valida_CURP(nom5.CURP)))
             {
                 return "CURP empleado invalida";
             }
@@ -111,22 +113,22 @@ namespace solvolor.Clases
             }
             // Contract types 01 to 08 and regimen types 02, 03 and 04 must go together. A contract
             // in 01 to 08 needs one of those regimens, and any other contract must not use them.
-            if (InputValidator.dentro(nom5.TipoContrato, "01,02,03,04,05,06,07,08"))
+            if (Q.dentro(nom5.TipoContrato, "01,02,03,04,05,06,07,08"))
             {
                 //asalariados
-                if (!InputValidator.dentro(nom5.TipoRegimen, "02,03,04"))
+                if (!Q.dentro(nom5.TipoRegimen, "02,03,04"))
                 {
                     return "TipoRegimen " + nom5.TipoRegimen + " invalido para TipoContrato " + nom5.TipoContrato;
                 }
             }
-            else if (InputValidator.dentro(nom5.TipoRegimen, "02,03,04"))
+            else if (Q.dentro(nom5.TipoRegimen, "02,03,04"))
             {
                 return "TipoRegimen " + nom5.TipoRegimen + " invalido para TipoContrato " + nom5.TipoContrato;
             }
-            // The pattern is applied through XmlHelper.valida_expReg. Whether it must match the
+            // The pattern is applied through R.valida_expReg. Whether it must match the
             // whole string depends on that helper; the exact length rules come from the checks
             // below.
-            if ((nom5.CuentaBancaria != "") && (!XmlHelper.valida_expReg("[0-9]{10,18}", nom5.CuentaBancaria)))
+            if ((nom5.CuentaBancaria != "") && (!R.valida_expReg("[0-9]{10,18}", nom5.CuentaBancaria)))
             {
                 return "Cuenta Bancaria no cumple con patron";
             }
@@ -152,7 +154,7 @@ namespace solvolor.Clases
                 {
                     return "CuentaBancaria no es CLABE";
                 }
-                if (!XmlHelper.valida_CLABE(nom5.CuentaBancaria))
+                if (!R.valida_CLABE(nom5.CuentaBancaria))
                 {
                     return "CuentaBancaria CLABE invalida";
                 }
@@ -165,7 +167,7 @@ namespace solvolor.Clases
             {
                 return "Puesto max 100 caracteres";
             }
-            else if ((nom5.Puesto != "") && (!XmlHelper.valida_expReg("[^|]{1,100}", nom5.Puesto)))
+            else if ((nom5.Puesto != "") && (!R.valida_expReg("[^|]{1,100}", nom5.Puesto)))
             {
                 return "Puesto invalido:" + nom5.Puesto; ;
             }
@@ -173,7 +175,7 @@ namespace solvolor.Clases
             {
                 return "Departamento max 100 caracteres";
             }
-            else if ((nom5.Departamento != "") && (!XmlHelper.valida_expReg("[^|]{1,100}", nom5.Departamento)))
+            else if ((nom5.Departamento != "") && (!R.valida_expReg("[^|]{1,100}", nom5.Departamento)))
             {
                 return "Departamento invalido";
             }
@@ -209,13 +211,13 @@ namespace solvolor.Clases
                     {
                         return "con RegistroPatronal debe existir SalarioDiarioIntegrado";
                     }
-                    if (!InputValidator.dentro(nom5.TipoContrato, "01,02,03,04,05,06,07,08"))
+                    if (!Q.dentro(nom5.TipoContrato, "01,02,03,04,05,06,07,08"))
                     {
                         return "No debe exitir RegistroPatronal para TipoContrato " + nom5.TipoContrato;
                     }
                     // Presence is checked before format, so an empty NumSeguridadSocial reports
                     // the presence message rather than the pattern one.
-                    if (!XmlHelper.valida_expReg("[0-9]{1,15}", nom5.NumSeguridadSocial))
+                    if (!R.valida_expReg("[0-9]{1,15}", nom5.NumSeguridadSocial))
                     {
                         return "NumSeguridadSocial no cumple con patron, max 15 digitos";
                     }
@@ -226,7 +228,7 @@ namespace solvolor.Clases
                     // "P0W" is accepted explicitly. Otherwise the value must match either the
                     // weeks form (for example "P52W") or the years/months/days form (for example
                     // "P1Y2M3D").
-                    if ((nom5.Antiguedad != "P0W") && (!XmlHelper.valida_expReg("P[1-9][0-9]{0,3}W", nom5.Antiguedad)) && (!XmlHelper.valida_expReg("P(([1-9][0-9]{0,3})|0)W|P([1-9][0-9]?Y)?(([1-9]|1[012])M)?(0|[1-9]|[12][0-9]|3[01])D", nom5.Antiguedad)))
+                    if ((nom5.Antiguedad != "P0W") && (!R.valida_expReg("P[1-9][0-9]{0,3}W", nom5.Antiguedad)) && (!R.valida_expReg("P(([1-9][0-9]{0,3})|0)W|P([1-9][0-9]?Y)?(([1-9]|1[012])M)?(0|[1-9]|[12][0-9]|3[01])D", nom5.Antiguedad)))
                     {
                         return "Error en Antiguedad: " + nom5.Antiguedad;
                     }
@@ -253,7 +255,7 @@ namespace solvolor.Clases
                     {
                         return "sin RegistroPatronal no debe existir SalarioDiarioIntegrado";
                     }
-                    if (InputValidator.dentro(nom5.TipoContrato, "01,02,03,04,05,06,07,08"))
+                    if (Q.dentro(nom5.TipoContrato, "01,02,03,04,05,06,07,08"))
                     {
                         return "Debe exitir RegistroPatronal para TipoContrato " + nom5.TipoContrato;
                     }
@@ -304,11 +306,11 @@ namespace solvolor.Clases
                         // The regex runs after the length check, so a Clave over 15 characters
                         // always gets the length message. Here Clave must also be at least 3
                         // characters and contain no '|'.
-                        if (!XmlHelper.valida_expReg("[^|]{3,15}", ed.Clave))
+                        if (!R.valida_expReg("[^|]{3,15}", ed.Clave))
                         {
                             return "Clave Percepcion " + ed.Clave + " invalida";
                         }
-                        if (!XmlHelper.valida_expReg("[^|]{1,100}", ed.Concepto))
+                        if (!R.valida_expReg("[^|]{1,100}", ed.Concepto))
                         {
                             return "Concepto Percepcion " + ed.Concepto + " invalida";
                         }
@@ -362,19 +364,19 @@ namespace solvolor.Clases
                             return "TipoPercepcion no es 045 NO debe haber nodo AccionesOTitulos";
                         }
                         //
-                        if (!InputValidator.dentro(ed.TipoPercepcion, "022,023,025,039,044"))
+                        if (!Q.dentro(ed.TipoPercepcion, "022,023,025,039,044"))
                         {
                             total_sue += ed.ImporteGravado;
                             total_sue += ed.ImporteExento;
                         }
                         else
                         {
-                            if (InputValidator.dentro(ed.TipoPercepcion, "022,023,025"))
+                            if (Q.dentro(ed.TipoPercepcion, "022,023,025"))
                             {
                                 total_sep += ed.ImporteGravado;
                                 total_sep += ed.ImporteExento;
                             }
-                            if (InputValidator.dentro(ed.TipoPercepcion, "039,044"))
+                            if (Q.dentro(ed.TipoPercepcion, "039,044"))
                             {
                                 total_sep2 += ed.ImporteGravado;
                                 total_sep2 += ed.ImporteExento;
@@ -511,11 +513,11 @@ namespace solvolor.Clases
                         {
                             return "Concepto Deduccion max 100 caracteres " + dc.Concepto;
                         }
-                        if (!XmlHelper.valida_expReg("[^|]{3,15}", dc.Clave))
+                        if (!R.valida_expReg("[^|]{3,15}", dc.Clave))
                         {
                             return "Clave Deduccion " + dc.Clave + " invalida";
                         }
-                        if (!XmlHelper.valida_expReg("[^|]{1,100}", dc.Concepto))
+                        if (!R.valida_expReg("[^|]{1,100}", dc.Concepto))
                         {
                             return "Concepto Deduccion " + dc.Concepto + " invalida";
                         }
@@ -591,11 +593,11 @@ namespace solvolor.Clases
                             {
                                 return "Concepto OtroPago max 100 caracteres " + op.Concepto;
                             }
-                            if (!XmlHelper.valida_expReg("[^|]{3,15}", op.Clave))
+                            if (!R.valida_expReg("[^|]{3,15}", op.Clave))
                             {
                                 return "Clave OtroPago " + op.Clave + " invalida";
                             }
-                            if (!XmlHelper.valida_expReg("[^|]{1,100}", op.Concepto))
+                            if (!R.valida_expReg("[^|]{1,100}", op.Concepto))
                             {
                                 return "Concepto OtroPago " + op.Concepto + " invalida";
                             }
@@ -643,7 +645,7 @@ namespace solvolor.Clases
                                 }
                             }
                             // Types 002, 007 and 008 are allowed only with regimen 02.
-                            if ((nom5.TipoRegimen != "02") && (InputValidator.dentro(op.TipoOtroPago, "002,007,008")))
+                            if ((nom5.TipoRegimen != "02") && (Q.dentro(op.TipoOtroPago, "002,007,008")))
                             {
                                 return "TipoOtroPago " + op.TipoOtroPago + " no es permitido con TipoRegimen " + nom5.TipoRegimen;
                             }

@@ -2,9 +2,9 @@ using System;
 using System.Xml;
 using lib_q;
 using lib_r;
-using solvolor.Clases.Cfdi40Models;
+using static solvolor.Clases.Cfdi40Models;
 using System.Collections.Generic;
-using ef40Comple;
+using static solvolor.Clases.ef40Comple;
 
 namespace solvolor.Clases
 {
@@ -43,7 +43,7 @@ namespace solvolor.Clases
                 XmlNode n = xmlDoc.SelectSingleNode("/cfdi:Comprobante", nsmgr);  // selecciona nodo
                 if (n == null) return "No hay Nodo Comprobante";
                 // The version comparison is exact, so "4.0" passes but "4" or " 4.0" does not.
-                c.version = XmlHelper.xml4("Version", n); if (c.version != "4.0") return "El valor del atributo cfdi:Comprobante:version debe ser 4.0";
+                c.version = R.xml4("Version", n); if (c.version != "4.0") return "El valor del atributo cfdi:Comprobante:version debe ser 4.0";
 
                 // OJO! n es el nodo CFDI, NO EL NODO PRINCIPAL
                 string x_ns = "";
@@ -57,40 +57,40 @@ namespace solvolor.Clases
                 //
                 //                    VALIDA NOMBRE SPACE
                 //
-                x_ns = XmlHelper.get_xml(buf, "xmlns:xsi");
+                x_ns = R.get_xml(buf, "xmlns:xsi");
                 if (x_ns != "http://www.w3.org/2001/XMLSchema-instance") return "XSI Invalido " + x_ns;
-                x_ns = XmlHelper.get_xml(buf, "xmlns:cfdi");
+                x_ns = R.get_xml(buf, "xmlns:cfdi");
                 if (x_ns != "http://www.sat.gob.mx/cfd/4") return "Namespace invalido " + x_ns;
-                x_ns = XmlHelper.get_xml(buf, "xsi:schemaLocation");
+                x_ns = R.get_xml(buf, "xsi:schemaLocation");
                 if (!x_ns.Contains("cfdv40.xsd") ) return "Schema Location Invalido " + x_ns;
                 //
                 //
                 //
                 c.user = "LEEXML";
-                c.tipo = XmlHelper.xml4("TipoDeComprobante", n);
-                c.serie = XmlHelper.xml4("Serie", n);
-                c.folio = XmlHelper.xml4("Folio", n);
-                sv = XmlHelper.xml4("Fecha", n); if (sv == "") return "No viene Fecha";
+                c.tipo = R.xml4("TipoDeComprobante", n);
+                c.serie = R.xml4("Serie", n);
+                c.folio = R.xml4("Folio", n);
+                sv = R.xml4("Fecha", n); if (sv == "") return "No viene Fecha";
                 // DateTime.TryParse uses the current culture, so a date such as
                 // "2022-01-31T10:00:00" is read as a local time with no time zone attached.
                 if (!DateTime.TryParse(sv, out c.fecha)) return "Fecha del CFDI invalida: " + sv;  // fc
-                c.forma_pago = XmlHelper.xml4("FormaPago", n);
-                c.cond_pago = XmlHelper.xml4("CondicionesDePago", n);
-                c.metodo_pago = XmlHelper.xml4("MetodoPago", n).Trim();
-                c.moneda = XmlHelper.xml4("Moneda", n);
+                c.forma_pago = R.xml4("FormaPago", n);
+                c.cond_pago = R.xml4("CondicionesDePago", n);
+                c.metodo_pago = R.xml4("MetodoPago", n).Trim();
+                c.moneda = R.xml4("Moneda", n);
                 // Absent numeric attributes still go through tod, so whatever tod returns for an
                 // empty string becomes the value. For example, a peso receipt with no TipoCambio
                 // gets whatever tod gives for "".
-                c.tipo_cambio = InputValidator.tod(XmlHelper.xml4("TipoCambio", n));
-                c.subtotal = InputValidator.tod(XmlHelper.xml4("SubTotal", n));
-                c.descuento = InputValidator.tod(XmlHelper.xml4("Descuento", n));
-                c.total = InputValidator.tod(XmlHelper.xml4("Total", n));
-                c.num_cert = XmlHelper.xml4("NoCertificado", n);
-                c.sello_orig = XmlHelper.xml4("Sello", n);         // clave factura, generada
-                c.cert = XmlHelper.xml4("Certificado", n);      // es la cadena del certificado que se debe poner 
-                c.lugar_expedicion = XmlHelper.xml4("LugarExpedicion", n);
-                c.confirmacion = XmlHelper.xml4("Confirmacion", n);
-                c.exportacion = XmlHelper.xml4("Exportacion", n);
+                c.tipo_cambio = Q.tod(R.xml4("TipoCambio", n));
+                c.subtotal = Q.tod(R.xml4("SubTotal", n));
+                c.descuento = Q.tod(R.xml4("Descuento", n));
+                c.total = Q.tod(R.xml4("Total", n));
+                c.num_cert = R.xml4("NoCertificado", n);
+                c.sello_orig = R.xml4("Sello", n);         // clave factura, generada
+                c.cert = R.xml4("Certificado", n);      // es la cadena del certificado que se debe poner 
+                c.lugar_expedicion = R.xml4("LugarExpedicion", n);
+                c.confirmacion = R.xml4("Confirmacion", n);
+                c.exportacion = R.xml4("Exportacion", n);
                 //
                 //
                 string tipoRelacion = "";
@@ -106,13 +106,13 @@ namespace solvolor.Clases
                     // A CfdiRelacionados block without a TipoRelacion stops the whole read. Each
                     // related UUID is stored together with the relation type of its parent block,
                     // and the UUID itself is not checked for format.
-                    tipoRelacion = XmlHelper.xml4("TipoRelacion", r1); if (tipoRelacion == "") return "CFDI40999 CfdiRelacionados:TipoRelacion vacia";
+                    tipoRelacion = R.xml4("TipoRelacion", r1); if (tipoRelacion == "") return "CFDI40999 CfdiRelacionados:TipoRelacion vacia";
                     // This reuses lista for the inner query. That is harmless only because foreach
                     // has already taken the enumerator of the outer list.
                     lista = r1.SelectNodes("./cfdi:CfdiRelacionado", nsmgr);
                     foreach (XmlNode r2 in lista)
                     {
-                        uuidRel = XmlHelper.xml4("UUID", r2);
+                        uuidRel = R.xml4("UUID", r2);
                         CfdiRelacionados40 r = new CfdiRelacionados40();
                         r.tipoRel = tipoRelacion;
                         r.uuidRel = uuidRel;
@@ -126,9 +126,9 @@ namespace solvolor.Clases
                 n1 = n.SelectSingleNode("./cfdi:InformacionGlobal", nsmgr); if (n1 != null)
                 {
                     c.global = new InformacionGlobal40();
-                    c.global.periodicidad = XmlHelper.xml4("Periodicidad", n1);
-                    c.global.meses = InputValidator.tod(XmlHelper.xml4("Meses", n1));
-                    c.global.anio = InputValidator.tod(XmlHelper.xml4("Año", n1));
+                    c.global.periodicidad = R.xml4("Periodicidad", n1);
+                    c.global.meses = Q.tod(R.xml4("Meses", n1));
+                    c.global.anio = Q.tod(R.xml4("Año", n1));
                 }
                 //
                 //                EMISOR
@@ -136,21 +136,21 @@ namespace solvolor.Clases
                 n1 = n.SelectSingleNode("./cfdi:Emisor", nsmgr); if (n1 == null) return "CFDI40999 NO hay Emisor";
                 // The RFC is uppercased so that comparisons elsewhere do not depend on case. The
                 // names are trimmed but keep their original case.
-                c.emisor_rfc = XmlHelper.xml4("Rfc", n1).ToUpper();
-                c.emisor_nombre = XmlHelper.xml4("Nombre", n1).Trim();
-                c.emisor_regimen = XmlHelper.xml4("RegimenFiscal", n1);
-                c.emisor_facAtrAdquirente = XmlHelper.xml4("FacAtrAdquirente", n1);
+                c.emisor_rfc = R.xml4("Rfc", n1).ToUpper();
+                c.emisor_nombre = R.xml4("Nombre", n1).Trim();
+                c.emisor_regimen = R.xml4("RegimenFiscal", n1);
+                c.emisor_facAtrAdquirente = R.xml4("FacAtrAdquirente", n1);
                 //
                 //                receptor
                 //
                 n1 = n.SelectSingleNode("./cfdi:Receptor", nsmgr); if (n1 == null) return "CFDI40999 NO hay Receptor";
-                c.receptor_rfc = XmlHelper.xml4("Rfc", n1).ToUpper();
-                c.receptor_nombre = XmlHelper.xml4("Nombre", n1).Trim();
-                c.receptor_codigoPostal = XmlHelper.xml4("DomicilioFiscalReceptor", n1).Trim();
-                c.receptor_regimen = XmlHelper.xml4("RegimenFiscalReceptor", n1).Trim();
-                c.receptor_residenciaFiscal = XmlHelper.xml4("ResidenciaFiscal", n1);
-                c.receptor_numRegIdTrib = XmlHelper.xml4("NumRegIdTrib", n1);
-                c.receptor_usoCFDI = XmlHelper.xml4("UsoCFDI", n1);
+                c.receptor_rfc = R.xml4("Rfc", n1).ToUpper();
+                c.receptor_nombre = R.xml4("Nombre", n1).Trim();
+                c.receptor_codigoPostal = R.xml4("DomicilioFiscalReceptor", n1).Trim();
+                c.receptor_regimen = R.xml4("RegimenFiscalReceptor", n1).Trim();
+                c.receptor_residenciaFiscal = R.xml4("ResidenciaFiscal", n1);
+                c.receptor_numRegIdTrib = R.xml4("NumRegIdTrib", n1);
+                c.receptor_usoCFDI = R.xml4("UsoCFDI", n1);
                 //
                 //
                 //                     CONCEPTOS
@@ -172,22 +172,22 @@ namespace solvolor.Clases
                     partida++;
                     cp = new Concepto40();
                     cp.partida = partida;
-                    cp.claveProdServ = XmlHelper.xml4("ClaveProdServ", n4);
-                    cp.noIdentificacion = XmlHelper.xml4("NoIdentificacion", n4).Trim();
-                    cp.cantidad = InputValidator.tod(XmlHelper.xml4("Cantidad", n4));
-                    cp.claveUnidad = XmlHelper.xml4("ClaveUnidad", n4);
-                    cp.unidad = XmlHelper.xml4("Unidad", n4).Trim();
-                    cp.descripcion = XmlHelper.xml4("Descripcion", n4).Trim();
-                    cp.valorUnitario = InputValidator.tod(XmlHelper.xml4("ValorUnitario", n4));
-                    cp.importe = InputValidator.tod(XmlHelper.xml4("Importe", n4));
-                    cp.descuento = InputValidator.tod(XmlHelper.xml4("Descuento", n4));
-                    cp.objetoImp = XmlHelper.xml4("ObjetoImp", n4);
+                    cp.claveProdServ = R.xml4("ClaveProdServ", n4);
+                    cp.noIdentificacion = R.xml4("NoIdentificacion", n4).Trim();
+                    cp.cantidad = Q.tod(R.xml4("Cantidad", n4));
+                    cp.claveUnidad = R.xml4("ClaveUnidad", n4);
+                    cp.unidad = R.xml4("Unidad", n4).Trim();
+                    cp.descripcion = R.xml4("Descripcion", n4).Trim();
+                    cp.valorUnitario = Q.tod(R.xml4("ValorUnitario", n4));
+                    cp.importe = Q.tod(R.xml4("Importe", n4));
+                    cp.descuento = Q.tod(R.xml4("Descuento", n4));
+                    cp.objetoImp = R.xml4("ObjetoImp", n4);
                     // The description check runs after all of the item's fields have been read,
                     // but before the item is added to c.conceptos. An item without a description
                     // is therefore never added.
                     if (cp.descripcion == "") return "No viene descripcion en concepto  " + partida.ToString();
-                    dec_cant = XmlHelper.dec1(cp.cantidad);
-                    dec_valor = XmlHelper.dec1(cp.valorUnitario);
+                    dec_cant = R.dec1(cp.cantidad);
+                    dec_valor = R.dec1(cp.valorUnitario);
 
                     sum_imp += cp.importe;
                     sum_des += cp.descuento;
@@ -200,10 +200,10 @@ namespace solvolor.Clases
                     XmlNode ACuentaTerceros = n4.SelectSingleNode("./cfdi:ACuentaTerceros", nsmgr);
                     if (ACuentaTerceros != null)
                     {
-                        cp.terceros_rfc = XmlHelper.xml4("RfcACuentaTerceros", ACuentaTerceros);
-                        cp.terceros_nombre = XmlHelper.xml4("NombreACuentaTerceros", ACuentaTerceros);
-                        cp.terceros_regimen = XmlHelper.xml4("RegimenFiscalACuentaTerceros", ACuentaTerceros);
-                        cp.terceros_codigoPostal = XmlHelper.xml4("DomicilioFiscalACuentaTerceros", ACuentaTerceros);
+                        cp.terceros_rfc = R.xml4("RfcACuentaTerceros", ACuentaTerceros);
+                        cp.terceros_nombre = R.xml4("NombreACuentaTerceros", ACuentaTerceros);
+                        cp.terceros_regimen = R.xml4("RegimenFiscalACuentaTerceros", ACuentaTerceros);
+                        cp.terceros_codigoPostal = R.xml4("DomicilioFiscalACuentaTerceros", ACuentaTerceros);
                     }
 
                     c.conceptos.Add(cp);
@@ -223,7 +223,7 @@ namespace solvolor.Clases
 
                     n1 = n4.SelectSingleNode("./cfdi:CuentaPredial", nsmgr); if (n1 != null)
                     {
-                        cp.predial = XmlHelper.xml4("Numero", n1);
+                        cp.predial = R.xml4("Numero", n1);
                     }
 
                     // When there are several InformacionAduanera nodes, each one overwrites
@@ -231,7 +231,7 @@ namespace solvolor.Clases
                     lista = n4.SelectNodes("./cfdi:InformacionAduanera", nsmgr);
                     foreach (XmlNode lp in lista)
                     {
-                        cp.pedimento = XmlHelper.xml4("NumeroPedimento", lp);
+                        cp.pedimento = R.xml4("NumeroPedimento", lp);
                     }
                     n2 = n4.SelectSingleNode("./cfdi:ComplementoConcepto", nsmgr); if (n2 == null)
                     {
@@ -252,8 +252,8 @@ namespace solvolor.Clases
                 else
                 {
 
-                    c.totIMPUreten = InputValidator.tod(XmlHelper.xml4("TotalImpuestosRetenidos", n1));
-                    c.totIMPUtras = InputValidator.tod(XmlHelper.xml4("TotalImpuestosTrasladados", n1));
+                    c.totIMPUreten = Q.tod(R.xml4("TotalImpuestosRetenidos", n1));
+                    c.totIMPUtras = Q.tod(R.xml4("TotalImpuestosTrasladados", n1));
                     // sum_imp is reset to zero here, so the total of the item amounts added up in
                     // the loop above is thrown away at this point.
                     lista = n1.SelectNodes("./cfdi:Retenciones/cfdi:Retencion", nsmgr); sum_imp = 0;
@@ -261,8 +261,8 @@ namespace solvolor.Clases
                     {
                         Impuestos40 imp = new Impuestos40();
                         imp.tipo = "R";
-                        imp.impuesto = XmlHelper.xml4("Impuesto", Reten);
-                        imp.importe = InputValidator.tod(XmlHelper.xml4("Importe", Reten));
+                        imp.impuesto = R.xml4("Impuesto", Reten);
+                        imp.importe = Q.tod(R.xml4("Importe", Reten));
                         // A withholding with no Impuesto key stops the read. By then, the
                         // withholdings before it are already in c.impuestos.
                         if (imp.impuesto == "") return "retencion:Impuesto Invalido";
@@ -277,10 +277,10 @@ namespace solvolor.Clases
                     {
                         Impuestos40 imp = new Impuestos40();
                         imp.tipo = "T";
-                        imp.impuesto = XmlHelper.xml4("Impuesto", Traslado);
-                        imp.tipoFactor = XmlHelper.xml4("TipoFactor", Traslado);
-                        imp.tasaOCuota = XmlHelper.xml4("TasaOCuota", Traslado);
-                        imp.importe = InputValidator.tod(XmlHelper.xml4("Importe", Traslado));
+                        imp.impuesto = R.xml4("Impuesto", Traslado);
+                        imp.tipoFactor = R.xml4("TipoFactor", Traslado);
+                        imp.tasaOCuota = R.xml4("TasaOCuota", Traslado);
+                        imp.importe = Q.tod(R.xml4("Importe", Traslado));
 
                         if (imp.impuesto == "") return "Clave Impuesto Transaldo vacia";
 
@@ -306,25 +306,25 @@ namespace solvolor.Clases
                     {
                         if (lista2.Count > 1) return "Hay mas de un Complemento de Timbre Fiscal";
                         n1 = lista2[0];
-                        if (XmlHelper.xml4("Version", n1) != "1.1") return "Version de TimbreFiscal no es 1.1";
-                        c.uuid = XmlHelper.xml4("UUID", n1);
+                        if (R.xml4("Version", n1) != "1.1") return "Version de TimbreFiscal no es 1.1";
+                        c.uuid = R.xml4("UUID", n1);
                         // An empty UUID is allowed and skips the format check. A UUID that is not
                         // empty must pass valida_uuid.
                         if (c.uuid != "")
                         {
-                            if (!XmlHelper.valida_uuid(c.uuid)) return "UUID no es de 36 caracteres";
+                            if (!R.valida_uuid(c.uuid)) return "UUID no es de 36 caracteres";
                         }
 
-                        sv = XmlHelper.xml4("FechaTimbrado", n1);
-                        c.fecha_timbre = XmlHelper.str_dt(sv);
+                        sv = R.xml4("FechaTimbrado", n1);
+                        c.fecha_timbre = R.str_dt(sv);
                         // A year of 1900 is treated as "FechaTimbrado could not be read", and the
                         // current local time is used in its place. In that case the stored stamp
                         // date is the load time and not a date taken from the file.
                         if (c.fecha_timbre.Year == 1900 ) c.fecha_timbre = DateTime.Now;
 
-                        c.serie_sat = XmlHelper.xml4("NoCertificadoSAT", n1); // fc
-                        c.sello_sat = XmlHelper.xml4("SelloSAT", n1);   // Fc
-                        sv = XmlHelper.xml4("SelloCFD", n1);
+                        c.serie_sat = R.xml4("NoCertificadoSAT", n1); // fc
+                        c.sello_sat = R.xml4("SelloSAT", n1);   // Fc
+                        sv = R.xml4("SelloCFD", n1);
 
                         // The stamp's SelloCFD must match Comprobante Sello exactly, character for
                         // character. This ties the stamp to this particular receipt. The error
@@ -333,8 +333,8 @@ namespace solvolor.Clases
                         {
                             return "SelloCFD del Timbre no corresponde a Comprobante:Sello\n" + sv + "\n" + c.sello_orig + "\n";
                         }
-                        c.rfcPAC = XmlHelper.xml4("RfcProvCertif", n1);
-                        c.leyendaTim = XmlHelper.xml4("Leyenda", n1);
+                        c.rfcPAC = R.xml4("RfcProvCertif", n1);
+                        c.leyendaTim = R.xml4("Leyenda", n1);
 
                     } // Termina el if del timbre
 
@@ -401,35 +401,35 @@ namespace solvolor.Clases
                     // return or an exception further down therefore leaves a partly filled entry
                     // in c.nominas12.
                     c.nominas12.Add(n);
-                    n.TipoNomina = XmlHelper.xml4("TipoNomina", n40);
-                    valor = XmlHelper.xml4("FechaInicialPago", n40);
-                    n.FechaInicialPago = InputValidator.str_dt(valor);
-                    valor = XmlHelper.xml4("FechaFinalPago", n40);
-                    n.FechaFinalPago = InputValidator.str_dt(valor);
+                    n.TipoNomina = R.xml4("TipoNomina", n40);
+                    valor = R.xml4("FechaInicialPago", n40);
+                    n.FechaInicialPago = Q.str_dt(valor);
+                    valor = R.xml4("FechaFinalPago", n40);
+                    n.FechaFinalPago = Q.str_dt(valor);
                     // FechaPago is the only payroll date that is required, and it is parsed with
                     // DateTime.TryParse. The initial and final payment dates go through
-                    // InputValidator.str_dt and never make the method fail.
-                    valor = XmlHelper.xml4("FechaPago", n40); if (valor == "") return "No viene FechaPago en Nomina";
+                    // Q.str_dt and never make the method fail.
+                    valor = R.xml4("FechaPago", n40); if (valor == "") return "No viene FechaPago en Nomina";
                     if (!DateTime.TryParse(valor, out n.FechaPago)) return "FechaPago de Nomina invalida: " + valor;
 
-                    n.NumDiasPagados = InputValidator.tod(XmlHelper.xml4("NumDiasPagados", n40));
-                    n.TotalPercepciones = InputValidator.tod(XmlHelper.xml4("TotalPercepciones", n40));
-                    n.TotalDeducciones = InputValidator.tod(XmlHelper.xml4("TotalDeducciones", n40));
-                    n.TotalOtrosPagos = InputValidator.tod(XmlHelper.xml4("TotalOtrosPagos", n40));
+                    n.NumDiasPagados = Q.tod(R.xml4("NumDiasPagados", n40));
+                    n.TotalPercepciones = Q.tod(R.xml4("TotalPercepciones", n40));
+                    n.TotalDeducciones = Q.tod(R.xml4("TotalDeducciones", n40));
+                    n.TotalOtrosPagos = Q.tod(R.xml4("TotalOtrosPagos", n40));
                     x_err = "3";
                     n1 = n40.SelectSingleNode("./nomina12:Emisor", nsmgr);
                     if (n1 != null)
                     {
-                        n.EmisorCurp = XmlHelper.xml4("Curp", n1);
-                        n.RegistroPatronal = XmlHelper.xml4("RegistroPatronal", n1);
-                        n.RfcPatronOrigen = XmlHelper.xml4("RfcPatronOrigen", n1);
+                        n.EmisorCurp = R.xml4("Curp", n1);
+                        n.RegistroPatronal = R.xml4("RegistroPatronal", n1);
+                        n.RfcPatronOrigen = R.xml4("RfcPatronOrigen", n1);
                     }
                     x_err = "4";
                     n2 = n40.SelectSingleNode("./nomina12:EntidadSNCF", nsmgr);
                     if (n2 != null)
                     {
-                        n.SNCF_OrigenRecurso = XmlHelper.xml4("OrigenRecurso", n2);
-                        n.SNCF_MontoRecursoPropio = InputValidator.tod(XmlHelper.xml4("MontoRecursoPropio", n2));
+                        n.SNCF_OrigenRecurso = R.xml4("OrigenRecurso", n2);
+                        n.SNCF_MontoRecursoPropio = Q.tod(R.xml4("MontoRecursoPropio", n2));
                     }
                     //
                     x_err = "5";
@@ -437,24 +437,24 @@ namespace solvolor.Clases
                     // null check. The payroll Emisor and EntidadSNCF are optional and are simply
                     // skipped when absent.
                     n1 = n40.SelectSingleNode("./nomina12:Receptor", nsmgr); if (n1 == null) return "NO hay Nodo Receptor de Nomina";
-                    n.CURP = XmlHelper.xml4("Curp", n1);
-                    n.NumSeguridadSocial = XmlHelper.xml4("NumSeguridadSocial", n1);
-                    n.FechaInicioRelLaboral = InputValidator.str_dt(XmlHelper.xml4("FechaInicioRelLaboral", n1));
-                    n.Antiguedad = XmlHelper.xml4("Antigüedad", n1);
-                    n.TipoContrato = XmlHelper.xml4("TipoContrato", n1);
-                    n.Sindicalizado = XmlHelper.xml4("Sindicalizado", n1);
-                    n.TipoJornada = XmlHelper.xml4("TipoJornada", n1);
-                    n.TipoRegimen = XmlHelper.xml4("TipoRegimen", n1);
-                    n.NumEmpleado = XmlHelper.xml4("NumEmpleado", n1);
-                    n.Departamento = XmlHelper.xml4("Departamento", n1);
-                    n.Puesto = XmlHelper.xml4("Puesto", n1);
-                    n.RiesgoPuesto = XmlHelper.xml4("RiesgoPuesto", n1);
-                    n.PeriodicidadPago = XmlHelper.xml4("PeriodicidadPago", n1);
-                    n.Banco = XmlHelper.xml4("Banco", n1);
-                    n.CuentaBancaria = XmlHelper.xml4("CuentaBancaria", n1);
-                    n.ClaveEntFed = XmlHelper.xml4("ClaveEntFed", n1);
-                    n.SalarioBaseCotApor = InputValidator.tod(XmlHelper.xml4("SalarioBaseCotApor", n1));
-                    n.SalarioDiarioIntegrado = InputValidator.tod(XmlHelper.xml4("SalarioDiarioIntegrado", n1));
+                    n.CURP = R.xml4("Curp", n1);
+                    n.NumSeguridadSocial = R.xml4("NumSeguridadSocial", n1);
+                    n.FechaInicioRelLaboral = Q.str_dt(R.xml4("FechaInicioRelLaboral", n1));
+                    n.Antiguedad = R.xml4("Antigüedad", n1);
+                    n.TipoContrato = R.xml4("TipoContrato", n1);
+                    n.Sindicalizado = R.xml4("Sindicalizado", n1);
+                    n.TipoJornada = R.xml4("TipoJornada", n1);
+                    n.TipoRegimen = R.xml4("TipoRegimen", n1);
+                    n.NumEmpleado = R.xml4("NumEmpleado", n1);
+                    n.Departamento = R.xml4("Departamento", n1);
+                    n.Puesto = R.xml4("Puesto", n1);
+                    n.RiesgoPuesto = R.xml4("RiesgoPuesto", n1);
+                    n.PeriodicidadPago = R.xml4("PeriodicidadPago", n1);
+                    n.Banco = R.xml4("Banco", n1);
+                    n.CuentaBancaria = R.xml4("CuentaBancaria", n1);
+                    n.ClaveEntFed = R.xml4("ClaveEntFed", n1);
+                    n.SalarioBaseCotApor = Q.tod(R.xml4("SalarioBaseCotApor", n1));
+                    n.SalarioDiarioIntegrado = Q.tod(R.xml4("SalarioDiarioIntegrado", n1));
 
                     //
                     x_err = "6";
@@ -469,8 +469,8 @@ namespace solvolor.Clases
                         foreach (XmlNode n25 in lista2)
                         {
                             eSubContratacion12 x = new eSubContratacion12();
-                            x.RfcLabora = XmlHelper.xml4("RfcLabora", n25);
-                            x.PorcentajeTiempo = InputValidator.tod(XmlHelper.xml4("PorcentajeTiempo", n25));
+                            x.RfcLabora = R.xml4("RfcLabora", n25);
+                            x.PorcentajeTiempo = Q.tod(R.xml4("PorcentajeTiempo", n25));
                             n.subcontratacion.Add(x);
                         }
 
@@ -488,11 +488,11 @@ namespace solvolor.Clases
                     }
                     else
                     {
-                        n.TotalSueldos = InputValidator.tod(XmlHelper.xml4("TotalSueldos", n1));
-                        n.TotalSeparacionIndemnizacion = InputValidator.tod(XmlHelper.xml4("TotalSeparacionIndemnizacion", n1));
-                        n.TotalJubiliacionPensionRetiro = InputValidator.tod(XmlHelper.xml4("TotalJubiliacionPensionRetiro", n1));
-                        n.Perc_TotalGravado = InputValidator.tod(XmlHelper.xml4("TotalGravado", n1));
-                        n.Perc_TotalExento = InputValidator.tod(XmlHelper.xml4("TotalExento", n1));
+                        n.TotalSueldos = Q.tod(R.xml4("TotalSueldos", n1));
+                        n.TotalSeparacionIndemnizacion = Q.tod(R.xml4("TotalSeparacionIndemnizacion", n1));
+                        n.TotalJubiliacionPensionRetiro = Q.tod(R.xml4("TotalJubiliacionPensionRetiro", n1));
+                        n.Perc_TotalGravado = Q.tod(R.xml4("TotalGravado", n1));
+                        n.Perc_TotalExento = Q.tod(R.xml4("TotalExento", n1));
                         //
                         //   Percepcion
                         //
@@ -509,11 +509,11 @@ namespace solvolor.Clases
                             {
                                 x_err = "9";
                                 ePercepcion12 p = new ePercepcion12();
-                                p.TipoPercepcion = XmlHelper.xml4("TipoPercepcion", nPerc);
-                                p.Clave = XmlHelper.xml4("Clave", nPerc);
-                                p.Concepto = XmlHelper.xml4("Concepto", nPerc);
-                                p.ImporteGravado = InputValidator.tod(XmlHelper.xml4("ImporteGravado", nPerc));
-                                p.ImporteExento = InputValidator.tod(XmlHelper.xml4("ImporteExento", nPerc));
+                                p.TipoPercepcion = R.xml4("TipoPercepcion", nPerc);
+                                p.Clave = R.xml4("Clave", nPerc);
+                                p.Concepto = R.xml4("Concepto", nPerc);
+                                p.ImporteGravado = Q.tod(R.xml4("ImporteGravado", nPerc));
+                                p.ImporteExento = Q.tod(R.xml4("ImporteExento", nPerc));
                                 n.percepcion.Add(p);
                                 //
                                 //   Percepcion    Horas Extra
@@ -526,10 +526,10 @@ namespace solvolor.Clases
                                     foreach (XmlNode n3 in lista3)
                                     {
                                         eHorasExtra12 h = new eHorasExtra12();
-                                        h.Dias = InputValidator.toi(XmlHelper.xml4("Dias", n3));
-                                        h.TipoHoras = XmlHelper.xml4("TipoHoras", n3);
-                                        h.HorasExtra = InputValidator.tod(XmlHelper.xml4("HorasExtra", n3));
-                                        h.ImportePagado = InputValidator.tod(XmlHelper.xml4("ImportePagado", n3));
+                                        h.Dias = Q.toi(R.xml4("Dias", n3));
+                                        h.TipoHoras = R.xml4("TipoHoras", n3);
+                                        h.HorasExtra = Q.tod(R.xml4("HorasExtra", n3));
+                                        h.ImportePagado = Q.tod(R.xml4("ImportePagado", n3));
                                         p.horasExtra.Add(h);
                                     }
 
@@ -545,8 +545,8 @@ namespace solvolor.Clases
                                     foreach (XmlNode n3 in lista3)
                                     {
                                         eAccionesOTitulos12 a = new eAccionesOTitulos12();
-                                        a.ValorMercado = InputValidator.tod(XmlHelper.xml4("ValorMercado", n3));
-                                        a.PrecioAlOtorgarse = InputValidator.tod(XmlHelper.xml4("PrecioAlOtorgarse", n3));
+                                        a.ValorMercado = Q.tod(R.xml4("ValorMercado", n3));
+                                        a.PrecioAlOtorgarse = Q.tod(R.xml4("PrecioAlOtorgarse", n3));
                                         p.acciones.Add(a);
                                     }
                                 }
@@ -565,11 +565,11 @@ namespace solvolor.Clases
                             {
                                 x_err = "14";
                                 eJubilacionPensionRetiro12 j = new eJubilacionPensionRetiro12();
-                                j.TotalUnaExhibicion = InputValidator.tod(XmlHelper.xml4("TotalUnaExhibicion", nJub));
-                                j.TotalParcialidad = InputValidator.tod(XmlHelper.xml4("TotalParcialidad", nJub));
-                                j.MontoDiario = InputValidator.tod(XmlHelper.xml4("MontoDiario", nJub));
-                                j.IngresoAcumulable = InputValidator.tod(XmlHelper.xml4("IngresoAcumulable", nJub));
-                                j.IngresoNoAcumulable = InputValidator.tod(XmlHelper.xml4("IngresoNoAcumulable", nJub));
+                                j.TotalUnaExhibicion = Q.tod(R.xml4("TotalUnaExhibicion", nJub));
+                                j.TotalParcialidad = Q.tod(R.xml4("TotalParcialidad", nJub));
+                                j.MontoDiario = Q.tod(R.xml4("MontoDiario", nJub));
+                                j.IngresoAcumulable = Q.tod(R.xml4("IngresoAcumulable", nJub));
+                                j.IngresoNoAcumulable = Q.tod(R.xml4("IngresoNoAcumulable", nJub));
                                 n.jubilacion.Add(j);
                             }
                         }
@@ -585,14 +585,14 @@ namespace solvolor.Clases
                             {
                                 x_err = "17";
                                 eSeparacionIndemnizacion12 s = new eSeparacionIndemnizacion12();
-                                s.TotalPagado = InputValidator.tod(XmlHelper.xml4("TotalPagado", nSep));
+                                s.TotalPagado = Q.tod(R.xml4("TotalPagado", nSep));
                                 // Both this attribute name and "Año" further down contain the
                                 // letter ñ. The attribute lookup compares names exactly, so the
                                 // spelling must stay as written.
-                                s.NumAnosServicio = InputValidator.toi(XmlHelper.xml4("NumAñosServicio", nSep));
-                                s.UltimoSueldoMensOrd = InputValidator.tod(XmlHelper.xml4("UltimoSueldoMensOrd", nSep));
-                                s.IngresoAcumulable = InputValidator.tod(XmlHelper.xml4("IngresoAcumulable", nSep));
-                                s.IngresoNoAcumulable = InputValidator.tod(XmlHelper.xml4("IngresoNoAcumulable", nSep));
+                                s.NumAnosServicio = Q.toi(R.xml4("NumAñosServicio", nSep));
+                                s.UltimoSueldoMensOrd = Q.tod(R.xml4("UltimoSueldoMensOrd", nSep));
+                                s.IngresoAcumulable = Q.tod(R.xml4("IngresoAcumulable", nSep));
+                                s.IngresoNoAcumulable = Q.tod(R.xml4("IngresoNoAcumulable", nSep));
                                 n.separacion.Add(s);
                             }
                         }
@@ -607,8 +607,8 @@ namespace solvolor.Clases
                     }
                     else
                     {
-                        n.Deduc_TotalOtrasDeducciones = InputValidator.tod(XmlHelper.xml4("TotalOtrasDeducciones", n2));
-                        n.Deduc_TotalImpuestosRetenidos = InputValidator.tod(XmlHelper.xml4("TotalImpuestosRetenidos", n2));
+                        n.Deduc_TotalOtrasDeducciones = Q.tod(R.xml4("TotalOtrasDeducciones", n2));
+                        n.Deduc_TotalImpuestosRetenidos = Q.tod(R.xml4("TotalImpuestosRetenidos", n2));
 
                         lista2 = n2.SelectNodes("./nomina12:Deduccion", nsmgr);
                         x_err = "19";
@@ -619,10 +619,10 @@ namespace solvolor.Clases
                             {
                                 x_err = "20";
                                 eDeduccion12 d = new eDeduccion12();
-                                d.TipoDeduccion = XmlHelper.xml4("TipoDeduccion", n3);
-                                d.Clave = XmlHelper.xml4("Clave", n3);
-                                d.Concepto = XmlHelper.xml4("Concepto", n3);
-                                d.Importe = InputValidator.tod(XmlHelper.xml4("Importe", n3));
+                                d.TipoDeduccion = R.xml4("TipoDeduccion", n3);
+                                d.Clave = R.xml4("Clave", n3);
+                                d.Concepto = R.xml4("Concepto", n3);
+                                d.Importe = Q.tod(R.xml4("Importe", n3));
                                 n.deduccion.Add(d);
 
                             }
@@ -648,10 +648,10 @@ namespace solvolor.Clases
                                 x_err = "23";
 
                                 eOtrosPagos12 d = new eOtrosPagos12();
-                                d.TipoOtroPago = XmlHelper.xml4("TipoOtroPago", nOpc);
-                                d.Clave = XmlHelper.xml4("Clave", nOpc);
-                                d.Concepto = XmlHelper.xml4("Concepto", nOpc);
-                                d.Importe = InputValidator.tod(XmlHelper.xml4("Importe", nOpc));
+                                d.TipoOtroPago = R.xml4("TipoOtroPago", nOpc);
+                                d.Clave = R.xml4("Clave", nOpc);
+                                d.Concepto = R.xml4("Concepto", nOpc);
+                                d.Importe = Q.tod(R.xml4("Importe", nOpc));
                                 n.otrosPagos.Add(d);
                                 //
                                 //
@@ -663,7 +663,7 @@ namespace solvolor.Clases
                                     foreach (XmlNode nOpa3 in lista3)
                                     {
                                         eSubsidioAlEmpleo12 s = new eSubsidioAlEmpleo12();
-                                        s.SubsidioCausado = InputValidator.tod(XmlHelper.xml4("SubsidioCausado", nOpa3));
+                                        s.SubsidioCausado = Q.tod(R.xml4("SubsidioCausado", nOpa3));
                                         d.subsidio.Add(s);
                                     }
                                 }
@@ -676,9 +676,9 @@ namespace solvolor.Clases
                                     foreach (XmlNode nOpa3 in lista3)
                                     {
                                         eCompensacionSaldosAFavor12 s = new eCompensacionSaldosAFavor12();
-                                        s.SaldoAFavor = InputValidator.tod(XmlHelper.xml4("SaldoAFavor", nOpa3));
-                                        s.Ano = InputValidator.toi(XmlHelper.xml4("Año", nOpa3));
-                                        s.RemanenteSalFav = InputValidator.tod(XmlHelper.xml4("RemanenteSalFav", nOpa3));
+                                        s.SaldoAFavor = Q.tod(R.xml4("SaldoAFavor", nOpa3));
+                                        s.Ano = Q.toi(R.xml4("Año", nOpa3));
+                                        s.RemanenteSalFav = Q.tod(R.xml4("RemanenteSalFav", nOpa3));
                                         d.saldoFavor.Add(s);
                                     }
                                 }
@@ -703,9 +703,9 @@ namespace solvolor.Clases
                             {
                                 x_err = "28";
                                 eIncapacidad12 i = new eIncapacidad12();
-                                i.DiasIncapacidad = InputValidator.tod(XmlHelper.xml4("DiasIncapacidad", incNom));
-                                i.TipoIncapacidad = XmlHelper.xml4("TipoIncapacidad", incNom);
-                                i.ImporteMonetario = InputValidator.tod(XmlHelper.xml4("ImporteMonetario", incNom));
+                                i.DiasIncapacidad = Q.tod(R.xml4("DiasIncapacidad", incNom));
+                                i.TipoIncapacidad = R.xml4("TipoIncapacidad", incNom);
+                                i.ImporteMonetario = Q.tod(R.xml4("ImporteMonetario", incNom));
                                 n.incapacidades.Add(i);
                             }
                         }

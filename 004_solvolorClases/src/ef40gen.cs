@@ -26,7 +26,7 @@ namespace solvolor.Clases
             /// </summary>
             private static String detVal(decimal val)
             {
-               return lib_q.InputValidator.editn(val, "z(12).9(2)").Trim();
+               return lib_q.Q.editn(val, "z(12).9(2)").Trim();
             }
 
 
@@ -47,7 +47,7 @@ namespace solvolor.Clases
                 if (decimales_mon > 0)
                     formato = formato + ".9(" + decimales_mon.ToString() + ")";
 
-                ret = lib_q.InputValidator.editn(val, formato).Trim();
+                ret = lib_q.Q.editn(val, formato).Trim();
                 return ret;
             }
 
@@ -76,19 +76,19 @@ namespace solvolor.Clases
                         // These checks are skipped for currency XXX, where the amounts are still
                         // written with two decimals but their precision is not tested here. The
                         // first amount that fails stops generation.
-                        if (lib_r.XmlHelper.dec1(c1.subtotal) > xdecimales_mon)
+                        if (lib_r.R.dec1(c1.subtotal) > xdecimales_mon)
                             return "@@Subtotal tiene mas decimales que permitidos por " + c1.moneda + "  d=" + xdecimales_mon.ToString();
 
-                        if (lib_r.XmlHelper.dec1(c1.descuento) > xdecimales_mon)
+                        if (lib_r.R.dec1(c1.descuento) > xdecimales_mon)
                             return "@@Descuento tiene mas decimales que permitidos por " + c1.moneda + "  d=" + xdecimales_mon.ToString();
 
-                        if (lib_r.XmlHelper.dec1(c1.total) > xdecimales_mon)
+                        if (lib_r.R.dec1(c1.total) > xdecimales_mon)
                             return "@@Total tiene mas  decimales  que permitidos por " + c1.moneda + "  d=" + xdecimales_mon.ToString();
 
-                        if (lib_r.XmlHelper.dec1(c1.totIMPUreten) > xdecimales_mon)
+                        if (lib_r.R.dec1(c1.totIMPUreten) > xdecimales_mon)
                             return "@@Total Impuestos retenidos  tiene mas  decimales  que permitidos por " + c1.moneda + "  d=" + xdecimales_mon.ToString();
 
-                        if (lib_r.XmlHelper.dec1(c1.totIMPUtras) > xdecimales_mon)
+                        if (lib_r.R.dec1(c1.totIMPUtras) > xdecimales_mon)
                             return "@@Total Impuestos trasladados tiene mas  decimales  que permitidos por " + c1.moneda + "  d=" + xdecimales_mon.ToString();
                     }
 
@@ -121,40 +121,40 @@ namespace solvolor.Clases
                     c.Append("\" ");
 
                     // Optional attributes are omitted when their text is empty, instead of being
-                    // written as empty values. Free-text values go through XmlHelper.b before they
+                    // written as empty values. Free-text values go through R.b before they
                     // are appended.
                     if (c1.serie != "")
                     {
                         c.Append("Serie=\"");
-                        c.Append(lib_r.XmlHelper.b(c1.serie));
+                        c.Append(lib_r.R.b(c1.serie));
                         c.Append("\" ");
                     }
 
                     if (c1.folio != "")
                     {
                         c.Append("Folio=\"");
-                        c.Append(lib_r.XmlHelper.b(c1.folio));
+                        c.Append(lib_r.R.b(c1.folio));
                         c.Append("\" ");
                     }
 
                     c.Append("Fecha=\"");
-                    // The date is written through XmlHelper.fecha_xml, not DateTime.ToString, so
+                    // The date is written through R.fecha_xml, not DateTime.ToString, so
                     // the text does not depend on the current culture.
-                    c.Append(lib_r.XmlHelper.fecha_xml(c1.fecha));
+                    c.Append(lib_r.R.fecha_xml(c1.fecha));
                     c.Append("\" ");
 
 
                     if (c1.forma_pago != "")
                     {
                         c.Append("FormaPago=\"");
-                        c.Append(lib_r.XmlHelper.b(c1.forma_pago));
+                        c.Append(lib_r.R.b(c1.forma_pago));
                         c.Append("\" ");
                     }
 
                     if (c1.cond_pago != "")
                     {
                         c.Append("CondicionesDePago=\"");
-                        c.Append(lib_r.XmlHelper.b(c1.cond_pago));
+                        c.Append(lib_r.R.b(c1.cond_pago));
                         c.Append("\" ");
                     }
 
@@ -162,7 +162,7 @@ namespace solvolor.Clases
                     if (c1.metodo_pago != "")
                     {
                         c.Append("MetodoPago=\"");
-                        c.Append(lib_r.XmlHelper.b(c1.metodo_pago));
+                        c.Append(lib_r.R.b(c1.metodo_pago));
                         c.Append("\" ");
                     }
 
@@ -197,14 +197,14 @@ namespace solvolor.Clases
                     if (c1.moneda != "")
                     {
                         c.Append("Moneda=\"");
-                        c.Append(lib_r.XmlHelper.b(c1.moneda));
+                        c.Append(lib_r.R.b(c1.moneda));
                         c.Append("\" ");
                     }
 
                     if (c1.lugar_expedicion != "")
                     {
                         c.Append("LugarExpedicion=\"");
-                        c.Append(lib_r.XmlHelper.b(c1.lugar_expedicion));
+                        c.Append(lib_r.R.b(c1.lugar_expedicion));
                         c.Append("\" ");
                     }
 
@@ -301,13 +301,13 @@ namespace solvolor.Clases
 
                     //emisor
                     c.Append("<cfdi:Emisor Rfc=\"");
-                    // The emitter's RFC and Nombre are escaped through XmlHelper.b. RegimenFiscal
+                    // The emitter's RFC and Nombre are escaped through R.b. RegimenFiscal
                     // is written raw. verifica limits it to three characters found in the catalog.
-                    c.Append(lib_r.XmlHelper.b(c1.emisor_rfc));
+                    c.Append(lib_r.R.b(c1.emisor_rfc));
                     c.Append("\" ");
 
                     c.Append("Nombre=\"");
-                    c.Append(lib_r.XmlHelper.b(c1.emisor_nombre));
+                    c.Append(lib_r.R.b(c1.emisor_nombre));
                     c.Append("\" ");
 
                     c.Append("RegimenFiscal=\"");
@@ -328,11 +328,11 @@ namespace solvolor.Clases
                     c.Append("<cfdi:Receptor Rfc=\"");
                     // Receptor attributes start with a space on top of the previous trailing
                     // space. The double spaces are harmless inside the tag.
-                    c.Append(lib_r.XmlHelper.b(c1.receptor_rfc));
+                    c.Append(lib_r.R.b(c1.receptor_rfc));
                     c.Append("\" ");
 
                     c.Append(" Nombre=\"");
-                    c.Append(lib_r.XmlHelper.b(c1.receptor_nombre));
+                    c.Append(lib_r.R.b(c1.receptor_nombre));
                     c.Append("\" ");
 
                     c.Append(" UsoCFDI=\"");
@@ -378,11 +378,11 @@ namespace solvolor.Clases
                     foreach (Cfdi40Models.Concepto40 c2 in c1.conceptos)
                     {
                         // A quantity of exactly 1 is written as "1". Any other value goes through
-                        // InputValidator.dToStr.
+                        // Q.dToStr.
                         if (c2.cantidad == 1)
                             cant = "1";
                         else
-                            cant = lib_q.InputValidator.dToStr(c2.cantidad);
+                            cant = lib_q.Q.dToStr(c2.cantidad);
 
                         c.Append("<cfdi:Concepto Cantidad=\"");
                         c.Append(cant);
@@ -401,7 +401,7 @@ namespace solvolor.Clases
                         if (c2.unidad != "")
                         {
                             c.Append("Unidad=\"");
-                            c.Append(lib_r.XmlHelper.b(c2.unidad));
+                            c.Append(lib_r.R.b(c2.unidad));
                             c.Append("\" ");
                         }
 
@@ -414,17 +414,17 @@ namespace solvolor.Clases
                         if (c2.noIdentificacion != "")
                         {
                             c.Append("NoIdentificacion=\"");
-                            c.Append(lib_r.XmlHelper.b(c2.noIdentificacion));
+                            c.Append(lib_r.R.b(c2.noIdentificacion));
                             c.Append("\" ");
                         }
 
                         c.Append("Descripcion=\"");
-                        c.Append(lib_r.XmlHelper.b(c2.descripcion));
+                        c.Append(lib_r.R.b(c2.descripcion));
                         c.Append("\" ");
 
 
                         //decimales del valor unitario, maximo 6
-                        xDecCant = lib_r.XmlHelper.dec1(c2.valorUnitario);
+                        xDecCant = lib_r.R.dec1(c2.valorUnitario);
                         if (xDecCant > 6) xDecCant = 6;
                         ximporte = importeMon(c2.valorUnitario, xDecCant);
 
@@ -440,8 +440,8 @@ namespace solvolor.Clases
                         // widened to Descuento's count. For example, importe 100.5 (1 decimal) and
                         // descuento 0.125 (3 decimals) give Importe="100.500" and
                         // Descuento="0.125".
-                        xDecImporte = lib_r.XmlHelper.dec1(c2.importe);
-                        xDecDescuento = lib_r.XmlHelper.dec1(c2.descuento);
+                        xDecImporte = lib_r.R.dec1(c2.importe);
+                        xDecDescuento = lib_r.R.dec1(c2.descuento);
                         if (xDecImporte > 6) xDecImporte = 6;   //recorte max
                         if (xDecDescuento > 6) xDecDescuento = 6;
 
@@ -508,10 +508,10 @@ namespace solvolor.Clases
                         }
 
                         //cuenta_predial
-                        if (lib_r.XmlHelper.b(c2.predial) != "")
+                        if (lib_r.R.b(c2.predial) != "")
                         {
                             c.Append("<cfdi:CuentaPredial Numero=\"");
-                            c.Append(lib_r.XmlHelper.b(c2.predial));
+                            c.Append(lib_r.R.b(c2.predial));
                             c.Append("\" />\n");
                         }
 
@@ -563,7 +563,7 @@ namespace solvolor.Clases
                 {
                     // The type must be one of I, E, T, P or N. Checks further down depend on this
                     // letter.
-                    if (!lib_q.InputValidator.dentro(cm1.tipo, "I,E,T,P,N"))
+                    if (!lib_q.Q.dentro(cm1.tipo, "I,E,T,P,N"))
                     {
                         return "TipoComprobante Invalido:" + cm1.tipo;
                     }
@@ -583,7 +583,7 @@ namespace solvolor.Clases
                         return "Fecha Comprobante invalida";
                     }
 
-                    if ((cm1.metodo_pago != "") && (lib_q.InputValidator.dentro(cm1.metodo_pago, "PUE,PPD") == false))
+                    if ((cm1.metodo_pago != "") && (lib_q.Q.dentro(cm1.metodo_pago, "PUE,PPD") == false))
                     {
                         return "MetodoPago invalido";
                     }
@@ -639,7 +639,7 @@ namespace solvolor.Clases
 
                     // LugarExpedicion must be a five-character numeric postal code, such as 06600.
                     // Catalog membership is only checked when valida_cat is set.
-                    if (cm1.lugar_expedicion == "" || lib_q.InputValidator.es_num(cm1.lugar_expedicion) == false || cm1.lugar_expedicion.Length != 5)
+                    if (cm1.lugar_expedicion == "" || lib_q.Q.es_num(cm1.lugar_expedicion) == false || cm1.lugar_expedicion.Length != 5)
                     {
                         return "LugarExpedicion es el Codigo Postal";
                     }
@@ -649,18 +649,18 @@ namespace solvolor.Clases
                         return "El valor del atributo LugarExpedicion no cumple con un valor del catalogo c_CodigoPostal";
                     }
 
-                    if (lib_q.InputValidator.dentro(cm1.tipo, "T,P,N") && cm1.cond_pago != "")
+                    if (lib_q.Q.dentro(cm1.tipo, "T,P,N") && cm1.cond_pago != "")
                     {
                         return "Se debe omitir el atributo CondicionesDePago cuando el TipoDeComprobante es T, P o N.";
                     }
 
-                    if (lib_q.InputValidator.dentro(cm1.tipo, "T,P"))
+                    if (lib_q.Q.dentro(cm1.tipo, "T,P"))
                     {
                         if (cm1.forma_pago != "") { return "Se debe omitir los atributos FormaPago cuando el TipoDeComprobante es T o P."; }
                         if (cm1.metodo_pago != "") { return "Se debe omitir los atributos MetodoPago cuando el TipoDeComprobante es T o P."; }
 
                     }
-                    if (lib_q.InputValidator.dentro(cm1.tipo, "I,E") && cm1.metodo_pago == "")
+                    if (lib_q.Q.dentro(cm1.tipo, "I,E") && cm1.metodo_pago == "")
                     {
                         return "MetodoPago vacio con TipoDeComprobante es I o E.";
                     }
@@ -716,19 +716,19 @@ namespace solvolor.Clases
                     // valida que los importes tengan la cantidad de decimales que ampara la moneda
 
 
-                    if (lib_r.XmlHelper.dec1(cm1.subtotal) > xdecimales_mon)
+                    if (lib_r.R.dec1(cm1.subtotal) > xdecimales_mon)
                         return "Subtotal tiene mas decimales que permitidos por " + cm1.moneda;
 
-                    if (lib_r.XmlHelper.dec1(cm1.descuento) > xdecimales_mon)
+                    if (lib_r.R.dec1(cm1.descuento) > xdecimales_mon)
                         return "Descuento tiene mas decimales que permitidos por " + cm1.moneda;
 
-                    if (lib_r.XmlHelper.dec1(cm1.total) > xdecimales_mon)
+                    if (lib_r.R.dec1(cm1.total) > xdecimales_mon)
                         return "Total tiene mas  decimales  que permitidos por " + cm1.moneda;
 
-                    if (lib_r.XmlHelper.dec1(cm1.totIMPUreten) > xdecimales_mon)
+                    if (lib_r.R.dec1(cm1.totIMPUreten) > xdecimales_mon)
                         return "Total Impuestos retenidos  tiene mas  decimales  que permitidos por " + cm1.moneda;
 
-                    if (lib_r.XmlHelper.dec1(cm1.totIMPUtras) > xdecimales_mon)
+                    if (lib_r.R.dec1(cm1.totIMPUtras) > xdecimales_mon)
                         return "Total Impuestos trasladados tiene mas  decimales  que permitidos por " + cm1.moneda;
 
                     //Valida regimen fiscal
@@ -803,7 +803,7 @@ namespace solvolor.Clases
                         // countries are only checked for presence.
                         if (cm1.receptor_residenciaFiscal == "USA" || cm1.receptor_residenciaFiscal == "CAN")
                         {
-                            if ((lib_r.XmlHelper.valida_expReg("[0-9]{9}", cm1.receptor_numRegIdTrib) == false))
+                            if ((lib_r.R.valida_expReg("[0-9]{9}", cm1.receptor_numRegIdTrib) == false))
                                 return "Receptor:NumRegIdTrib no cumple con el patrón publicado en la columna \"Formato de registro de identidad tributaria\" del país";
                         }
                     }
@@ -896,7 +896,7 @@ namespace solvolor.Clases
                             // An empty uuidRel passes this loop.
                             foreach (char c in vUUID)
                             {
-                                if (!lib_r.XmlHelper.valida_uuid(c.ToString()))
+                                if (!lib_r.R.valida_uuid(c.ToString()))
                                     return "UUID en Relacionados invalida: " + c.ToString();
                             }
                         }
@@ -964,17 +964,17 @@ namespace solvolor.Clases
 
                         // Line amounts may carry up to 6 decimals, which matches the cap genXml
                         // applies when formatting them.
-                        if (lib_r.XmlHelper.dec1(c2.valorUnitario) > 6)
+                        if (lib_r.R.dec1(c2.valorUnitario) > 6)
                         {
                             return "Partida: " + c2.partida.ToString() + " ValorUnitario mas de 6 decimales";
                         }
 
-                        if (lib_r.XmlHelper.dec1(c2.importe) > 6)
+                        if (lib_r.R.dec1(c2.importe) > 6)
                         {
                             return "Partida: " + c2.partida.ToString() + " Importe mas decimales de los permitidos " + cm1.moneda + "  " + xdecimales_mon.ToString();
                         }
 
-                        if (lib_q.InputValidator.dentro(cm1.tipo,"T,P") && c2.descuento > 0)
+                        if (lib_q.Q.dentro(cm1.tipo,"T,P") && c2.descuento > 0)
                         {
                             return "Partida: " + c2.partida.ToString() + " tiene Descuento y es TipoDeComprobante T o P";
                         }
@@ -1043,19 +1043,19 @@ namespace solvolor.Clases
                     c.Append(" FechaPago=\"");
                     // Dates are written as aaaa-mm-dd, for example 2023-01-15. Days paid use the
                     // integer picture zzzz and are trimmed.
-                    c.Append(lib_q.InputValidator.editf(nom.FechaPago, "aaaa-mm-dd"));
+                    c.Append(lib_q.Q.editf(nom.FechaPago, "aaaa-mm-dd"));
                     c.Append("\" ");
 
                     c.Append(" FechaInicialPago=\"");
-                    c.Append(lib_q.InputValidator.editf(nom.FechaInicialPago, "aaaa-mm-dd"));
+                    c.Append(lib_q.Q.editf(nom.FechaInicialPago, "aaaa-mm-dd"));
                     c.Append("\" ");
 
                     c.Append(" FechaFinalPago=\"");
-                    c.Append(lib_q.InputValidator.editf(nom.FechaFinalPago, "aaaa-mm-dd"));
+                    c.Append(lib_q.Q.editf(nom.FechaFinalPago, "aaaa-mm-dd"));
                     c.Append("\" ");
 
                     c.Append(" NumDiasPagados=\"");
-                    c.Append(lib_q.InputValidator.editn(nom.NumDiasPagados, "zzzz").Trim());
+                    c.Append(lib_q.Q.editn(nom.NumDiasPagados, "zzzz").Trim());
                     c.Append("\" ");
 
                     // TotalPercepciones and TotalDeducciones are written only when positive. Zero
@@ -1090,21 +1090,21 @@ namespace solvolor.Clases
                     if (nom.EmisorCurp != "")
                     {
                         c.Append(" Curp=\"");
-                        c.Append(lib_r.XmlHelper.b(nom.EmisorCurp));
+                        c.Append(lib_r.R.b(nom.EmisorCurp));
                         c.Append("\" ");
                     }
 
                     if (nom.RegistroPatronal != "")
                     {
                         c.Append(" RegistroPatronal=\"");
-                        c.Append(lib_r.XmlHelper.b(nom.RegistroPatronal));
+                        c.Append(lib_r.R.b(nom.RegistroPatronal));
                         c.Append("\" ");
                     }
 
                     if (nom.RfcPatronOrigen != "")
                     {
                         c.Append(" RfcPatronOrigen=\"");
-                        c.Append(lib_r.XmlHelper.b(nom.RfcPatronOrigen));
+                        c.Append(lib_r.R.b(nom.RfcPatronOrigen));
                         c.Append("\" ");
                     }
 
@@ -1134,13 +1134,13 @@ namespace solvolor.Clases
                     //nomina12:Receptor
                     c.Append("<nomina12:Receptor ");
                     c.Append(" Curp=\"");
-                    c.Append(lib_r.XmlHelper.b(nom.CURP));
+                    c.Append(lib_r.R.b(nom.CURP));
                     c.Append("\" ");
 
                     if (nom.NumSeguridadSocial != "")
                     {
                         c.Append(" NumSeguridadSocial=\"");
-                        c.Append(lib_r.XmlHelper.b(nom.NumSeguridadSocial));
+                        c.Append(lib_r.R.b(nom.NumSeguridadSocial));
                         c.Append("\" ");
                     }
 
@@ -1149,7 +1149,7 @@ namespace solvolor.Clases
                     if (nom.FechaInicioRelLaboral != new DateTime(1900, 01, 01))
                     {
                         c.Append(" FechaInicioRelLaboral=\"");
-                        c.Append(lib_q.InputValidator.editf(nom.FechaInicioRelLaboral, "aaaa-mm-dd"));
+                        c.Append(lib_q.Q.editf(nom.FechaInicioRelLaboral, "aaaa-mm-dd"));
                         c.Append("\" ");
                     }
 
@@ -1187,20 +1187,20 @@ namespace solvolor.Clases
                     c.Append("\" ");
 
                     c.Append(" NumEmpleado=\"");
-                    c.Append(lib_r.XmlHelper.b(nom.NumEmpleado));
+                    c.Append(lib_r.R.b(nom.NumEmpleado));
                     c.Append("\" ");
 
                     if (nom.Departamento != "")
                     {
                         c.Append(" Departamento=\"");
-                        c.Append(lib_r.XmlHelper.b(nom.Departamento));
+                        c.Append(lib_r.R.b(nom.Departamento));
                         c.Append("\" ");
                     }
 
                     if (nom.Puesto != "")
                     {
                         c.Append(" Puesto=\"");
-                        c.Append(lib_r.XmlHelper.b(nom.Puesto));
+                        c.Append(lib_r.R.b(nom.Puesto));
                         c.Append("\" ");
                     }
 
@@ -1256,13 +1256,13 @@ namespace solvolor.Clases
                         foreach (ef40Comple.eSubContratacion12 z1 in nom.subcontratacion)
                         {
                             c.Append(" <nomina12:SubContratacion RfcLabora=\"");
-                            c.Append(lib_r.XmlHelper.b(z1.RfcLabora));
+                            c.Append(lib_r.R.b(z1.RfcLabora));
                             c.Append("\" ");
 
                             c.Append(" PorcentajeTiempo=\"");
                             // The percentage is written with up to three decimals, for example 50
                             // as "50.000".
-                            c.Append(lib_q.InputValidator.editn(z1.PorcentajeTiempo, "zz9.999").Trim());
+                            c.Append(lib_q.Q.editn(z1.PorcentajeTiempo, "zz9.999").Trim());
                             c.Append("\" />\n");
                         }
                     }
@@ -1344,10 +1344,10 @@ namespace solvolor.Clases
                             c.Append("<nomina12:Percepcion TipoPercepcion=\"");
                             c.Append(p.TipoPercepcion);
                             c.Append("\" Clave=\"");
-                            c.Append(lib_r.XmlHelper.b(p.Clave));
+                            c.Append(lib_r.R.b(p.Clave));
 
                             c.Append("\" Concepto=\"");
-                            c.Append(lib_r.XmlHelper.b(p.Concepto));
+                            c.Append(lib_r.R.b(p.Concepto));
 
                             c.Append("\" ImporteGravado=\"");
                             c.Append(p.ImporteGravado.ToString());
@@ -1384,11 +1384,11 @@ namespace solvolor.Clases
                                     foreach (ef40Comple.eHorasExtra12 h in p.horasExtra)
                                     {
                                         c.Append("<nomina12:HorasExtra Dias=\"");
-                                        c.Append(lib_q.InputValidator.editn(h.Dias, "zzzz").Trim());
+                                        c.Append(lib_q.Q.editn(h.Dias, "zzzz").Trim());
                                         c.Append("\" TipoHoras=\"");
                                         c.Append(h.TipoHoras);
                                         c.Append("\" HorasExtra=\"");
-                                        c.Append(lib_q.InputValidator.editn(h.HorasExtra, "zzzz").Trim());
+                                        c.Append(lib_q.Q.editn(h.HorasExtra, "zzzz").Trim());
                                         c.Append("\" ImportePagado=\"");
                                         c.Append(h.ImportePagado.ToString());
                                         c.Append("\" />\n");
@@ -1512,10 +1512,10 @@ namespace solvolor.Clases
                             c.Append("<nomina12:Deduccion TipoDeduccion=\"");
                             c.Append(d.TipoDeduccion);
                             c.Append("\" Clave=\"");
-                            c.Append(lib_r.XmlHelper.b(d.Clave));
+                            c.Append(lib_r.R.b(d.Clave));
 
                             c.Append("\" Concepto=\"");
-                            c.Append(lib_r.XmlHelper.b(d.Concepto));
+                            c.Append(lib_r.R.b(d.Concepto));
 
                             c.Append("\" Importe=\"");
                             c.Append(d.Importe.ToString());
@@ -1552,10 +1552,10 @@ namespace solvolor.Clases
                             c.Append(o.TipoOtroPago);
 
                             c.Append("\" Clave=\"");
-                            c.Append(lib_r.XmlHelper.b(o.Clave));
+                            c.Append(lib_r.R.b(o.Clave));
 
                             c.Append("\" Concepto=\"");
-                            c.Append(lib_r.XmlHelper.b(o.Concepto));
+                            c.Append(lib_r.R.b(o.Concepto));
 
                             c.Append("\" Importe=\"");
                             c.Append(o.Importe.ToString());
@@ -1583,7 +1583,7 @@ namespace solvolor.Clases
                                     c.Append("\" ");
 
                                     c.Append(" Año=\"");
-                                    c.Append(lib_q.InputValidator.editn(c1.Ano, "zzzz").Trim());
+                                    c.Append(lib_q.Q.editn(c1.Ano, "zzzz").Trim());
                                     c.Append("\" ");
 
 
@@ -1612,7 +1612,7 @@ namespace solvolor.Clases
                         foreach (ef40Comple.eIncapacidad12 f in nom.incapacidades)
                         { 
                             c.Append("<nomina12:Incapacidad DiasIncapacidad=\"");
-                            c.Append(lib_q.InputValidator.editn(f.DiasIncapacidad, "zzzz").Trim());
+                            c.Append(lib_q.Q.editn(f.DiasIncapacidad, "zzzz").Trim());
                                                     
                             c.Append("\" TipoIncapacidad=\"");
                             c.Append(f.TipoIncapacidad);
@@ -1651,62 +1651,62 @@ namespace solvolor.Clases
                 if (d1.calle != "")
                 {
                     c.Append(" calle=\"");
-                    c.Append(lib_r.XmlHelper.b(d1.calle));
+                    c.Append(lib_r.R.b(d1.calle));
                     c.Append("\"");
                 }
                 if (d1.noExterior != "")
                 {
                     c.Append(" noExterior=\"");
-                    c.Append(lib_r.XmlHelper.b(d1.noExterior));
+                    c.Append(lib_r.R.b(d1.noExterior));
                     c.Append("\"");
                 }
 
                 if (d1.noInterior != "")
                 {
                     c.Append(" noInterior=\"");
-                    c.Append(lib_r.XmlHelper.b(d1.noInterior));
+                    c.Append(lib_r.R.b(d1.noInterior));
                     c.Append("\"");
                 }
 
                 if (d1.colonia != "")
                 {
                     c.Append(" colonia=\"");
-                    c.Append(lib_r.XmlHelper.b(d1.colonia));
+                    c.Append(lib_r.R.b(d1.colonia));
                     c.Append("\"");
                 }
 
                 if (d1.localidad != "")
                 {
                     c.Append(" localidad=\"");
-                    c.Append(lib_r.XmlHelper.b(d1.localidad));
+                    c.Append(lib_r.R.b(d1.localidad));
                     c.Append("\"");
                 }
 
                 if (d1.referencia != "")
                 {
                     c.Append(" referencia=\"");
-                    c.Append(lib_r.XmlHelper.b(d1.referencia));
+                    c.Append(lib_r.R.b(d1.referencia));
                     c.Append("\"");
                 }
 
                 if (d1.municipio != "")
                 {
                     c.Append(" municipio=\"");
-                    c.Append(lib_r.XmlHelper.b(d1.municipio));
+                    c.Append(lib_r.R.b(d1.municipio));
                     c.Append("\"");
                 }
 
                 if (d1.estado != "")
                 {
                     c.Append(" estado=\"");
-                    c.Append(lib_r.XmlHelper.b(d1.estado));
+                    c.Append(lib_r.R.b(d1.estado));
                     c.Append("\"");
                 }
 
                 if (d1.pais != "")
                 {
                     c.Append(" pais=\"");
-                    c.Append(lib_r.XmlHelper.b(d1.pais));
+                    c.Append(lib_r.R.b(d1.pais));
                     c.Append("\"");
 
                 }
@@ -1714,7 +1714,7 @@ namespace solvolor.Clases
                 if (d1.cp != "")
                 {
                     c.Append(" codigoPostal=\"");
-                    c.Append(lib_r.XmlHelper.b(d1.cp));
+                    c.Append(lib_r.R.b(d1.cp));
                     c.Append("\"");
                 }
 

@@ -15,9 +15,9 @@ namespace solvolor.Clases { //solvolor.Clases
                     //http://msdn.microsoft.com/es-es/library/system.xml.xsl.xslcompiledtransform.aspx
                     var transform = new XslCompiledTransform();
 
-                    // The stylesheet is a precompiled type, so no stylesheet file is read at run
+                    // The stylesheet is embedded in the assembly, so no stylesheet file is read at run
                     // time.
-                    transform.Load(typeof(cadenaoriginal_4_0));
+                    transform.Load(XmlReader.Create(typeof(cfdi40Xslt).Assembly.GetManifestResourceStream("cadenaoriginal_4_0.xslt")));
 
                     // load the input xml
                     XmlReader input = new XmlTextReader(new StringReader(doc)) { XmlResolver = null };

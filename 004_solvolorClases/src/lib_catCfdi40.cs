@@ -43,7 +43,7 @@ namespace solvolor.Clases
             return false;
           return true;
         }
-        if (InputValidator.dentro(cve, "628,629,630"))
+        if (Q.dentro(cve, "628,629,630"))
         {
           if (f1 < new DateTime(2024, 1, 1))
             return false;
@@ -89,7 +89,7 @@ namespace solvolor.Clases
       }
       public static string valida_moneda(string mon1)
       {
-        if (lib_cat40SL.SqliteCatalog.HasPositiveCount("catMon", "select count(*) as m from monedas where mon_clave=" + InputValidator.sql(mon1), "m"))
+        if (lib_cat40SL.SqliteCatalog.HasPositiveCount("catMon", "select count(*) as m from monedas where mon_clave=" + Q.sql(mon1), "m"))
           return "";
         return "No hay Moneda " + mon1;
       }
@@ -101,7 +101,7 @@ namespace solvolor.Clases
       {
         string err = "";
         int dec;
-        err = lib_cat40SL.SqliteCatalog.ReadInt("catMon", "select mon_decimal from monedas where mon_clave=" + InputValidator.sql(mon1), "mon_decimal", out dec);
+        err = lib_cat40SL.SqliteCatalog.ReadInt("catMon", "select mon_decimal from monedas where mon_clave=" + Q.sql(mon1), "mon_decimal", out dec);
         if (err != "")
         {
           log("decimales_mon " + mon1 + "  " + err + "  v=" + dec.ToString());
@@ -118,7 +118,7 @@ namespace solvolor.Clases
       {
         string err = "";
         int dec;
-        err = lib_cat40SL.SqliteCatalog.ReadInt("catMon", "select mon_variacion from monedas where mon_clave=" + InputValidator.sql(mon1), "mon_variacion", out dec);
+        err = lib_cat40SL.SqliteCatalog.ReadInt("catMon", "select mon_variacion from monedas where mon_clave=" + Q.sql(mon1), "mon_variacion", out dec);
         if (err != "")
         {
           log("mon_variacion " + mon1 + "  " + err + "   v=" + dec.ToString());
@@ -139,13 +139,13 @@ namespace solvolor.Clases
         String err = "";
 
         String sql;
-        sql = "select tc_valor from tiposcambio where tc_moneda1=" + InputValidator.sql(monedaIn) + " order by tc_fecha desc limit 1";
+        sql = "select tc_valor from tiposcambio where tc_moneda1=" + Q.sql(monedaIn) + " order by tc_fecha desc limit 1";
         err = lib_cat40SL.SqliteCatalog.leeDec("catTC", sql, "tc_valor", out val);
         tcOut = val;
 
         if (err != "")
         {
-          log("get_tc Sqlite mon=" + monedaIn + " fch=" + InputValidator.editf(fecha, "aaaa-mm-dd") + "  d1=" + val.ToString() + "   err=" + err);
+          log("get_tc Sqlite mon=" + monedaIn + " fch=" + Q.editf(fecha, "aaaa-mm-dd") + "  d1=" + val.ToString() + "   err=" + err);
           if (monedaIn == "MXN") tcOut = 1;
           if (monedaIn == "USD") tcOut = 19;
         }
@@ -171,7 +171,7 @@ namespace solvolor.Clases
         decimal tca = get_tc(moneda, fecha);
         if (tca <= 0)
         {
-          log("validaTC getTC mon=" + moneda + "  " + InputValidator.editf(fecha, "aaaa-mm-dd") + "  tc CERO");
+          log("validaTC getTC mon=" + moneda + "  " + Q.editf(fecha, "aaaa-mm-dd") + "  tc CERO");
           return false;
         }
         decimal mas = tca * (1 + porc);
@@ -196,7 +196,7 @@ namespace solvolor.Clases
           if (vv[1].Length != 6)
             return false;
         }
-        dec = InputValidator.tod(TasaOCuota);
+        dec = Q.tod(TasaOCuota);
         if (Impuesto == "001") // ISR
         {
           if (tipo == "T")
@@ -273,13 +273,13 @@ namespace solvolor.Clases
       {
         if (rfc.Length == 12)
         {
-          if (InputValidator.dentro(uso, "G01,G02,G03,I01,I02,I03,I04,I05,I06,I07,I08,CP01,S01"))
+          if (Q.dentro(uso, "G01,G02,G03,I01,I02,I03,I04,I05,I06,I07,I08,CP01,S01"))
             return true;
           return false;
         }
         if (rfc.Length == 13)
         {
-          if (InputValidator.dentro(uso, "G01,G02,G03,I01,I02,I03,I04,I05,I06,I07,I08,D01,D02,D03,D04,D05,D06,D07,D08,D09,D10,CP01,CN01,S01"))
+          if (Q.dentro(uso, "G01,G02,G03,I01,I02,I03,I04,I05,I06,I07,I08,D01,D02,D03,D04,D05,D06,D07,D08,D09,D10,CP01,CN01,S01"))
             return true;
           return false;
         }
@@ -307,7 +307,7 @@ namespace solvolor.Clases
             return "CRP211 El campo NomBancoOrdExt se debe registrar.";
         }
 
-        if (InputValidator.dentro(Fpago, "01,08,12,13,14,15,17,23,24,25,26,27"))
+        if (Q.dentro(Fpago, "01,08,12,13,14,15,17,23,24,25,26,27"))
         {
           if (RfcEmisorCtaOrd != "")
             return "CRP238 El campo RfcEmisorCtaOrd no se debe registrar.";
@@ -320,11 +320,11 @@ namespace solvolor.Clases
           if (CtaBeneficiario != "")
             return "CRP215 El campo CtaBeneficiario no se debe registrar.";
         }
-        if (InputValidator.dentro(Fpago, "02,03,04,05,06,28,29,99") && CtaOrdenante != "")
+        if (Q.dentro(Fpago, "02,03,04,05,06,28,29,99") && CtaOrdenante != "")
         {
           if (Fpago == "02")
           {
-            if (!InputValidator.es_num(CtaOrdenante))
+            if (!Q.es_num(CtaOrdenante))
               return "CRP213 El campo CtaOrdenante no cumple con el patrón requerido, no es numerico";
             // The length check accepts 11 or 18 digits, while the message lists 10, 16 and 18.
             if (CtaOrdenante.Length != 11 && CtaOrdenante.Length != 18)
@@ -332,23 +332,23 @@ namespace solvolor.Clases
           }
           if (Fpago == "03")
           {
-            if (!InputValidator.es_num(CtaOrdenante))
+            if (!Q.es_num(CtaOrdenante))
               return "CRP213 El campo CtaOrdenante no cumple con el patrón requerido, no es numerico";
             if (CtaOrdenante.Length != 10 && CtaOrdenante.Length != 16 && CtaOrdenante.Length != 18)
               return "CRP213 El campo CtaOrdenante no cumple con el patrón requerido, long solo 10,16,18";
           }
-          if (Fpago == "04" && !lib_r.XmlHelper.valida_expReg("[0-9]{16}", CtaOrdenante))
+          if (Fpago == "04" && !lib_r.R.valida_expReg("[0-9]{16}", CtaOrdenante))
             return "CRP213 El campo CtaOrdenante no cumple con el patrón requerido.";
 
-          if (Fpago == "05" && !lib_r.XmlHelper.valida_expReg("[0-9]{10,11}|[0-9]{15,16}|[0-9]{18}|[A-Z0-9_]{10,50}", CtaOrdenante))
+          if (Fpago == "05" && !lib_r.R.valida_expReg("[0-9]{10,11}|[0-9]{15,16}|[0-9]{18}|[A-Z0-9_]{10,50}", CtaOrdenante))
             return "CRP213 El campo CtaOrdenante no cumple con el patrón requerido.";
 
-          if (Fpago == "06" && !lib_r.XmlHelper.valida_expReg("[0-9]{10}", CtaOrdenante))
+          if (Fpago == "06" && !lib_r.R.valida_expReg("[0-9]{10}", CtaOrdenante))
             return "CRP213 El campo CtaOrdenante no cumple con el patrón requerido.";
 
-          if (Fpago == "28" && !lib_r.XmlHelper.valida_expReg("[0-9]{16}", CtaOrdenante))
+          if (Fpago == "28" && !lib_r.R.valida_expReg("[0-9]{16}", CtaOrdenante))
             return "CRP213 El campo CtaOrdenante no cumple con el patrón requerido.";
-          if (Fpago == "29" && !lib_r.XmlHelper.valida_expReg("[0-9]{15,16}", CtaOrdenante))
+          if (Fpago == "29" && !lib_r.R.valida_expReg("[0-9]{15,16}", CtaOrdenante))
             return "CRP213 El campo CtaOrdenante no cumple con el patrón requerido.";
         }
 
@@ -364,19 +364,19 @@ namespace solvolor.Clases
         {
           if (Fpago == "03" )
           {
-            if (!InputValidator.es_num(CtaBeneficiario))
+            if (!Q.es_num(CtaBeneficiario))
               return "CRP239 El campo CtaBeneficiario no cumple con el patrón requerido.";
             if (CtaBeneficiario.Length!=10 && CtaBeneficiario.Length != 18)
               return "CRP239 El campo CtaBeneficiario no cumple con el patrón requerido.";
           }
           else
           {
-            if (!lib_r.XmlHelper.valida_expReg("[0-9]{10,11}|[0-9]{15,16}|[0-9]{18}|[A-Z0-9_]{10,50}", CtaBeneficiario))
+            if (!lib_r.R.valida_expReg("[0-9]{10,11}|[0-9]{15,16}|[0-9]{18}|[A-Z0-9_]{10,50}", CtaBeneficiario))
               return "CRP239 El campo CtaBeneficiario no cumple con el patrón requerido.";
           }
         }
 
-        if (InputValidator.dentro(Fpago, "05,06"))
+        if (Q.dentro(Fpago, "05,06"))
         {
           if (NomBancoOrdExt != "")
             return "CRP999 Pago:NomBancoOrdExt no se debe registrar para FormaDePago 05 y 06";
@@ -401,7 +401,7 @@ namespace solvolor.Clases
         lleva_ieps = "opcional";
         lleva_compl = "";
         compl_opcional = true;
-        bool existe = lib_cat40SL.SqliteCatalog.HasPositiveCount("catProd", "select count(*) as m from prodServ where cp_clave=" + InputValidator.sql(cveProdServ), "m");
+        bool existe = lib_cat40SL.SqliteCatalog.HasPositiveCount("catProd", "select count(*) as m from prodServ where cp_clave=" + Q.sql(cveProdServ), "m");
         if (!existe)
           return "no hay producto " + cveProdServ;
 
@@ -424,7 +424,7 @@ namespace solvolor.Clases
         // The expected layout is: year (2 digits), two spaces, customs office (2), two spaces,
         // patente (4), two spaces, then 7 digits. The Substring offsets 0, 4 and 8 depend on this
         // spacing.
-        if (!lib_r.XmlHelper.valida_expReg("[0-9]{2}  [0-9]{2}  [0-9]{4}  [0-9]{7}", ped1))
+        if (!lib_r.R.valida_expReg("[0-9]{2}  [0-9]{2}  [0-9]{4}  [0-9]{7}", ped1))
           return "No cumple con Patron de Pedimento";
 
         string anio = "";
@@ -434,7 +434,7 @@ namespace solvolor.Clases
         aduana = ped1.Substring(4, 2);
         patente = ped1.Substring(8, 4);
 
-        int ejer = InputValidator.toi(anio);
+        int ejer = Q.toi(anio);
         int actual = DateTime.Now.Year;
         // The two-digit year must fall within the last ten years of the current year. Example: in
         // 2025, 15 to 25 is accepted. Near a century turn, current%100 minus 10 would not compare
@@ -445,8 +445,8 @@ namespace solvolor.Clases
         if (ejer < actual % 100)
           return "Anio no es mayor igual a 2 digitos de " + DateTime.Now.Year.ToString() + " menos 10";
 
-        ejer = InputValidator.toi(anio) + 2000;
-        if (!lib_cat40SL.SqliteCatalog.HasPositiveCount("catPatAdu", "select count(*) as m from patAdu where pa_aduana=" + InputValidator.sql(aduana) + " and pa_patente=" + InputValidator.sql(patente) + " and pa_ejer=" + InputValidator.sql(ejer), "m"))
+        ejer = Q.toi(anio) + 2000;
+        if (!lib_cat40SL.SqliteCatalog.HasPositiveCount("catPatAdu", "select count(*) as m from patAdu where pa_aduana=" + Q.sql(aduana) + " and pa_patente=" + Q.sql(patente) + " and pa_ejer=" + Q.sql(ejer), "m"))
         {
           return "No hay registro de Aduana=" + aduana + "  Patente=" + patente + "  en " + ejer.ToString();
         }
@@ -462,28 +462,28 @@ namespace solvolor.Clases
         fechaIni = new DateTime(1900, 1, 1);
         fechaFin = new DateTime(1900, 1, 1);
         um1 = "";
-        if (!lib_cat40SL.SqliteCatalog.HasPositiveCount("catComExt", "select count(*) as m from fracciones where frac_num=" + InputValidator.sql(fracc1), "m"))
+        if (!lib_cat40SL.SqliteCatalog.HasPositiveCount("catComExt", "select count(*) as m from fracciones where frac_num=" + Q.sql(fracc1), "m"))
           return false;
 
         string err = "";
         string fch = "";
-        err = lib_cat40SL.SqliteCatalog.leeStr("catComExt", "select frac_um from fracciones where frac_num=" + InputValidator.sql(fracc1), "frac_um", out um1);
+        err = lib_cat40SL.SqliteCatalog.leeStr("catComExt", "select frac_um from fracciones where frac_num=" + Q.sql(fracc1), "frac_um", out um1);
         if (err != "")
           return false;
 
-        err = lib_cat40SL.SqliteCatalog.leeStr("catComExt", "select frac_inicia from fracciones where frac_num=" + InputValidator.sql(fracc1), "frac_inicia", out fch);
+        err = lib_cat40SL.SqliteCatalog.leeStr("catComExt", "select frac_inicia from fracciones where frac_num=" + Q.sql(fracc1), "frac_inicia", out fch);
         if (err != "" || fch == "")
           return false;
 
-        fechaIni = InputValidator.str_dt(fch);
+        fechaIni = Q.str_dt(fch);
         if (fechaIni.Year == 1900)
           return false;
 
-        err = lib_cat40SL.SqliteCatalog.leeStr("catComExt", "select frac_fin from fracciones where frac_num=" + InputValidator.sql(fracc1), "frac_fin", out fch);
+        err = lib_cat40SL.SqliteCatalog.leeStr("catComExt", "select frac_fin from fracciones where frac_num=" + Q.sql(fracc1), "frac_fin", out fch);
         if (err != "" || fch.Trim() == "")
           fechaFin = new DateTime(2100, 1, 1);
         else
-          fechaFin = lib_r.XmlHelper.str_dt2(fch + " 23:59:59");
+          fechaFin = lib_r.R.str_dt2(fch + " 23:59:59");
         if (fechaFin.Year == 1900)
           fechaFin = new DateTime(2100, 1, 1);
         return true;
@@ -504,14 +504,14 @@ namespace solvolor.Clases
 "30180-30189", "30230-30299", "30700-30949", "77000-77099", "77950-77999", "86900-86979"};
         string[] lim;
         int ini, fin;
-        int num = InputValidator.toi(cp);
+        int num = Q.toi(cp);
         foreach (string rango in rangosNorte)
         {
           lim = rango.Split('-');
           if (lim.Length < 2)
             continue;
-          ini = InputValidator.toi(lim[0]);
-          fin = InputValidator.toi(lim[1]);
+          ini = Q.toi(lim[0]);
+          fin = Q.toi(lim[1]);
           if (ini > num)
             continue;
           if (fin < num)
@@ -523,8 +523,8 @@ namespace solvolor.Clases
           lim = rango.Split('-');
           if (lim.Length < 2)
             continue;
-          ini = InputValidator.toi(lim[0]);
-          fin = InputValidator.toi(lim[1]);
+          ini = Q.toi(lim[0]);
+          fin = Q.toi(lim[1]);
           if (ini > num)
             continue;
           if (fin < num)
@@ -535,11 +535,11 @@ namespace solvolor.Clases
       }
       public static bool ProdServIva8(string ClaveProdServ)
       {
-        return lib_cat40SL.SqliteCatalog.HasPositiveCount("ClaveProdServ_EF", "select count(*) as m from ClaveProdServ_EF where ClaveProdServ=" + InputValidator.sql(ClaveProdServ), "m");
+        return lib_cat40SL.SqliteCatalog.HasPositiveCount("ClaveProdServ_EF", "select count(*) as m from ClaveProdServ_EF where ClaveProdServ=" + Q.sql(ClaveProdServ), "m");
       }
       static void log(string buf)
       {
-        string fn = "logCatCfdi33" + InputValidator.editf("aaaa-mm-dd") + ".txt";
+        string fn = "logCatCfdi33" + Q.editf("aaaa-mm-dd") + ".txt";
         savelog(fn, buf);
       }
       /// <summary>
@@ -549,7 +549,7 @@ namespace solvolor.Clases
       {
         try
         {
-          string linea = InputValidator.editf("hh:mm:ss") + "  " + buf + "\n";
+          string linea = Q.editf("hh:mm:ss") + "  " + buf + "\n";
           byte[] bytes = Encoding.UTF8.GetBytes(linea);
           FileStream fs = new FileStream(fn, FileMode.Append, FileAccess.Write, FileShare.Write);
           fs.Write(bytes, 0, bytes.Length);

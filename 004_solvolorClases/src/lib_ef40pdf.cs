@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using lib_pdf;
+using static sellaTimbra40.Clases.lib_pdf;
+using lib_pdf = sellaTimbra40.Clases.lib_pdf;
 using lib_q;
 
 namespace solvolor.Clases {
@@ -224,7 +225,7 @@ namespace solvolor.Clases {
 					i=px.pg_font("Arial",7,"NEGRO","","B");
 					i=px.pg_text(c1.uuid,1510,k+140);
 					i=px.pg_text(c1.serie_sat,1510,k+220);
-					i=px.pg_text(InputValidator.editf(c1.fecha_timbre,"aaaa-mm-dd hh:mm:ss"),1510,k+300);
+					i=px.pg_text(Q.editf(c1.fecha_timbre,"aaaa-mm-dd hh:mm:ss"),1510,k+300);
 
 					t=lib_catEf40.TipoDeComprobanteDesc(c1.tipo);
 					if (cancelada) t+="   Cancelada en SAT";
@@ -249,12 +250,12 @@ namespace solvolor.Clases {
 					paso="4";
 					i=px.pg_font("Arial",7,"NEGRO","","B");
 					i=px.pg_text(c1.lugar_expedicion,70,k);
-					i=px.pg_text(InputValidator.editf(c1.fecha,"aaaa-mm-dd hh:mm:ss"),280,k);
+					i=px.pg_text(Q.editf(c1.fecha,"aaaa-mm-dd hh:mm:ss"),280,k);
 					i=px.pg_text(c1.num_cert,1400,k);
 					i=px.pg_text(c1.moneda,1800,k);
 					// The exchange rate is printed only when positive, so 0 or a negative value
 					// leaves the cell blank.
-					if (c1.tipo_cambio>0) i=px.pg_text(InputValidator.dToStr(c1.tipo_cambio),1950,k);
+					if (c1.tipo_cambio>0) i=px.pg_text(Q.dToStr(c1.tipo_cambio),1950,k);
 					i=px.pg_font("Arial",8,"NEGRO","","B");
 					i=px.pg_text(c1.serie+" "+c1.folio,600,k);
 					paso="5";
@@ -380,7 +381,7 @@ namespace solvolor.Clases {
 					foreach (var o in c1.conceptos) {
 						// z starts as the line count of the quantity cell, then takes the tallest
 						// cell of the row.
-						z=px.pg_text_c(InputValidator.dToStr(o.cantidad),80,k,200);
+						z=px.pg_text_c(Q.dToStr(o.cantidad),80,k,200);
 						ki=px.pg_text_c(o.unidad.ToLower()+"\nsat: "+o.claveUnidad,210,k,350);
 						// Height of the unit cell. It is not an absolute row, yet line 380
 						// compares it against k.
@@ -391,7 +392,7 @@ namespace solvolor.Clases {
 						r+=o.descripcion.Replace("\\n","\n");
 						if (o.predial!="") r=r+"  Predial: "+o.predial+", ";
 						if (o.pedimento!="") r=r+"  Pedimento "+o.pedimento+",  ";
-						if (o.descuento>0) r=r+"  Descuento: "+InputValidator.editn(o.descuento,t2)+",  ";
+						if (o.descuento>0) r=r+"  Descuento: "+Q.editn(o.descuento,t2)+",  ";
 
 						if (o.terceros_rfc!="") {
 							r=r+"Tercero Rfc= "+o.terceros_rfc+"  "+o.terceros_nombre+
@@ -400,9 +401,9 @@ namespace solvolor.Clases {
 						// A negative line count means the wrapped description could not be laid
 						// out. The branch at line 350 reprints it in pre-split chunks.
 						zx=px.pg_text_c(r,370,k,1450);
-						t=InputValidator.editn(o.valorUnitario,t1);
+						t=Q.editn(o.valorUnitario,t1);
 						zv=px.pg_text_d(t,1520,k,1800);
-						zi=px.pg_text_d(InputValidator.editn(o.importe,t2),1810,k,2050);
+						zi=px.pg_text_d(Q.editn(o.importe,t2),1810,k,2050);
 
 						if (ki>z) z=ki;	if (zx>z) z=zx;  if (zv>z) z=zv;  if (zi>z) z=zi;
 						k+=35*z;
@@ -429,7 +430,7 @@ namespace solvolor.Clases {
 							r+=o.descripcion;
 							if (o.predial!="") r=r+"  Predial: "+o.predial;
 							if (o.pedimento!="") r=r+"  Pedimento "+o.pedimento+"   ";
-							if (o.descuento>0) r=r+"  Descuento: "+InputValidator.editn(o.descuento,t2);
+							if (o.descuento>0) r=r+"  Descuento: "+Q.editn(o.descuento,t2);
 							// Breaks the description into pieces of at most 80 characters on
 							// spaces. This fallback text leaves out the third-party data and does
 							// not convert backslash-n.
@@ -473,21 +474,21 @@ namespace solvolor.Clases {
 					brincapag(px,160,ref k,y_ini,y_fin);
 					y=k;
 					dSubtotal= c1.subtotal-c1.descuento;
-					k=prt1(px,"Subtotal","$"+InputValidator.editn(c1.subtotal,t2),1500,1810,k);
-					if (c1.descuento>0) { k=prt1(px,"Descuento","$"+InputValidator.editn(c1.descuento,t2),1500,1810,k); }
+					k=prt1(px,"Subtotal","$"+Q.editn(c1.subtotal,t2),1500,1810,k);
+					if (c1.descuento>0) { k=prt1(px,"Descuento","$"+Q.editn(c1.descuento,t2),1500,1810,k); }
 					dTraslados=0;
 					dRetenciones=0;
 					// dTraslados and dRetenciones start at 0, so each line depends only on the
 					// comprobante total being positive.
 					if (c1.totIMPUtras>0 || dTraslados>0)  {
 						dTraslados+=c1.totIMPUtras;
-						k=prt1(px,"Impuesto Trasladados","$"+InputValidator.editn(dTraslados,t2),1500,1810,k);
+						k=prt1(px,"Impuesto Trasladados","$"+Q.editn(dTraslados,t2),1500,1810,k);
 					}
 					if (c1.totIMPUreten>0 || dRetenciones>0)  {
 						dRetenciones+=c1.totIMPUreten;
-						k=prt1(px,"Retenciones","$"+InputValidator.editn(dRetenciones,t2),1500,1810,k);
+						k=prt1(px,"Retenciones","$"+Q.editn(dRetenciones,t2),1500,1810,k);
 					}
-					k=prt1(px,"Total","$"+InputValidator.editn(c1.total,t2),1500,1810,k);
+					k=prt1(px,"Total","$"+Q.editn(c1.total,t2),1500,1810,k);
 					y8=k;
 
 					//CODIGO BARRA
@@ -499,7 +500,7 @@ namespace solvolor.Clases {
 					// The SAT verification URL carries uuid, issuer RFC, receiver RFC, total and
 					// seal tail.
 					r="https://verificacfdi.facturaelectronica.sat.gob.mx/default.aspx?id="+
-						c1.uuid+"&re="+c1.emisor_rfc+"&rr="+c1.receptor_rfc+"&tt="+InputValidator.dToStr(c1.total)+"&fe="+t;
+						c1.uuid+"&re="+c1.emisor_rfc+"&rr="+c1.receptor_rfc+"&tt="+Q.dToStr(c1.total)+"&fe="+t;
 					try {
 						brincapag(px,400,ref k,y_ini,y_fin);
 						// After a page break k is above y8. The QR and the tax list then anchor to
@@ -524,12 +525,12 @@ namespace solvolor.Clases {
 					r="";
 					foreach (var xx1 in c1.impuestos) {
 						if (xx1.tipo=="R") {
-							r=r+"Retenido  "+lib_catEf40.ImpuestoDesc(xx1.impuesto)+"   "+InputValidator.editn(xx1.importe,"zzzzzz,zzz.999999");
+							r=r+"Retenido  "+lib_catEf40.ImpuestoDesc(xx1.impuesto)+"   "+Q.editn(xx1.importe,"zzzzzz,zzz.999999");
 							// The code "002" gets an extra legend when it is withheld.
 							if (xx1.impuesto=="002") r+=" (impuesto retenido de conformidad con la ley del iva)";
 							r+="\n";
 						} else {
-							r=r+lib_catEf40.ImpuestoDesc(xx1.impuesto)+"  TipoFactor="+xx1.tipoFactor+"  TasaOCuota="+xx1.tasaOCuota+"  "+InputValidator.editn(xx1.importe,"zzzzzz,zzz.999999")+"\n";
+							r=r+lib_catEf40.ImpuestoDesc(xx1.impuesto)+"  TipoFactor="+xx1.tipoFactor+"  TasaOCuota="+xx1.tasaOCuota+"  "+Q.editn(xx1.importe,"zzzzzz,zzz.999999")+"\n";
 						}
 					}
 					if (r!="" ) {
@@ -539,7 +540,7 @@ namespace solvolor.Clases {
 
 					// The total in words is built from the currency code, with the first letter
 					// upper-cased.
-					r=InputValidator.num_to_letter("E", c1.moneda, InputValidator.dToStr(c1.total));
+					r=Q.num_to_letter("E", c1.moneda, Q.dToStr(c1.total));
 					if (r!="" ) {
 						t=r.Substring(0,1).ToUpper(); r=t+r.Substring(1);
 						i=px.pg_text_c(r,60,k,1400);
@@ -826,7 +827,7 @@ namespace solvolor.Clases {
 					i=pf.pg_font("Arial",7,"NEGRO","","B");
 					i=pf.pg_text(c1.uuid,1300,y+100);
 					i=pf.pg_text(c1.serie_sat,1300,y+140);
-					i=pf.pg_text(InputValidator.editf(c1.fecha_timbre,"aaaa-mm-dd hh:mm:ss"),1300,y+180);
+					i=pf.pg_text(Q.editf(c1.fecha_timbre,"aaaa-mm-dd hh:mm:ss"),1300,y+180);
 					t=c1.tipo;
 					if (cancelada) t+=" , Cancelada en SAT";
 					i=pf.pg_text(t,1300,y+220);
@@ -842,7 +843,7 @@ namespace solvolor.Clases {
 					i=pf.pg_text(c1.serie+c1.folio,x+x1,y);
 
 					x=700;
-					t=InputValidator.editf(c1.fecha,"aaaa-mm-dd hh:mm:ss");
+					t=Q.editf(c1.fecha,"aaaa-mm-dd hh:mm:ss");
 					i=pf.pg_font("Arial",7,"NEGRO","","BOLD");
 					i=pf.pg_text("Emision: ",x,y);
 					i=pf.pg_font("Arial",6,"NEGRO","","N");
@@ -859,13 +860,13 @@ namespace solvolor.Clases {
 					i=pf.pg_font("Arial",7,"NEGRO","","BOLD");
 					i=pf.pg_text("FechaPago: ",x,y);
 					i=pf.pg_font("Arial",6,"NEGRO","","N");
-					i=pf.pg_text(InputValidator.editf(n.FechaPago,"aaaa-mm-dd"),x+x1,y);
+					i=pf.pg_text(Q.editf(n.FechaPago,"aaaa-mm-dd"),x+x1,y);
 
 					x=700;
 					i=pf.pg_font("Arial",7,"NEGRO","","BOLD");
 					i=pf.pg_text("PeriodoPago: ",x,y);
 					i=pf.pg_font("Arial",6,"NEGRO","","N");
-					i=pf.pg_text(InputValidator.editf(n.FechaInicialPago,"aaaa-mm-dd")+" al "+InputValidator.editf(n.FechaFinalPago,"aaaa-mm-dd"),x+x1,y);
+					i=pf.pg_text(Q.editf(n.FechaInicialPago,"aaaa-mm-dd")+" al "+Q.editf(n.FechaFinalPago,"aaaa-mm-dd"),x+x1,y);
 
 					x=1400;
 					i=pf.pg_font("Arial",7,"NEGRO","","BOLD");
@@ -974,7 +975,7 @@ namespace solvolor.Clases {
 					y+=40;
 					// Assimilated regimes have no employment relationship data, so this whole
 					// block is skipped for them.
-					if (InputValidator.dentro(n.TipoRegimen,"01,05,06,07,08,09,10")) {
+					if (Q.dentro(n.TipoRegimen,"01,05,06,07,08,09,10")) {
 					} else {
 						if (c1.emisor_rfc=="BBB010101BB2") {
 							x=1400;
@@ -985,7 +986,7 @@ namespace solvolor.Clases {
 							y+=40;
 						} else {
 							x=60;
-							s=InputValidator.editf(n.FechaInicioRelLaboral,"aaaa-mm-dd");
+							s=Q.editf(n.FechaInicioRelLaboral,"aaaa-mm-dd");
 							// 1900-01-01 is treated as no start date.
 							if (s=="1900-01-01") s="";
 							i=pf.pg_font("Arial",7,"NEGRO","","BOLD");
@@ -1010,13 +1011,13 @@ namespace solvolor.Clases {
 						i=pf.pg_font("Arial",7,"NEGRO","","BOLD");
 						i=pf.pg_text("SalDiarioInt:",x,y);
 						i=pf.pg_font("Arial",6,"NEGRO","","N");
-						i=pf.pg_text(InputValidator.dToStr(n.SalarioDiarioIntegrado),x+x1,y);
+						i=pf.pg_text(Q.dToStr(n.SalarioDiarioIntegrado),x+x1,y);
 
 						x=700;
 						i=pf.pg_font("Arial",7,"NEGRO","","BOLD");
 						i=pf.pg_text("SalBaseCotAp:",x,y);
 						i=pf.pg_font("Arial",6,"NEGRO","","N");
-						i=pf.pg_text(InputValidator.dToStr(n.SalarioBaseCotApor),x+x1,y);
+						i=pf.pg_text(Q.dToStr(n.SalarioBaseCotApor),x+x1,y);
 
 						x=1400;
 						i=pf.pg_font("Arial",7,"NEGRO","","BOLD");
@@ -1037,7 +1038,7 @@ namespace solvolor.Clases {
 					if (n.subcontratacion!=null) {
 						foreach (var x1z in n.subcontratacion) {
 							i=pf.pg_text("SubContratacion:  RfcLabora= "+x1z.RfcLabora,60,y);
-							i=pf.pg_text("PorcTiempo= "+InputValidator.dToStr(x1z.PorcentajeTiempo),700,y);
+							i=pf.pg_text("PorcTiempo= "+Q.dToStr(x1z.PorcentajeTiempo),700,y);
 							y+=40;
 						}
 					}
@@ -1056,8 +1057,8 @@ namespace solvolor.Clases {
 							i=pf.pg_text(n1.TipoPercepcion,370,y);
 							i=pf.pg_text(n1.Clave,500,y);
 							pc1=pf.pg_text_c(n1.Concepto,650,y,1550);
-							i=pf.pg_text(InputValidator.editn(n1.ImporteGravado,"zzzz,zzz.99"),1600,y);
-							i=pf.pg_text(InputValidator.editn(n1.ImporteExento,"zzzz,zzz.99"),1800,y);
+							i=pf.pg_text(Q.editn(n1.ImporteGravado,"zzzz,zzz.99"),1600,y);
+							i=pf.pg_text(Q.editn(n1.ImporteExento,"zzzz,zzz.99"),1800,y);
 							y+=30;
 							// A concept that wraps onto two or more lines takes one extra row.
 							if (pc1>1) y+=30;
@@ -1076,7 +1077,7 @@ namespace solvolor.Clases {
 							brincapag(pf,80,ref y,y_ini,y_fin);
 						}
 						i=pf.pg_text("Total Percepciones",650,y);
-						i=pf.pg_text(InputValidator.editn(n.TotalPercepciones,"zzzz,zzz.99"),1600,y);
+						i=pf.pg_text(Q.editn(n.TotalPercepciones,"zzzz,zzz.99"),1600,y);
 						y+=50;
 						brincapag(pf,80,ref y,y_ini,y_fin);
 					}
@@ -1095,7 +1096,7 @@ namespace solvolor.Clases {
 							i=pf.pg_text(n1.TipoOtroPago,370,y);
 							i=pf.pg_text(n1.Clave,500,y);
 							pc1=pf.pg_text_c(n1.Concepto,650,y,1150);
-							i=pf.pg_text(InputValidator.editn(n1.Importe,"zzzz,zzz.99"),1600,y);
+							i=pf.pg_text(Q.editn(n1.Importe,"zzzz,zzz.99"),1600,y);
 							if (n1.subsidio!=null) {
 								foreach (var n2 in n1.subsidio) {
 									 i=pf.pg_text("SubsidioCausado:  "+n2.SubsidioCausado.ToString(),1700,y);
@@ -1111,7 +1112,7 @@ namespace solvolor.Clases {
 							brincapag(pf,80,ref y,y_ini,y_fin);
 						}
 						i=pf.pg_text("Total Otros Pagos",650,y);
-						i=pf.pg_text(InputValidator.editn(n.TotalOtrosPagos,"zzzz,zzz.99"),1600,y);
+						i=pf.pg_text(Q.editn(n.TotalOtrosPagos,"zzzz,zzz.99"),1600,y);
 						y+=50;
 						brincapag(pf,80,ref y,y_ini,y_fin);
 					}
@@ -1150,13 +1151,13 @@ namespace solvolor.Clases {
 							i=pf.pg_text(n1.TipoDeduccion,370,y);
 							i=pf.pg_text(n1.Clave,500,y);
 							pc1=pf.pg_text_c(n1.Concepto,650,y,1150);
-							i=pf.pg_text(InputValidator.editn(n1.Importe,"zzzz,zzz.99"),1600,y);
+							i=pf.pg_text(Q.editn(n1.Importe,"zzzz,zzz.99"),1600,y);
 							y+=30;
 							if (pc1>1) y+=30;
 							brincapag(pf,80,ref y,y_ini,y_fin);
 						}
 						i=pf.pg_text("Total Deducciones",650,y);
-						i=pf.pg_text(InputValidator.editn(n.TotalDeducciones,"zzzz,zzz.99"),1600,y);
+						i=pf.pg_text(Q.editn(n.TotalDeducciones,"zzzz,zzz.99"),1600,y);
 						y+=50;
 						brincapag(pf,80,ref y,y_ini,y_fin);
 					}
@@ -1169,9 +1170,9 @@ namespace solvolor.Clases {
 						i=pf.pg_text("ImporteMonetario",650,y);
 						y+=30;
 						foreach (var n1 in n.incapacidades) {
-							i=pf.pg_text(InputValidator.editn(n1.TipoIncapacidad,"999"),370,y);
-							i=pf.pg_text(InputValidator.editn(n1.DiasIncapacidad,"zzzz"),500,y);
-							i=pf.pg_text(InputValidator.editn(n1.ImporteMonetario,"zzzz,zzz.99"),650,y);
+							i=pf.pg_text(Q.editn(n1.TipoIncapacidad,"999"),370,y);
+							i=pf.pg_text(Q.editn(n1.DiasIncapacidad,"zzzz"),500,y);
+							i=pf.pg_text(Q.editn(n1.ImporteMonetario,"zzzz,zzz.99"),650,y);
 							y+=30;
 						}
 						brincapag(pf,80,ref y,y_ini,y_fin);
@@ -1184,8 +1185,8 @@ namespace solvolor.Clases {
 					// perceptions + 200 other payments - 1,500 deductions gives 8,700.
 					if (n.total_a_pagar==0) 
 						n.total_a_pagar=n.TotalPercepciones+n.TotalOtrosPagos-n.TotalDeducciones;
-					s=InputValidator.num_to_letter("E","pesos",InputValidator.dToStr(n.total_a_pagar))+" M.N.";
-					i=pf.pg_text(InputValidator.editn(n.total_a_pagar,"$$$$$,$$$.99")+"  son: "+s,370,y);
+					s=Q.num_to_letter("E","pesos",Q.dToStr(n.total_a_pagar))+" M.N.";
+					i=pf.pg_text(Q.editn(n.total_a_pagar,"$$$$$,$$$.99")+"  son: "+s,370,y);
 					y+=35;
 				brincapag(pf,80,ref y,y_ini,y_fin);
 
@@ -1199,7 +1200,7 @@ namespace solvolor.Clases {
 					}
 					if (n.let_recibo!="") {
 						i=pf.pg_font("Arial",7,"NEGRO","","BOLD");
-						t="Recibi de "+c1.emisor_nombre+"  la cantidad de "+InputValidator.editn(n.total_a_pagar,"zzzz,zzz.99")+" por concepto de "+n.let_recibo+" y no se me adeuda nada de lo anterior.\nAtentamente\n\n"+n.nombre+"\n\n";
+						t="Recibi de "+c1.emisor_nombre+"  la cantidad de "+Q.editn(n.total_a_pagar,"zzzz,zzz.99")+" por concepto de "+n.let_recibo+" y no se me adeuda nada de lo anterior.\nAtentamente\n\n"+n.nombre+"\n\n";
 						i=pf.pg_text_c(t,70,y,1000);
 						y+=25*i;
 					}
@@ -1224,7 +1225,7 @@ namespace solvolor.Clases {
 					t=c1.sello_orig;
 					if (t.Length>8) t=t.Substring(t.Length-8);
 					s="https://verificacfdi.facturaelectronica.sat.gob.mx/default.aspx?id="+
-						c1.uuid+"&re="+c1.emisor_rfc+"&rr="+c1.receptor_rfc+"&tt="+InputValidator.dToStr(c1.total)+"&fe="+t;
+						c1.uuid+"&re="+c1.emisor_rfc+"&rr="+c1.receptor_rfc+"&tt="+Q.dToStr(c1.total)+"&fe="+t;
 					try {
 						// A page break before the QR happens only past row 2400.
 						if (y>2400) {

@@ -1,4 +1,6 @@
 using System;
+using lib_r;
+using lib_q;
 using System.Data.OleDb;
 using System.Text;
 using System.Xml;
@@ -114,7 +116,7 @@ namespace solvolor.Clases { //solvolor.Clases
                     sb.Append(uuid);
                     sb.Append("|");
                     paso = "5";
-                    sb.Append(XmlHelper.fecha_xml(fecha_sat));
+                    sb.Append(R.fecha_xml(fecha_sat));
                     sb.Append("|");
                     paso = "6";
                     sb.Append(rfcPAC);
@@ -145,15 +147,15 @@ namespace solvolor.Clases { //solvolor.Clases
                 fecha_timbre = DateTime.Now;
                 sello_sat = ""; serie_sat = ""; sello_orig = ""; rfcPac = ""; leyenda1 = "";
 
-                uuid = XmlHelper.get_xml(xml1, "UUID");
-                fecha_timbre = XmlHelper.str_dt(XmlHelper.get_xml(xml1, "FechaTimbrado"));
-                sello_sat = XmlHelper.get_xml(xml1, "SelloSAT");
-                serie_sat = XmlHelper.get_xml(xml1, "NoCertificadoSAT");
-                sello_orig = XmlHelper.get_xml(xml1, "SelloCFD");
-                rfcPac = XmlHelper.get_xml(xml1, "RfcProvCertif");
+                uuid = R.get_xml(xml1, "UUID");
+                fecha_timbre = R.str_dt(R.get_xml(xml1, "FechaTimbrado"));
+                sello_sat = R.get_xml(xml1, "SelloSAT");
+                serie_sat = R.get_xml(xml1, "NoCertificadoSAT");
+                sello_orig = R.get_xml(xml1, "SelloCFD");
+                rfcPac = R.get_xml(xml1, "RfcProvCertif");
                 // Leyenda is optional; whatever get_xml returns when it is absent decides whether
                 // the legend field is written.
-                leyenda1 = XmlHelper.get_xml(xml1, "Leyenda"); //lo dejamos por si en el futuro lo usa el sat
+                leyenda1 = R.get_xml(xml1, "Leyenda"); //lo dejamos por si en el futuro lo usa el sat
             }//get_timbre11
         } //TimbreFiscalHelper
     } //timNodo

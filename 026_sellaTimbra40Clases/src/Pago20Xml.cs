@@ -2,8 +2,8 @@ using System;
 using System.Linq;
 using System.Xml;
 using lib_r;
-using lib_ef40;
-using pago20;
+using static sellaTimbra40.Clases.lib_ef40;
+using static sellaTimbra40.Clases.pago20;
 using lib_q;
 
 namespace sellaTimbra40.Clases

@@ -8,7 +8,7 @@ namespace sellaTimbra40.Clases {
     public class lib_Xslt40 {
         public class cfdi40Xslt {
             /// <summary>
-            /// Applies the compiled CFDI 4.0 original-string XSLT to the XML text. It returns ""
+            /// Applies the embedded CFDI 4.0 original-string XSLT to the XML text. It returns ""
             /// and sets err on any failure, so callers must check err, since "" is also what sellar
             /// rejects.
             /// </summary>
@@ -16,7 +16,7 @@ namespace sellaTimbra40.Clases {
                 err = "";
                 try {
                     XslCompiledTransform xslt = new XslCompiledTransform();
-                    xslt.Load(typeof(cadenaoriginal_4_0));
+                    xslt.Load(XmlReader.Create(typeof(cfdi40Xslt).Assembly.GetManifestResourceStream("cadenaoriginal_4_0.xslt")));
                     var reader = new XmlTextReader(new StringReader(doc));
                     // A null resolver keeps DTDs and external entities in doc from being fetched.
                     reader.XmlResolver = null;

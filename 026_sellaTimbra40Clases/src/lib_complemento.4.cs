@@ -4,12 +4,12 @@ using lib_q;
 namespace sellaTimbra40.Clases
 {
     // Complementos V1.1 Nomina,ECC,CC
-    public class lib_complemento
+    public partial class lib_complemento
     {
         // --------------------------------------------
         // CC Consumo de Combustibles
         // --------------------------------------------
-        public class CC
+        public partial class CC
         {
             public static string genXML(lib_complemento.ConsumoDeCombustible cdc)
             {

@@ -1148,6 +1148,16 @@ namespace sellaTimbra40.Clases
                 return m;
             }
 
+            /// <summary>One customs entry: its document number is required; "" when it is valid.</summary>
+            public static string valida(eInf_aduanera ia)
+            {
+                if (ia.documento == "")
+                    return "InformacionAduanera:numero es requerido. ";
+                if (ia.documento.Length > 255)
+                    return "InformacionAduanera:numero mas de 255 caracteres. ";
+                return "";
+            }
+
         }
     }
 }

@@ -922,6 +922,9 @@ namespace sellaTimbra40.Clases
 
         public partial class CC
         {
+            /// <summary>The line end of the txt exports.</summary>
+            public static string lf = "\n";
+
             /// <summary>
             /// Builds the multi-line address block shown in summaries. Returns an empty string for
             /// a null address or an empty street, so callers can append the result without checking

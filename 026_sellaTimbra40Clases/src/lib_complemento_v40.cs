@@ -8,7 +8,7 @@ namespace sellaTimbra40.Clases {
   public partial class lib_complemento {
 
     #region GENERACION_COMPLEMENTOS
-    public class CC {
+    public partial class CC {
       public static string genXML(Detallista dd) {
         /* retorna una cadena con la generación del complemento DETALLISTA */
         if (dd == null) return "";

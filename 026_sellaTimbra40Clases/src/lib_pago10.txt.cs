@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using lib_q;
 using System.Text;
 using System.Security;
-using lib_catCfdi40;
+using static solvolor.Clases.lib_catCfdi40;
 using lib_r;
 
 namespace sellaTimbra40.Clases
@@ -169,7 +169,7 @@ namespace sellaTimbra40.Clases
                 {
                     // The number of decimals for Monto comes from the currency catalog. For
                     // example, a currency with 2 decimals gives the pattern "zzzzzzzzz.9(2)".
-                    String patron = "zzzzzzzzz.9(" + lib_catCfdi40.catCfdi40.decimales_moneda(x.MonedaP).ToString() + ")";
+                    String patron = "zzzzzzzzz.9(" + CfdiCatalog.decimales_moneda(x.MonedaP).ToString() + ")";
 
                     sb.Append("<pago10:Pago ");
 
@@ -243,7 +243,7 @@ namespace sellaTimbra40.Clases
                     {
                         // Amounts of a related document use the decimals of that document's own
                         // currency, which may differ from the payment's currency.
-                        String pat = "zzzzzzzzz.9(" + lib_catCfdi40.catCfdi40.decimales_moneda(y.MonedaDR).ToString() + ")";
+                        String pat = "zzzzzzzzz.9(" + CfdiCatalog.decimales_moneda(y.MonedaDR).ToString() + ")";
 
                         sb.Append("<pago10:DoctoRelacionado  ");
 
@@ -325,8 +325,8 @@ namespace sellaTimbra40.Clases
                 {
                     // The currency must pass the catalog check before its decimal count is looked
                     // up.
-                    if (lib_catCfdi40.catCfdi40.valida_moneda(x.MonedaP) != "") return "PAG099 MonedaP invalida: " + x.MonedaP;
-                    int decs1 = lib_catCfdi40.catCfdi40.decimales_moneda(x.MonedaP);
+                    if (CfdiCatalog.valida_moneda(x.MonedaP) != "") return "PAG099 MonedaP invalida: " + x.MonedaP;
+                    int decs1 = CfdiCatalog.decimales_moneda(x.MonedaP);
 
                     if (!Q.dentro(x.MonedaP, "MXN,XXX"))
                     {
@@ -360,8 +360,8 @@ namespace sellaTimbra40.Clases
                         SUMxDR += y.ImpPagado;
 
                         if (y.MonedaDR == "XXX") return "PAG099 MonedaP no puede ser XXX";
-                        if (lib_catCfdi40.catCfdi40.valida_moneda(y.MonedaDR) != "") return "PAG099 MonedaDR invalida " + y.MonedaDR;
-                        int decs2 = lib_catCfdi40.catCfdi40.decimales_moneda(y.MonedaDR);
+                        if (CfdiCatalog.valida_moneda(y.MonedaDR) != "") return "PAG099 MonedaDR invalida " + y.MonedaDR;
+                        int decs2 = CfdiCatalog.decimales_moneda(y.MonedaDR);
 
                         // A related document needs an exchange rate exactly when its currency
                         // differs from the payment currency. When the currencies match, a rate is

@@ -531,13 +531,13 @@ public class lib_pdf
           {
           // Landscape swaps the page limits. 2720 x 2100 tenths of a millimetre is the letter page
           // turned sideways.
-          document = new iTextSharp.text.Document(iTextSharp.text.PageSize.LETTER.Rotate());
+          document = new iTextSharp.text.Document(iTextSharp.text.PageSize.Letter.Rotate());
           size_x = 2720;
           size_y = 2100;
           }
         else
           { 
-          document = new iTextSharp.text.Document(iTextSharp.text.PageSize.LETTER);
+          document = new iTextSharp.text.Document(iTextSharp.text.PageSize.Letter);
           size_x = 2100; //8.5"
           size_y = 2720; //11"
           }       
@@ -718,7 +718,7 @@ public class lib_pdf
             return -2;
         cb.BeginText();
         cb.SetFontAndSize(b_font, font_size);
-        cb.SetRGBColorFill(font_fc_red, font_fc_green, font_fc_blue);
+        cb.SetRgbColorFill(font_fc_red, font_fc_green, font_fc_blue);
         cb.ShowTextAligned(iTextSharp.text.Element.ALIGN_LEFT,str,px,py,0);
         cb.EndText();
         return 0;
@@ -739,7 +739,7 @@ public class lib_pdf
             return -3;
         cb.BeginText();
         cb.SetFontAndSize(b_font, font_size);
-        cb.SetRGBColorFill(font_fc_red, font_fc_green, font_fc_blue);
+        cb.SetRgbColorFill(font_fc_red, font_fc_green, font_fc_blue);
         cb.ShowTextAligned(iTextSharp.text.Element.ALIGN_RIGHT,str,px_fin,py,0);
         cb.EndText();
         return 0;
@@ -768,7 +768,7 @@ public class lib_pdf
             return -1;
         cb.BeginText();
         cb.SetFontAndSize(b_font, font_size);
-        cb.SetRGBColorFill(font_fc_red, font_fc_green, font_fc_blue);
+        cb.SetRgbColorFill(font_fc_red, font_fc_green, font_fc_blue);
         for (int i9 = 0; i9 < lin; i9++)
           {
           cb.ShowTextAligned(iTextSharp.text.Element.ALIGN_LEFT, ls_line[i9], px, py, 0);
@@ -963,7 +963,7 @@ public class lib_pdf
         float linewidth = conv_pen_mm_p(lwidth);
         
         cb.SetLineWidth(linewidth);
-        cb.SetRGBColorFill(red, green, blue);
+        cb.SetRgbColorFill(red, green, blue);
         cb.MoveTo(px, py);
         cb.LineTo(px_fin, py);
         cb.LineTo(px_fin, py_fin);
@@ -991,7 +991,7 @@ public class lib_pdf
         int px_fin, py_fin;
         if (conv_mm_p(x2, y2,out px_fin, out py_fin) < 0)
             return -2;
-        cb.SetRGBColorStroke(red, green, blue);
+        cb.SetRgbColorStroke(red, green, blue);
         float linewidth = conv_pen_mm_p(lwidth);
         cb.SetLineWidth(linewidth);
         cb.MoveTo(px, py);
@@ -1272,7 +1272,7 @@ public class lib_pdf
             switch (tipo)
             {
              case "PDF417":
-                    iTextSharp.text.pdf.BarcodePDF417 pdf417 = new iTextSharp.text.pdf.BarcodePDF417();
+                    iTextSharp.text.pdf.BarcodePdf417 pdf417 = new iTextSharp.text.pdf.BarcodePdf417();
                     for(int i=0;i<str.Length;i++)
                     {
                         // PDF417 takes printable ASCII plus LF only. CR is rejected outright

@@ -694,14 +694,14 @@ namespace sellaTimbra40.Clases {
       #endregion
       #region cadena_timbre
       /// <summary>
-      /// Builds the original chain by running the compiled Retenciones_cadenaoriginal transform
+      /// Builds the original chain by running the embedded Retenciones_cadenaoriginal transform
       /// over doc. On any exception it returns "" and puts the message in err.
       /// </summary>
       public static string calc_cadena_orig(string doc, out string err) {
         err = "";
         try {
           XslCompiledTransform Transformador = new XslCompiledTransform();
-          Transformador.Load(typeof(Retenciones_cadenaoriginal));
+          Transformador.Load(XmlReader.Create(typeof(Retencion).Assembly.GetManifestResourceStream("Retenciones_cadenaoriginal.xslt")));
           XmlReader Documento = new XmlTextReader(new StringReader(doc));
           TextWriter Cadena_Original = new StringWriter();
           Transformador.Transform(Documento, null, Cadena_Original);

@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using lib_pdf;
+using static sellaTimbra40.Clases.lib_pdf;
 using sellaTimbra40.Clases;
 
 namespace sellaTimbra40.Clases

@@ -137,12 +137,12 @@ class Program {
     case "PVE": programo=rl[1]; break;
     case "WS0": transaccion_timbre=rl[1]; folios=rl[2]; break;
     case "NOM": nRegistroPatronal=rl[1]; nFechaPago=rl[2]; nFechaInicialPago=rl[3]; nFechaFinalPago=rl[4]; break;
-    case "CFD": serie=rl[1]; folio_ini=rl[2]; domicilio=rl[3]; fecha_exp=XmlHelper.str_dt2(rl[4]); break;
+    case "CFD": serie=rl[1]; folio_ini=rl[2]; domicilio=rl[3]; fecha_exp=R.str_dt2(rl[4]); break;
     case "TOT": 
-      subt=InputValidator.tod(rl[1]); 
-      desc_t=InputValidator.tod(rl[2]); 
-      total_nominas=InputValidator.toi(rl[3]); 
-      tot_otros=InputValidator.tod(rl[4]);
+      subt=Q.tod(rl[1]); 
+      desc_t=Q.tod(rl[2]); 
+      total_nominas=Q.toi(rl[3]); 
+      tot_otros=Q.tod(rl[4]);
       break;
     case "OBS": obs=rl[1]; break;
     case "REV": ReviewRfc=true; break;
@@ -155,26 +155,26 @@ class Program {
   if(LineEntries[i_linea]!="INI|" ){  Log("Error formato archivo , no viene INI  "+LineEntries[i_linea]); return; }
   if(!File.Exists(cer1)) { Log("No hay archivo "+cer1); return; }
   if(!File.Exists(clave)) { Log("No hay archivo "+clave); return; }
-  byte[] cert= XmlHelper.file_bytes(cer1);
+  byte[] cert= R.file_bytes(cer1);
   if(cert==null || cert.Length==0) { Log("Error al leer archivo "+cer1); return;}
-  byte[] pass= XmlHelper.file_bytes(clave);
+  byte[] pass= R.file_bytes(clave);
   if(pass==null || pass.Length==0 ) { Log("Error al leer archivo "+clave); return;}
   if(programo=="") { Log("No hay Contrasena de archivo KEY"); return; }
   if(transaccion_timbre=="" || folios=="") { Log("NO hay Usuario de web service"); return; }
   if(rfcEmisor=="" || nomEmisor=="" || RegimenFiscalEmisor=="")  { Log("No vienen registro EMP"); return; }
   if(!solvolor.Clases.lib_catCfdi40.CfdiCatalog.RegimenFiscal_valida(RegimenFiscalEmisor)) { Log("Regimen CFDI invalido, debe ser clave 3 digitos"); return; }
 
-  if(!InputValidator.es_fecha(nFechaPago) || !InputValidator.es_fecha(nFechaInicialPago) || !InputValidator.es_fecha(nFechaFinalPago)) { Log("Error en registro NOM"); return; }
-  if(!InputValidator.es_num(folio_ini)) { Log("Folio inicial del CFDI debe ser numerico"); return; }
-  int ifolio=InputValidator.toi(folio_ini);
+  if(!Q.es_fecha(nFechaPago) || !Q.es_fecha(nFechaInicialPago) || !Q.es_fecha(nFechaFinalPago)) { Log("Error en registro NOM"); return; }
+  if(!Q.es_num(folio_ini)) { Log("Folio inicial del CFDI debe ser numerico"); return; }
+  int ifolio=Q.toi(folio_ini);
   if(!(total_nominas>0)) { Log("Total de recibos de nomina CEROS"); return; }
 
   if( domicilio=="") { Log("Lugar Exp vacio "); return; }
-  if(domicilio.Length!=5 || !InputValidator.es_num(domicilio)) { Log("Lugar Expedicion debe ser solo el codigo postal"); return; }
+  if(domicilio.Length!=5 || !Q.es_num(domicilio)) { Log("Lugar Expedicion debe ser solo el codigo postal"); return; }
   // A CFD date that parses to 1900-01-01 falls back to the current time.
   if(fecha_exp==new DateTime(1900,1,1,0,0,0)) fecha_exp=DateTime.Now;
 
-  DateTime di1=InputValidator.str_dt(nFechaPago), di2=InputValidator.str_dt(nFechaInicialPago), di3=InputValidator.str_dt(nFechaFinalPago);
+  DateTime di1=Q.str_dt(nFechaPago), di2=Q.str_dt(nFechaInicialPago), di3=Q.str_dt(nFechaFinalPago);
 
   string strCert1= Convert.ToBase64String(cert);
   if(strCert1==null || strCert1=="" ) { Log("Certificado no se convirtio a Base64"); return; }
@@ -190,8 +190,8 @@ class Program {
   err1="";
   if(fec_ve.Year==1900) err1+="Fecha Expiración Certificado inválida \\n";
   if(fec_ve2.Year==1900) err1+="Fecha Inicio del Certificado inválida \\n";
-  if(fec_ve2>DateTime.Now) err1+="Fecha Inicio Certificado es futura  "+InputValidator.editf(fec_ve2,"aaaa-mm-dd")+" \\n";
-  if(fec_ve<di1) err1+="Fecha Expiración del Certificado "+InputValidator.editf(fec_ve,"aaaa-mm-dd") +" es anterior a fecha a sellar: "+ di1.ToString()+" \\n";
+  if(fec_ve2>DateTime.Now) err1+="Fecha Inicio Certificado es futura  "+Q.editf(fec_ve2,"aaaa-mm-dd")+" \\n";
+  if(fec_ve<di1) err1+="Fecha Expiración del Certificado "+Q.editf(fec_ve,"aaaa-mm-dd") +" es anterior a fecha a sellar: "+ di1.ToString()+" \\n";
   if(err1!="") { Log(err1); return; }
 
   // A certificate for another RFC is accepted only on test hosts whose name contains "pruebas.".
@@ -204,7 +204,7 @@ class Program {
 
   imgJPG="./"+rfcEmisor+".jpg";
   if(File.Exists(imgJPG)) { 
-    logo_bits=XmlHelper.file_bytes(imgJPG); 
+    logo_bits=R.file_bytes(imgJPG); 
     tipo_img="JPG";
   }
 
@@ -232,24 +232,24 @@ class Program {
 
   // ReportError only sets hay_error, and parsing goes on so every bad receipt is logged in one
   // run. No XML is produced while any error stands.
-  if(!InputValidator.es_num(rl[23])) { ReportError(n1,"Total Percepcion del recibo debe numerico"); }
-  if(!InputValidator.es_num(rl[24])) { ReportError(n1,"Total Deducciones del recibo debe ser numerico"); }
-  if(!InputValidator.es_num(rl[25])) { ReportError(n1,"Total OtrosPagos del recibo debe ser numerico"); }
-  if(!InputValidator.es_num(rl[26])) { ReportError(n1,"Codigo postal receptor debe ser numerico"); }
+  if(!Q.es_num(rl[23])) { ReportError(n1,"Total Percepcion del recibo debe numerico"); }
+  if(!Q.es_num(rl[24])) { ReportError(n1,"Total Deducciones del recibo debe ser numerico"); }
+  if(!Q.es_num(rl[25])) { ReportError(n1,"Total OtrosPagos del recibo debe ser numerico"); }
+  if(!Q.es_num(rl[26])) { ReportError(n1,"Codigo postal receptor debe ser numerico"); }
 
-  if(rl[19]!="" && !InputValidator.es_num(rl[19])) { ReportError(n1,"Salario diario intergrado debe ser numerico"); }
-  if(rl[17]!="" && !InputValidator.es_num(rl[17])) { ReportError(n1,"Salario Base Cot Apor debe ser numerico"); }
-  if(rl[10]!="" && !InputValidator.es_num(rl[10])) { ReportError(n1,"Banco debe ser una clave numerica"); }
+  if(rl[19]!="" && !Q.es_num(rl[19])) { ReportError(n1,"Salario diario intergrado debe ser numerico"); }
+  if(rl[17]!="" && !Q.es_num(rl[17])) { ReportError(n1,"Salario Base Cot Apor debe ser numerico"); }
+  if(rl[10]!="" && !Q.es_num(rl[10])) { ReportError(n1,"Banco debe ser una clave numerica"); }
   // When days paid is not numeric, the receipt is not filled in and not added to listnomina. Its
   // subrecords are still read into the empty object, and the count check later also fails.
-  if(!InputValidator.es_num(rl[7])) { ReportError(n1,"Dias Pagados debe ser numerico");
+  if(!Q.es_num(rl[7])) { ReportError(n1,"Dias Pagados debe ser numerico");
   } else {
    n1.let_recibo=obs;
    n1.TipoNomina=ntipo;
    n1.FechaPago=di1;
    n1.FechaInicialPago=di2;
    n1.FechaFinalPago=di3;
-   n1.NumDiasPagados=InputValidator.tod(rl[7]);
+   n1.NumDiasPagados=Q.tod(rl[7]);
 
    n1.EmisorCurp=curpEmisor;
    n1.RegistroPatronal=nRegistroPatronal;
@@ -265,10 +265,10 @@ class Program {
    n1.CuentaBancaria=rl[9];
    n1.Banco=rl[10];
    if(rl[11].Trim()!="") { 
-     if(!InputValidator.es_fecha(rl[11])) { ReportError(n1,"Fecha Inicio relacion Laboral invalida, aaaa-mm-dd");
+     if(!Q.es_fecha(rl[11])) { ReportError(n1,"Fecha Inicio relacion Laboral invalida, aaaa-mm-dd");
      }
      n_AntigText=rl[12];
-     n1.FechaInicioRelLaboral=InputValidator.str_dt(rl[11]);
+     n1.FechaInicioRelLaboral=Q.str_dt(rl[11]);
      n1.Antiguedad=Calc_Antiguedad(rl[12],n1.FechaInicioRelLaboral, n1.FechaFinalPago);
    } else {
      n1.FechaInicioRelLaboral=new DateTime(1900,1,1);
@@ -278,17 +278,17 @@ class Program {
    n1.TipoContrato=rl[14];
    n1.TipoJornada=rl[15];
    n1.PeriodicidadPago=rl[16];
-   n1.SalarioBaseCotApor=InputValidator.tod(rl[17]);
+   n1.SalarioBaseCotApor=Q.tod(rl[17]);
    n1.RiesgoPuesto=rl[18];
-   n1.SalarioDiarioIntegrado=InputValidator.tod(rl[19]);  
+   n1.SalarioDiarioIntegrado=Q.tod(rl[19]);  
    n1.Sindicalizado=rl[20];
    if(n1.Sindicalizado=="Si" || n1.Sindicalizado=="SI" || n1.Sindicalizado=="si")  n1.Sindicalizado="Sí";
    if(n1.Sindicalizado=="NO" ) n1.Sindicalizado="No";
    n1.ClaveEntFed=rl[21];
    n1.email=rl[22];
-   n1.TotalPercepciones=InputValidator.tod(rl[23]);
-   n1.TotalDeducciones=InputValidator.tod(rl[24]);
-   n1.TotalOtrosPagos=InputValidator.tod(rl[25]);
+   n1.TotalPercepciones=Q.tod(rl[23]);
+   n1.TotalDeducciones=Q.tod(rl[24]);
+   n1.TotalOtrosPagos=Q.tod(rl[25]);
 
    uuid_rel=rl[27];
    n1.TotalSueldos=0;
@@ -328,20 +328,20 @@ class Program {
      if(n1.subcontratacion==null) n1.subcontratacion= new List<eSubContratacion12>();
      eSubContratacion12 esco12 = new eSubContratacion12();
      esco12.RfcLabora=rl[1];
-     esco12.PorcentajeTiempo=InputValidator.tod(rl[2]);
+     esco12.PorcentajeTiempo=Q.tod(rl[2]);
      n1.subcontratacion.Add(esco12);
      break;
 
     case "SNC":
      n1.SNCF_OrigenRecurso=rl[1];
-     n1.SNCF_MontoRecursoPropio=InputValidator.tod(rl[2]);
+     n1.SNCF_MontoRecursoPropio=Q.tod(rl[2]);
      break;
 
     case "P01" : 
      if(n1.percepcion==null) n1.percepcion= new List<ePercepcion12>();
      // A failed check leaves this P01 out of the list but still marks the batch as failed.
-     if(!InputValidator.es_num(rl[4])) {  ReportError(n1,"Percepcion "+rl[4]+"  ImporteGravado no es numerico"); break;   }
-     if(!InputValidator.es_num(rl[5])) { ReportError(n1,"Percepcion "+rl[5]+"  ImporteExcento no es numerico"); break; }
+     if(!Q.es_num(rl[4])) {  ReportError(n1,"Percepcion "+rl[4]+"  ImporteGravado no es numerico"); break;   }
+     if(!Q.es_num(rl[5])) { ReportError(n1,"Percepcion "+rl[5]+"  ImporteExcento no es numerico"); break; }
      if(rl[2].Length<3 ||rl[2].Length>15) { ReportError(n1,"Percepcion Clave "+rl[2]+"  deber ser 3 caracteres minimo, maximo 15 "); break; }
      if(rl[3].Length>100) { ReportError(n1,"Percepcion Concepto "+rl[3]+"  deber ser maximo 100 caracteres "); break; }
      // Perception type 045 is always rejected here.
@@ -350,108 +350,108 @@ class Program {
      ePercepcion12 p1 = new ePercepcion12();
      p1.TipoPercepcion=rl[1]; 
      p1.Clave=rl[2];         p1.Concepto=rl[3];          
-     p1.ImporteGravado=InputValidator.tod(rl[4]); p1.ImporteExento=InputValidator.tod(rl[5]);
+     p1.ImporteGravado=Q.tod(rl[4]); p1.ImporteExento=Q.tod(rl[5]);
      n1.percepcion.Add(p1);
      if(rl[6]!="") {   ///  HorasExtra
       eHorasExtra12 f1 = new eHorasExtra12();
-      f1.Dias=InputValidator.toi(rl[6]); f1.TipoHoras=rl[7]; f1.HorasExtra=InputValidator.tod(rl[8]);  f1.ImportePagado=InputValidator.tod(rl[9]);
+      f1.Dias=Q.toi(rl[6]); f1.TipoHoras=rl[7]; f1.HorasExtra=Q.tod(rl[8]);  f1.ImportePagado=Q.tod(rl[9]);
       if(p1.horasExtra==null) p1.horasExtra= new List<eHorasExtra12>();
       p1.horasExtra.Add(f1);
      }
      break;
 
     case "J01" :  /// jubilacion
-     if(!InputValidator.es_num(rl[1])) { ReportError(n1,"Jubilacion: TotalUnaExhibicion no es numerico"); break; }
-     if(!InputValidator.es_num(rl[2])) { ReportError(n1,"Jubilacion: TotalParcialidad no es numerico"); break; }
-     if(!InputValidator.es_num(rl[3])) { ReportError(n1,"Jubilacion: MontoDiario no es numerico"); break; }
-     if(!InputValidator.es_num(rl[4])) { ReportError(n1,"Jubilacion: IngresoAcumulable no es numerico"); break; }
-     if(!InputValidator.es_num(rl[5])) { ReportError(n1,"Jubilacion: IngresoNoAcumulable no es numerico"); break; }
+     if(!Q.es_num(rl[1])) { ReportError(n1,"Jubilacion: TotalUnaExhibicion no es numerico"); break; }
+     if(!Q.es_num(rl[2])) { ReportError(n1,"Jubilacion: TotalParcialidad no es numerico"); break; }
+     if(!Q.es_num(rl[3])) { ReportError(n1,"Jubilacion: MontoDiario no es numerico"); break; }
+     if(!Q.es_num(rl[4])) { ReportError(n1,"Jubilacion: IngresoAcumulable no es numerico"); break; }
+     if(!Q.es_num(rl[5])) { ReportError(n1,"Jubilacion: IngresoNoAcumulable no es numerico"); break; }
 
      if(n1.jubilacion==null) n1.jubilacion= new List<eJubilacionPensionRetiro12>();
      eJubilacionPensionRetiro12 j1 = new eJubilacionPensionRetiro12();
-     j1.TotalUnaExhibicion=InputValidator.tod(rl[1]);
-     j1.TotalParcialidad=InputValidator.tod(rl[2]);
-     j1.MontoDiario=InputValidator.tod(rl[3]);    
-     j1.IngresoAcumulable=InputValidator.tod(rl[4]);
-     j1.IngresoNoAcumulable=InputValidator.tod(rl[5]);    
+     j1.TotalUnaExhibicion=Q.tod(rl[1]);
+     j1.TotalParcialidad=Q.tod(rl[2]);
+     j1.MontoDiario=Q.tod(rl[3]);    
+     j1.IngresoAcumulable=Q.tod(rl[4]);
+     j1.IngresoNoAcumulable=Q.tod(rl[5]);    
      n1.jubilacion.Add(j1);
      break;
 
     case "S01" :  /// separacion
-     if(!InputValidator.es_num(rl[1])) { ReportError(n1,"Separacion: TotalPagado no es numerico"); break; }
-     if(!InputValidator.es_num(rl[2])) { ReportError(n1,"Separacion: NumAñosServicio no es numerico"); break; }
-     if(!InputValidator.es_num(rl[3])) { ReportError(n1,"Separacion: UltimoSueldoMensOrd no es numerico"); break; }
-     if(!InputValidator.es_num(rl[4])) { ReportError(n1,"Separacion: IngresoAcumulable no es numerico"); break; }
-     if(!InputValidator.es_num(rl[5])) { ReportError(n1,"Separacion: IngresoNoAcumulable no es numerico"); break; }
+     if(!Q.es_num(rl[1])) { ReportError(n1,"Separacion: TotalPagado no es numerico"); break; }
+     if(!Q.es_num(rl[2])) { ReportError(n1,"Separacion: NumAñosServicio no es numerico"); break; }
+     if(!Q.es_num(rl[3])) { ReportError(n1,"Separacion: UltimoSueldoMensOrd no es numerico"); break; }
+     if(!Q.es_num(rl[4])) { ReportError(n1,"Separacion: IngresoAcumulable no es numerico"); break; }
+     if(!Q.es_num(rl[5])) { ReportError(n1,"Separacion: IngresoNoAcumulable no es numerico"); break; }
      
      if(n1.separacion==null) n1.separacion= new List<eSeparacionIndemnizacion12>();
      eSeparacionIndemnizacion12 s1 = new eSeparacionIndemnizacion12();
-     s1.TotalPagado=InputValidator.tod(rl[1]);
-     s1.NumAnosServicio=InputValidator.toi(rl[2]);
-     s1.UltimoSueldoMensOrd=InputValidator.tod(rl[3]);    
-     s1.IngresoAcumulable=InputValidator.tod(rl[4]);
-     s1.IngresoNoAcumulable=InputValidator.tod(rl[5]);    
+     s1.TotalPagado=Q.tod(rl[1]);
+     s1.NumAnosServicio=Q.toi(rl[2]);
+     s1.UltimoSueldoMensOrd=Q.tod(rl[3]);    
+     s1.IngresoAcumulable=Q.tod(rl[4]);
+     s1.IngresoNoAcumulable=Q.tod(rl[5]);    
      n1.separacion.Add(s1);
      break;
 
     case "D01": 
-     if(!InputValidator.es_num(rl[4])) { ReportError(n1,"Deduccion "+rl[4]+"  Importe no es numerico"); break;  }
+     if(!Q.es_num(rl[4])) { ReportError(n1,"Deduccion "+rl[4]+"  Importe no es numerico"); break;  }
      if(rl[2].Length<3 ||rl[2].Length>15) { ReportError(n1,"Deduccion Clave "+rl[2]+"  deber ser 3 caracteres minimo, maximo 15 "); break; }
      if(rl[3].Length>100) { ReportError(n1,"Deduccion Concepto "+rl[3]+"  deber ser maximo 100 caracteres "); break; }
      eDeduccion12 d1 = new eDeduccion12();
      d1.TipoDeduccion=rl[1]; 
      d1.Clave=rl[2];         d1.Concepto=rl[3];
-     d1.Importe=InputValidator.tod(rl[4]);
+     d1.Importe=Q.tod(rl[4]);
      if(n1.deduccion==null) n1.deduccion= new List<eDeduccion12>();
      n1.deduccion.Add(d1);
      break;
 
     case "OTP": 
-     if(!InputValidator.es_num(rl[4])) { ReportError(n1,"OtroPago "+rl[1]+"  importe no es numerico"); break;   }
+     if(!Q.es_num(rl[4])) { ReportError(n1,"OtroPago "+rl[1]+"  importe no es numerico"); break;   }
      if(n1.otrosPagos==null) n1.otrosPagos= new List<eOtrosPagos12>();
      eOtrosPagos12 o1 = new eOtrosPagos12();
      o1.TipoOtroPago=rl[1]; 
      o1.Clave=rl[2]; 
      o1.Concepto=rl[3]; 
-     o1.Importe=InputValidator.tod(rl[4]); 
+     o1.Importe=Q.tod(rl[4]); 
      // Subsidy and balance nodes are created only for a non-empty value other than "0". An amount
      // written as "0.00" still creates the node.
      if(rl[5]!="" && rl[5]!="0") { //// subsidio 
       o1.subsidio= new List<eSubsidioAlEmpleo12>();
       eSubsidioAlEmpleo12 sub1 = new eSubsidioAlEmpleo12();
-      sub1.SubsidioCausado=InputValidator.tod(rl[5]);
+      sub1.SubsidioCausado=Q.tod(rl[5]);
       o1.subsidio.Add(sub1);
      }
      if(rl[6]!="" && rl[6]!="0") { /// saldo a favor
       o1.saldoFavor= new List<eCompensacionSaldosAFavor12>();
       eCompensacionSaldosAFavor12 f1 = new eCompensacionSaldosAFavor12();
-      f1.SaldoAFavor=InputValidator.tod(rl[6]);
-      f1.Ano=InputValidator.toi(rl[7]);
-      f1.RemanenteSalFav=InputValidator.tod(rl[8]);
+      f1.SaldoAFavor=Q.tod(rl[6]);
+      f1.Ano=Q.toi(rl[7]);
+      f1.RemanenteSalFav=Q.tod(rl[8]);
       o1.saldoFavor.Add(f1);
      }
      n1.otrosPagos.Add(o1);
      break;
 
     case "I01": 
-     if(!InputValidator.es_num(rl[1])) { ReportError(n1,"Incapacidad "+rl[1]+", Dias no es numerica"); break; }
-     if(!InputValidator.es_num(rl[3])) { ReportError(n1,"Incapacidad "+rl[3]+", ImporteMonetario no es numerico"); break; }
+     if(!Q.es_num(rl[1])) { ReportError(n1,"Incapacidad "+rl[1]+", Dias no es numerica"); break; }
+     if(!Q.es_num(rl[3])) { ReportError(n1,"Incapacidad "+rl[3]+", ImporteMonetario no es numerico"); break; }
      if(n1.incapacidades==null) n1.incapacidades= new List<eIncapacidad12>();
      eIncapacidad12 ni1 = new eIncapacidad12();
-     ni1.DiasIncapacidad=InputValidator.toi(rl[1]); 
+     ni1.DiasIncapacidad=Q.toi(rl[1]); 
      ni1.TipoIncapacidad=rl[2]; 
-     ni1.ImporteMonetario=InputValidator.tod(rl[3]);     
+     ni1.ImporteMonetario=Q.tod(rl[3]);     
      if(ni1.DiasIncapacidad<=0) { ReportError(n1,"DiasIncapacidad CERO"); break; }
      n1.incapacidades.Add(ni1);
      break;
 
     case "N01" : ////// registro por empleado
       string dfp_n1=rl[1], dini_n1=rl[2], dfin_n1=rl[3];
-      if(!InputValidator.es_fecha(dfp_n1)) { ReportError(n1,"FechaPago por Empleado invalida"); break; }
-      if(!InputValidator.es_fecha(dini_n1)) { ReportError(n1,"FechaInicio  por Empleado invalida"); break; }
-      if(!InputValidator.es_fecha(dfin_n1)) { ReportError(n1,"FechaFin por Empleado  invalida"); break; }
+      if(!Q.es_fecha(dfp_n1)) { ReportError(n1,"FechaPago por Empleado invalida"); break; }
+      if(!Q.es_fecha(dini_n1)) { ReportError(n1,"FechaInicio  por Empleado invalida"); break; }
+      if(!Q.es_fecha(dfin_n1)) { ReportError(n1,"FechaFin por Empleado  invalida"); break; }
 
-      n1.FechaPago=InputValidator.str_dt(dfp_n1); n1.FechaInicialPago=InputValidator.str_dt(dini_n1); n1.FechaFinalPago=InputValidator.str_dt(dfin_n1);
+      n1.FechaPago=Q.str_dt(dfp_n1); n1.FechaInicialPago=Q.str_dt(dini_n1); n1.FechaFinalPago=Q.str_dt(dfin_n1);
       // When the employee has a start date, seniority is recomputed against the per-employee end
       // date. It uses the seniority mode from the last E01 read, which is this receipt's.
       if(n1.FechaInicioRelLaboral.Year!=1900) {
@@ -485,7 +485,7 @@ class Program {
 
   Log("Validando recibos son="+listnomina.Count.ToString());
   foreach(Nomina12 n1 in listnomina) {
-   Log("empl="+n1.NumEmpleado+"  "+InputValidator.editf(n1.FechaPago,"aaaa-mm-dd"));
+   Log("empl="+n1.NumEmpleado+"  "+Q.editf(n1.FechaPago,"aaaa-mm-dd"));
 
    // The section totals are reset because this pass rebuilds them from the detail lines.
    // Perc_TotalGravado and Perc_TotalExento are only added to here and never reset in this file.
@@ -504,11 +504,11 @@ class Program {
      // Types 022, 023 and 025 count as separation, 039 and 044 as retirement, and every other type
      // as salary. The three must add up to TotalPercepciones exactly, with decimal equality and no
      // rounding tolerance.
-     if(!InputValidator.dentro(p1.TipoPercepcion,"022,023,025,039,044")) {
+     if(!Q.dentro(p1.TipoPercepcion,"022,023,025,039,044")) {
        n1.TotalSueldos+=p1.ImporteGravado+p1.ImporteExento;
      } else {
-      if(InputValidator.dentro(p1.TipoPercepcion,"022,023,025")) n1.TotalSeparacionIndemnizacion+=p1.ImporteGravado+p1.ImporteExento;
-      if(InputValidator.dentro(p1.TipoPercepcion,"039,044")) n1.TotalJubiliacionPensionRetiro+=p1.ImporteGravado+p1.ImporteExento;
+      if(Q.dentro(p1.TipoPercepcion,"022,023,025")) n1.TotalSeparacionIndemnizacion+=p1.ImporteGravado+p1.ImporteExento;
+      if(Q.dentro(p1.TipoPercepcion,"039,044")) n1.TotalJubiliacionPensionRetiro+=p1.ImporteGravado+p1.ImporteExento;
      }
     }
    }
@@ -580,8 +580,8 @@ class Program {
   string n_rfce="";
   string cadena="";
   byte[] bytes=null;
-  string s_hora=InputValidator.editf("hhmmss");
-  string currentPath3f=dir_home+archivo+"_"+InputValidator.editf(fecha_exp,"aaaa-mm-dd")+"_"+s_hora+"_";
+  string s_hora=Q.editf("hhmmss");
+  string currentPath3f=dir_home+archivo+"_"+Q.editf(fecha_exp,"aaaa-mm-dd")+"_"+s_hora+"_";
 
   Log("Generando XML "+listnomina.Count.ToString());
 
@@ -692,7 +692,7 @@ class Program {
      File.Delete(currentPath3);
     }
 
-    if(n1.email!="" && XmlHelper.valida_email(n1.email)) {
+    if(n1.email!="" && R.valida_email(n1.email)) {
      string s90=obs; 
      if(n1.obs!="") s90=s90+"@@LF@@"+n1.obs;
      // The contact data goes in a comment placed before the signed XML, so it is not part of the
@@ -701,7 +701,7 @@ class Program {
     }
 
     bits_xml=Encoding.UTF8.GetBytes(resp);
-    ss_rfc=XmlHelper.saveFile5( currentPath3, bits_xml); 
+    ss_rfc=R.saveFile5( currentPath3, bits_xml); 
     if(ss_rfc!="") { err_m="Error grabar XML "+currentPath3+"   "+ss_rfc; Log(err_m); } 
    }
   }  // ciclo nomina
@@ -770,7 +770,7 @@ class Program {
    if(listnomina.Count<500) Log("Timbrando: "+currentPath3+"   "+host); else 
     if(ii12==1) Log("Timbrando: "+currentPath3+"   "+host);
 
-   if(!XmlHelper.valida_email(n1.email)) { n1.email=""; }
+   if(!R.valida_email(n1.email)) { n1.email=""; }
    if(n1.addenda!="") {
     // The addenda goes just before the closing Comprobante tag, and only after signing, so it
     // stays outside the signed content. With ADD set it is wrapped in cfdi:Addenda; with ADD set
@@ -827,7 +827,7 @@ class Program {
    arch_out=currentPath3+".xml";
    if(File.Exists(arch_out)) File.Delete(arch_out);
    bits_xml=Encoding.UTF8.GetBytes(xml_timbrado);
-   ss_rfc=XmlHelper.saveFile5( arch_out, bits_xml); 
+   ss_rfc=R.saveFile5( arch_out, bits_xml); 
    if(ss_rfc!="") { 
     err_m="Error grabar XML de "+cfdi.nominas12[0].NumEmpleado+"  arch="+arch_out+"   "+ss_rfc; Log(err_m); 
     strXmlResp="2\n"+err_m;
@@ -839,7 +839,7 @@ class Program {
      err_m="Error nodo timbre de "+cfdi.nominas12[0].NumEmpleado+"  arch="+arch_out+"   "+err1; Log(err_m); 
      strXmlResp="2\n"+err_m;
     } else { 
-      XmlHelper.get_timbre11(timbre_xml, out cfdi.uuid, out cfdi.fecha_timbre, out cfdi.sello_sat, out cfdi.serie_sat, out ss_hash_cfd, out cfdi.cadena_timbre, out no_cert_sat) ;
+      R.get_timbre11(timbre_xml, out cfdi.uuid, out cfdi.fecha_timbre, out cfdi.sello_sat, out cfdi.serie_sat, out ss_hash_cfd, out cfdi.cadena_timbre, out no_cert_sat) ;
       // The UUID in the returned timbre must match the one the service reported. A mismatch leaves
       // the stamped XML on disk but writes a failed .sat.
       if(cfdi.uuid!=uuid_timb) { err_m="Error UUID distintas en XML y Peticion Timbradoe "+cfdi.nominas12[0].NumEmpleado+"   uuidXml="+cfdi.uuid+"   uuidHttp="+uuid_timb; Log(err_m); strXmlResp="2\n"+err_m; } 
@@ -863,7 +863,7 @@ class Program {
         // keeps the .xml path.
         arch_out=currentPath3+".pdf";
         if(File.Exists(arch_out)) File.Delete(arch_out);
-        ss_rfc= XmlHelper.saveFile5( arch_out, bits_pdf );
+        ss_rfc= R.saveFile5( arch_out, bits_pdf );
         if(ss_rfc!="") { 
          Log("Error grabar PDF de "+cfdi.nominas12[0].NumEmpleado+"  arch="+arch_out+"   "+ss_rfc);
         }
@@ -871,12 +871,12 @@ class Program {
 
         // One RES line per stamped receipt is appended to the .folios file beside the input, so
         // repeated runs add to it.
-        err_m="RES|"+n1.NumEmpleado+"|"+cfdi.uuid+"|"+XmlHelper.fecha_xml(cfdi.fecha_timbre)+"|"+cfdi.serie_sat+"|\n";
-        InputValidator.appendfile2( arch_folios, err_m);
+        err_m="RES|"+n1.NumEmpleado+"|"+cfdi.uuid+"|"+R.fecha_xml(cfdi.fecha_timbre)+"|"+cfdi.serie_sat+"|\n";
+        Q.appendfile2( arch_folios, err_m);
       
         n1.arch_xml=currentPath3+".xml";
         n1.arch_pdf=arch_out;
-        strXmlResp="1\nUUID="+cfdi.uuid+"\nFECHA-TIMBRE="+XmlHelper.fecha_xml(cfdi.fecha_timbre)+"\nSERIE-SAT="+cfdi.serie_sat+"\nSELLO-SAT="+cfdi.sello_sat+"\nSERIE-CER="+cfdi.num_cert+"\nSELLO-ORIG="+cfdi.sello_orig+"\n";
+        strXmlResp="1\nUUID="+cfdi.uuid+"\nFECHA-TIMBRE="+R.fecha_xml(cfdi.fecha_timbre)+"\nSERIE-SAT="+cfdi.serie_sat+"\nSELLO-SAT="+cfdi.sello_sat+"\nSERIE-CER="+cfdi.num_cert+"\nSELLO-ORIG="+cfdi.sello_orig+"\n";
       }
     }
    }
@@ -888,7 +888,7 @@ class Program {
   arch_sat=currentPath3+".sat";
   if(File.Exists(arch_sat)) File.Delete(arch_sat);
   bits_xml=Encoding.UTF8.GetBytes(strXmlResp);
-  ss_rfc=XmlHelper.saveFile5( arch_sat, bits_xml); 
+  ss_rfc=R.saveFile5( arch_sat, bits_xml); 
   if(ss_rfc!="") { 
    Log("Error grabar SAT de "+cfdi.nominas12[0].NumEmpleado+"  arch="+arch_sat+"   "+strXmlResp); 
   }
@@ -900,7 +900,7 @@ class Program {
  }
  public static void Log(string s) {
   Console.WriteLine(s);
-  InputValidator.appendfile2("solvolor.log",InputValidator.editf("aaaa-mm-dd hh:mm:ss")+ "   "+s+ "\n"); 
+  Q.appendfile2("solvolor.log",Q.editf("aaaa-mm-dd hh:mm:ss")+ "   "+s+ "\n"); 
  }
  /// <summary>
  /// Always returns an empty string. Its only lasting effect is the log line and the batch-wide
@@ -959,7 +959,7 @@ class Program {
    int d_years=0,d_months=0,d_days=0;
    // In calendar mode the result is years, months and days, always with a D part. Example: 2
    // years, 0 months, 5 days gives P2Y5D.
-   string ret=XmlHelper.DT_dif3(FechaFinalPago,FechaInicioRelLaboral, out d_years, out d_months, out d_days);
+   string ret=R.DT_dif3(FechaFinalPago,FechaInicioRelLaboral, out d_years, out d_months, out d_days);
    if(ret!="") { Log("ERR calc antiguedad dias:  "+ret); return "";  }
    ret="P";
    if(d_years>0) ret+=d_years.ToString()+"Y";
