@@ -83,6 +83,12 @@ namespace lib_q
             return editf(DateTime.Now, mascara);
         }
 
+        /// <summary>The date that the text holds (aaaa-mm-dd...) through the mask.</summary>
+        public static string editf(string fecha, string mascara)
+        {
+            return editf(str_dt(fecha), mascara);
+        }
+
         /// <summary>
         /// Date mask: aaaa year, aa two-digit year, mm month (minutes once an hour has been seen),
         /// dd day, hh or h hour (0-23), ss seconds; any other character is copied.

@@ -4,9 +4,9 @@ using System.IO;
 using System.Net;
 using System.Text;
 using lib_catCfdi33;
-using lib_certs;
-using lib_complemento;
-using lib_keyToPem;
+using static sellaTimbra40.Clases.lib_certs;
+using static sellaTimbra40.Clases.lib_complemento;
+using lib_complemento = sellaTimbra40.Clases.lib_complemento;
 using lib_q;
 using lib_r;
 using lib_ef33;
@@ -291,8 +291,8 @@ public class PayrollStamper
             return;
         }
         string certNo = ""; DateTime cerValFrom = default(DateTime), cerValTo = default(DateTime); string serial = "", rfc = "";
-        result = certs.cert_data(CER_EncodedString, ref certNo, ref cerValTo,
-              ref cerValFrom, ref serial, ref rfc);
+        result = certs.cert_data(CER_EncodedString, out certNo, out cerValTo,
+              out cerValFrom, out serial, out rfc);
         if (result != "")
         {
             log("No es Válido Certificado Público, " + result);
@@ -335,7 +335,7 @@ public class PayrollStamper
             ext_foto = "JPG";
         }
 
-        result = KP.key_to_pem(key, keyPasswd, ref llave_pem);
+        result = sellaTimbra40.Clases.lib_sella.key_to_pem(key, keyPasswd, out llave_pem);
         if (result != "")
         {
             log("Error desencriptar llave privada " + result);
@@ -1099,7 +1099,7 @@ public class PayrollStamper
         {
             if (host != "localhost" && !host.Contains("10."))
             {
-                wsV5.getSaldo(wsUsr, wsPwd, ref msg1, ref msg2, ref msg_id);
+                wsV5.getSaldo(wsUsr, wsPwd, out msg1, out msg2, out msg_id);
                 if (msg1 != 0)
                 {
                     log("Error al pedir saldo de timbres  " + msg1 + "  " + msg2);

@@ -52,7 +52,7 @@ namespace solvolor.Clases {
 		/// written back as well.
 		/// </summary>
 		public string crea_pdf(
-		 Cfdi40Models.eComprobante40 c1,
+		 sellaTimbra40.Clases.lib_ef40.eComprobante40 c1,
 		 out byte[] buf
 		,byte[] logo
 		,string ext_logo  //HOR
@@ -560,7 +560,7 @@ namespace solvolor.Clases {
 						if (dat2.num_cliente!="") t=t+"Numero Cliente: "+dat2.num_cliente+"\n";
 						if (dat2.talon_embarque!="") t=t+"Talon Embarque: "+dat2.talon_embarque+"\n";
 						if (dat2.num_pedido!="") t=t+"Numero Pedido: "+dat2.num_pedido+"\n";
-						t+=Ef40Txt.crea_txt_general(c1,sbr);
+						t+=sellaTimbra40.Clases.ef40Txt.Ef40Txt.crea_txt_general(c1,sbr);
 					
 
 					if (t!="") {
@@ -738,7 +738,7 @@ namespace solvolor.Clases {
 		/// or an error naming the node index.
 		/// </summary>
 		private string imp_nomina12(lib_pdf.Pdf_imp pf,
-		 Cfdi40Models.eComprobante40 c1,
+		 sellaTimbra40.Clases.lib_ef40.eComprobante40 c1,
 		 bool cancelada,
 		 byte[] logo, string ext_logo,
 		 Odatos dat2) {

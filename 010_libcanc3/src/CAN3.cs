@@ -6,7 +6,7 @@ using System.Net.Security;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 
-using lib_pdf;
+using static sellaTimbra40.Clases.lib_pdf;
 using lib_r;
 
 namespace lib_canc3

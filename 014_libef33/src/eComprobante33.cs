@@ -2,7 +2,8 @@ using System;
 using System.Xml;
 using lib_r;
 using lib_q;
-using lib_complemento;
+using static sellaTimbra40.Clases.lib_complemento;
+using lib_complemento = sellaTimbra40.Clases.lib_complemento;
 using lib_pago10;
 using System.Collections.Generic;
 

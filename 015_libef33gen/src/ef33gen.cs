@@ -1,4 +1,5 @@
 using System;
+using lib_complemento = sellaTimbra40.Clases.lib_complemento;
 using System.Collections.Generic;
 using System.Text;
 namespace lib_ef33gen

@@ -5,9 +5,10 @@ using System.Linq;
 using lib_ef33;
 using lib_q;
 using lib_r;
-using lib_catEf33;
-using lib_pdf;
-using lib_complemento;
+using catEf33 = solvolor.Clases.lib_catEf40;
+using static sellaTimbra40.Clases.lib_pdf;
+using static sellaTimbra40.Clases.lib_complemento;
+using lib_complemento = sellaTimbra40.Clases.lib_complemento;
 using lib_pago10;
 
 namespace lib_ef33pdf

@@ -42,7 +42,7 @@ namespace lib_sella
             string llave_pem = "", res_key = "";
             // key_to_pem decrypts the key bytes with the password and fills llave_pem by ref; a
             // non-empty return means failure.
-            res_key = lib_keyToPem.KP.key_to_pem(key_bytes, pve, ref llave_pem);
+            res_key = sellaTimbra40.Clases.lib_sella.key_to_pem(key_bytes, pve, out llave_pem);
             if (res_key != "")
                 return "@@ERR abrir llave " + res_key;
 
@@ -143,7 +143,7 @@ namespace lib_sella
                     return "@Error crear UT8";
                 }
                 //Llave privada en texto --------------------------
-                result = lib_keyToPem.KP.key_to_pem(key_bytes, pve, ref llave_pem);
+                result = sellaTimbra40.Clases.lib_sella.key_to_pem(key_bytes, pve, out llave_pem);
                 // Failure is reported only when key_to_pem returns an error and also leaves
                 // llave_pem empty; an error text with a filled PEM goes on to signing.
                 if (result != "" && llave_pem == "")

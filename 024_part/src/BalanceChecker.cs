@@ -17,7 +17,7 @@ public class BalanceChecker {
         int ret = 0, saldo = 0;
         String msg = "";
         log ("usr=" + usr);
-        BalanceService.getSaldo (usr, pwd, out ret, out msg, out saldo);
+        wsV5.getSaldo (usr, pwd, out ret, out msg, out saldo);
         log (ret + "  " + msg + "  saldo=" + saldo);
         String nombre_f = usr + ".saldo";
         // Any earlier file for this user is removed first, so only this run's balance remains.
@@ -25,7 +25,7 @@ public class BalanceChecker {
           File.Delete (nombre_f);
         }
         // Stored as UTF-8 decimal text, so a balance of 1500 becomes the four bytes "1500".
-        archivo_ack = FileSaver.saveFile5 (nombre_f, System.Text.Encoding.UTF8.GetBytes (saldo.ToString ()));
+        archivo_ack = R.saveFile5 (nombre_f, System.Text.Encoding.UTF8.GetBytes (saldo.ToString ()));
         // Elapsed time covers the service call and the file write.
         System.TimeSpan span = DateTime.Now.Subtract (ahora);
         decimal tardo = (decimal)span.TotalSeconds;

@@ -3,16 +3,14 @@ using System.Collections.Generic;
 using System.IO;
 using lib_q;
 using lib_r;
-using lib_keyToPem;
-using lib_certs;
+using static sellaTimbra40.Clases.lib_certs;
 using lib_sella;
 using lib_cfdi33Xslt;
 using System.Text;
 using cte_tim5;
 using lib_ef33pdf;
 using lib_ef33;
-using lib_jpg33;
-using lib_reten;
+using static sellaTimbra40.Clases.lib_reten;
 
 public class CfdiStamper {
 
@@ -55,7 +53,7 @@ public class CfdiStamper {
 			// An empty output option means "NO"; "CBB" is treated as "JPG" and "SI" as "PDF", so
 			// only PDF, JPG and NO are seen further down.
 			if (dig_qr=="") dig_qr="NO";
-			if (!StringHelper.dentro(dig_qr,"PDF,JPG,CBB,SI,NO")) {
+			if (!Q.dentro(dig_qr,"PDF,JPG,CBB,SI,NO")) {
 				msgError = "error en PDF";
 				goto nada;
 			}
@@ -132,13 +130,13 @@ public class CfdiStamper {
 			byte[] buf_key;
 			byte[] buf_cer;
 
-			buf_key = XmlFileHelper.file_bytes(archKey);
+			buf_key = R.file_bytes(archKey);
 			if (buf_key==null) {
 				msgError = "Error leer llave privada "+archKey;
 				goto nada;
 			}
 //
-			buf_cer = XmlFileHelper.file_bytes(archCer);
+			buf_cer = R.file_bytes(archCer);
 			if (buf_cer==null) {
 				msgError = "Error leer llave publica "+archCer;
 				goto nada;
@@ -152,7 +150,7 @@ public class CfdiStamper {
 			string rfc="";
 			string s_datos="";
 
-			logErr+= certs.cert_data(cer64,ref serie,ref desde,ref hasta,ref rfc,ref s_datos);
+			logErr+= certs.cert_data(cer64,out serie,out desde,out hasta,out rfc,out s_datos);
 			if (logErr != "") {
 				msgError = "error CER = "+logErr;
 				goto nada;
@@ -160,7 +158,7 @@ public class CfdiStamper {
 
 			string sellox="";
 			string pem="";
-			logErr+= KeyConverter.key_to_pem(buf_key,masterpwd,ref pem);
+			logErr+= sellaTimbra40.Clases.lib_sella.key_to_pem(buf_key,masterpwd,out pem);
 			if (logErr!="") {
 				msgError = "Error Desencriptar CSD "+logErr;
 				goto nada;
@@ -178,7 +176,7 @@ public class CfdiStamper {
 				xml1=xml2;
 				reten = true;
 			} else {
-				string sch_loc = XmlFileHelper.get_xml(xml1,"xsi:schemaLocation");
+				string sch_loc = R.get_xml(xml1,"xsi:schemaLocation");
 				if (sch_loc=="") {
 					msgError = "Error Schema Location Invalido";
 					goto nada;
@@ -207,7 +205,7 @@ public class CfdiStamper {
 				xml1 =  xml1.Replace("<cfdi:Comprobante ","<cfdi:Comprobante  NoCertificado=\""+serie+"\" Certificado=\""+cer64+"\" ");
 
 				byte[] orig;
-				string cad = OriginalStringBuilder33.calc_cadena_orig(xml1,out msgError);
+				string cad = cfdi33Xslt.calc_cadena_orig(xml1,out msgError);
 				if (msgError != "") {
 					goto nada;
 				}
@@ -237,7 +235,7 @@ public class CfdiStamper {
 			int num_tim;
 			int cod_err = 0;
 
-			StampingService.timbrarV5Xml(host, Usuario, pwd, "XML", UTF8Encoding.UTF8.GetBytes(xml1),explicacion,master,out cod_err, out desc_err, out tfd, out log_div, out num_tim, out logErr);
+			T5.timbrarV5Xml(host, Usuario, pwd, "XML", UTF8Encoding.UTF8.GetBytes(xml1),explicacion,master,out cod_err, out desc_err, out tfd, out log_div, out num_tim, out logErr);
 
 			// On a service error the submitted XML is added to the message so the .sat file shows
 			// what was sent.
@@ -256,7 +254,7 @@ public class CfdiStamper {
 			if (File.Exists(archxml)) File.Delete(archxml);
 
 			bytes_ret = Encoding.UTF8.GetBytes(tfd);
-			resp = XmlFileHelper.saveFile5(archxml,bytes_ret);
+			resp = R.saveFile5(archxml,bytes_ret);
 
 			if (resp != "") {
 				msgError = "\nError Grabar archivo XML timbrado "+archxml+"\n";
@@ -337,13 +335,13 @@ public class CfdiStamper {
 //
 				string  cad_tim;
 
-				logErr = XmlFileHelper.get_nodoTimbre(tfd, out cad_tim);
+				logErr = R.get_nodoTimbre(tfd, out cad_tim);
 				if (logErr != "") {
 					msgError = "Error leer nodo timbre:"+logErr;
 					goto nada;
 				}
 
-				Comprobante.cadena_timbre = XmlFileHelper.gen_cadena_tim11(cad_tim);
+				Comprobante.cadena_timbre = R.gen_cadena_tim11(cad_tim);
 
 				ef33pdf pdf = new ef33pdf();
 
@@ -357,7 +355,7 @@ public class CfdiStamper {
 				archLogo = archivo+".pdf";
 				if (File.Exists(archLogo)) File.Delete(archLogo);
 
-				resp = XmlFileHelper.saveFile5(archLogo,bytes_ret);
+				resp = R.saveFile5(archLogo,bytes_ret);
 				if (resp != "") {
 					msgError = "\nError Grabar archivo PDF timbrado "+archLogo+"\n";
 					goto nada;
@@ -378,10 +376,10 @@ public class CfdiStamper {
 				string fet = "https://verificacfdi.facturaelectronica.sat.gob.mx/default.aspx?id="+ecfd.uuid
 					+ "&re="+ecfd.emisor_rfc
 					+ "&rr="+ecfd.receptor_rfc
-					+ "&tt="+StringHelper.dToStr(ecfd.total)
+					+ "&tt="+Q.dToStr(ecfd.total)
 					+ "&fe="+nsat;
 
-				logErr = BarcodeImageBuilder.gen_cbb(fet,ref bytes_ret);
+				logErr = sellaTimbra40.Clases.lib_jpg.jpg33.gen_cbb(fet,out bytes_ret);
 				if (logErr != "" || bytes_ret==null) {
 					if (logErr=="" && bytes_ret==null) logErr = "viene vacio JPG";
 					bytes_ret = null;
@@ -392,7 +390,7 @@ public class CfdiStamper {
 				string apdf = archivo+".jpg";
 				if (File.Exists(apdf)) File.Delete(apdf);
 
-				resp = XmlFileHelper.saveFile5(apdf,bytes_ret);
+				resp = R.saveFile5(apdf,bytes_ret);
 				if (resp != "") {
 					msgError = "\nError Grabar JPG "+apdf+"\n";
 					goto nada;
@@ -410,7 +408,7 @@ nada:
 			if (File.Exists(archout)) File.Delete(archout);
 
 			bytes_ret = Encoding.UTF8.GetBytes(msgError);
-			resp = XmlFileHelper.saveFile5(archout, bytes_ret);
+			resp = R.saveFile5(archout, bytes_ret);
 
 			return;
 		} catch (Exception ex) {
@@ -435,7 +433,7 @@ nada:
 
 		try {
 
-			string rfc = XmlFileHelper.get_xml(xml1,"RFCEmisor=");
+			string rfc = R.get_xml(xml1,"RFCEmisor=");
 			if (rfc=="") return "No hay RFC";
 			xml1 =  xml1.Replace("<retenciones:Retenciones ","<retenciones:Retenciones NumCert=\""+serie+"\" Cert=\""+cer64+"\" ");
 			string orig = Retencion.calc_cadena_orig(xml1,out logErr);
@@ -467,13 +465,13 @@ nada:
 	/// </summary>
 	public static string getDatosSat(string xml1) {
 
-		string cerNum = XmlFileHelper.get_xml(xml1,"NoCertificado=");
+		string cerNum = R.get_xml(xml1,"NoCertificado=");
 
 		string logErr="";
 
 		string cad_tim="";
 
-		logErr = XmlFileHelper.get_nodoTimbre(xml1, out cad_tim);
+		logErr = R.get_nodoTimbre(xml1, out cad_tim);
 		if (logErr != "") return "";
 
 		string uuid="";
@@ -485,17 +483,17 @@ nada:
 		string sello_cad="";
 		string sello_cfd="";
 
-		XmlFileHelper.get_timbre11(cad_tim, out uuid, out fh_tim, out sello_sat, out n_serie_sat, out sello_orig, out sello_cad, out sello_cfd);
+		R.get_timbre11(cad_tim, out uuid, out fh_tim, out sello_sat, out n_serie_sat, out sello_orig, out sello_cad, out sello_cfd);
 
 		try {
-			sello_cfd = XmlFileHelper.gen_cadena_tim11(uuid,fh_tim,sello_cad,sello_orig, n_serie_sat ,sello_sat, sello_cfd);
+			sello_cfd = R.gen_cadena_tim11(uuid,fh_tim,sello_cad,sello_orig, n_serie_sat ,sello_sat, sello_cfd);
 		} catch (Exception) {
 			sello_cfd = "";
 		}
 
 		logErr = "OK"+
 			"\nUUID="+uuid+
-			"\nFECHA-TIMBRE="+XmlFileHelper.fecha_xml(fh_tim)+
+			"\nFECHA-TIMBRE="+R.fecha_xml(fh_tim)+
 			"\nSERIE-SAT="+n_serie_sat+
 			"\nSELLO-SAT="+sello_sat+
 			"\nCADENA-TIMBRE="+sello_cfd+
@@ -513,7 +511,7 @@ nada:
 	/// </summary>
 	public static string getDatosSatReten(string xml1) {
 
-		string cerNum = XmlFileHelper.get_xml(xml1,"NoCertificado=");
+		string cerNum = R.get_xml(xml1,"NoCertificado=");
 
 		string re = "";
 
@@ -525,11 +523,11 @@ nada:
 		string sello_orig="";
 		string sello_cad="";
 
-		XmlFileHelper.get_timbre(xml1,out uuid,out fh_tim,out sello_sat,out n_serie_sat, out sello_orig, out sello_cad, out cerNum);
+		R.get_timbre(xml1,out uuid,out fh_tim,out sello_sat,out n_serie_sat, out sello_orig, out sello_cad, out cerNum);
 
 		re = "OK"+
 			"\nUUID="+uuid+
-			"\nFECHA-TIMBRE="+XmlFileHelper.fecha_xml(fh_tim)+
+			"\nFECHA-TIMBRE="+R.fecha_xml(fh_tim)+
 			"\nSERIE-SAT="+n_serie_sat+
 			"\nSELLO-SAT="+sello_sat+
 			"\nCADENA-TIMBRE="+sello_cad+
@@ -570,21 +568,21 @@ nada:
 
 		string archivo = rfc+".jpg";
 		if (File.Exists(archivo)) {
-			logo = XmlFileHelper.file_bytes(archivo);
+			logo = R.file_bytes(archivo);
 		}
 
 		archivo = rfc+".y";
 		if (File.Exists(archivo)) {
-			datos = XmlFileHelper.lee_arch_ut8(archivo);
+			datos = R.lee_arch_ut8(archivo);
 
 			string[] v = datos.Split(',');
 			if (v.Length <= 0) return;
-			if (!StringHelper.es_num(v[0])) return;
-			y_ini = StringHelper.char_to_num(v[0]);
+			if (!Q.es_num(v[0])) return;
+			y_ini = Q.char_to_num(v[0]);
 
 			if (v.Length<2) return;
-			if (!StringHelper.es_num(v[1])) return;
-			y_fin = StringHelper.char_to_num(v[1]);
+			if (!Q.es_num(v[1])) return;
+			y_fin = Q.char_to_num(v[1]);
 		}
 	}
 }

@@ -185,7 +185,7 @@ class Program {
   DateTime fec_ve=new DateTime(),fec_ve2=new DateTime();
   string serie_sat="", numCert1="",rfce1="";
 
-  err1=lib_certs.certs.cert_data(strCert1, ref numCert1, ref fec_ve, ref fec_ve2, ref serie_sat, ref rfce1);
+  err1=sellaTimbra40.Clases.lib_certs.certs.cert_data(strCert1, out numCert1, out fec_ve, out fec_ve2, out serie_sat, out rfce1);
   if(err1!="") { Log("No es Válido Certificado Público, "+err1); return; }
   err1="";
   if(fec_ve.Year==1900) err1+="Fecha Expiración Certificado inválida \\n";
@@ -208,7 +208,7 @@ class Program {
     tipo_img="JPG";
   }
 
-  err1=lib_keyToPem.KP.key_to_pem(pass, programo, ref clavePem);
+  err1=sellaTimbra40.Clases.lib_sella.key_to_pem(pass, programo, out clavePem);
   if(err1!="") { Log("Error desencriptar llave privada "+err1); return; }
   string n_AntigText="";
   string uuid_rel="";
@@ -716,7 +716,7 @@ class Program {
    int saldo=0; 
    string ret_saldo="";
    int err_saldo=0;
-   lib_wsV5.wsV5.getSaldo(transaccion_timbre, folios, ref err_saldo, ref ret_saldo, ref saldo);
+   lib_wsV5.wsV5.getSaldo(transaccion_timbre, folios, out err_saldo, out ret_saldo, out saldo);
    if(err_saldo!=0) { 
     Log("Error al pedir saldo de timbres  "+err_saldo.ToString()+"  "+ret_saldo);
     return;
@@ -854,7 +854,11 @@ class Program {
         int resol=0;
         int h_barcode=0;
         solvolor.Clases.lib_ef40pdf.Odatos od1 = new solvolor.Clases.lib_ef40pdf.Odatos();
-        err1=cpdf1.crea_pdf(cfdi, out bits_pdf, logo_bits, tipo_img,resol,h_barcode, false, false, od1);
+        // The PDF is drawn from the stamped XML read into the full 4.0 model.
+        var cfdiPdf = new sellaTimbra40.Clases.lib_ef40.eComprobante40();
+        err1=sellaTimbra40.Clases.lib_ef40.eComprobante40.lee_xml(cfdiPdf,"USR",xml_timbrado);
+        cfdiPdf.observaciones=cfdi.observaciones;
+        if(err1=="") err1=cpdf1.crea_pdf(cfdiPdf, out bits_pdf, logo_bits, tipo_img,resol,h_barcode, false, false, od1);
         if(err1!="") {
          Log("Error gen PDF empleado="+n_rfce+"    "+err1);
         }

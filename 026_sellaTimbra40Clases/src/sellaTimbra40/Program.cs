@@ -159,11 +159,11 @@ namespace sellaTimbra40
 				byte[] cer_arch = null;
 
 				if (errores == "") {
-					llave_arch = Clases.lib_r.R.file_bytes (ptv_llave_priv_arch);
+					llave_arch = lib_r.R.file_bytes (ptv_llave_priv_arch);
 					if (llave_arch == null) {
 						errores = "Error leer llave privada " + ptv_llave_priv_arch;
 					} else {
-						cer_arch = Clases.lib_r.R.file_bytes (ptv_cert_arch);
+						cer_arch = lib_r.R.file_bytes (ptv_cert_arch);
 						if (cer_arch == null) {
 							errores = "Error leer llave publica " + ptv_cert_arch;
 						}
@@ -187,7 +187,7 @@ namespace sellaTimbra40
 					} else {
 						// The key file is decrypted with the password argument (pve) into PEM
 						// text, which both signing paths use.
-						err_arch_sat = Clases.lib_keytoPem.key_to_pem (llave_arch, ptv_plaza, out llave_privada);
+						err_arch_sat = Clases.lib_sella.key_to_pem (llave_arch, ptv_plaza, out llave_privada);
 						if (err_arch_sat != "") {
 							errores = "Error Desencriptar CSD " + err_arch_sat;
 						}
@@ -212,7 +212,7 @@ namespace sellaTimbra40
 					{
 						// The schemaLocation must name the 4.0 XSD and be a single line before the
 						// original string is built.
-						string ss_xsl = Clases.lib_r.R.get_xml(my_p, "xsi:schemaLocation");
+						string ss_xsl = lib_r.R.get_xml(my_p, "xsi:schemaLocation");
 						if (ss_xsl == "")
 						{
 							errores = "Error Schema Location Invalido";
@@ -319,7 +319,7 @@ namespace sellaTimbra40
 							File.Delete (nom_xml_timbrado);
 						}
 						contenido = Encoding.UTF8.GetBytes (xml_tim);
-						err_grabar = Clases.lib_r.R.saveFile5 (nom_xml_timbrado, contenido);
+						err_grabar = lib_r.R.saveFile5 (nom_xml_timbrado, contenido);
 						if (err_grabar != "") {
 							errores = "\nError Grabar archivo XML timbrado " + nom_xml_timbrado + "\n";
 						}
@@ -347,7 +347,7 @@ namespace sellaTimbra40
 										if (File.Exists (nom_pdf)) {
 											File.Delete (nom_pdf);
 										}
-										err_grabar = Clases.lib_r.R.saveFile5(nom_pdf, pdf_reten);
+										err_grabar = lib_r.R.saveFile5(nom_pdf, pdf_reten);
 										if (err_grabar != "") {
 											errores = "\nError Grabar archivo PDF timbrado " + nom_pdf + "\n";
 										} else {
@@ -421,7 +421,7 @@ namespace sellaTimbra40
 								
 								Clases.lib_ef40.eComprobante40 eCOMP = new Clases.lib_ef40.eComprobante40 ();
 								
-								Clases.lib_ef40pdf.Odatos param = new Clases.lib_ef40pdf.Odatos ();
+								solvolor.Clases.lib_ef40pdf.Odatos param = new solvolor.Clases.lib_ef40pdf.Odatos ();
 								
 								err_arch_sat = Clases.lib_ef40.eComprobante40.lee_xml (eCOMP, "CFDI", xml_tim);
 								if (err_arch_sat != "") {
@@ -443,13 +443,13 @@ namespace sellaTimbra40
 									
 									//leer nodo timbre para armar la cadena
 									string payload = "";
-									err_arch_sat = Clases.lib_r.R.get_nodoTimbre (xml_tim, out payload);
+									err_arch_sat = lib_r.R.get_nodoTimbre (xml_tim, out payload);
 									if (err_arch_sat != "") {
 										errores = "Error leer nodo timbre:" + err_arch_sat;
 									} else {
-										eCOMP.cadena_timbre = Clases.lib_r.R.gen_cadena_tim11 (payload);
+										eCOMP.cadena_timbre = lib_r.R.gen_cadena_tim11 (payload);
 
-										Clases.lib_ef40pdf gen_pdf = new Clases.lib_ef40pdf ();
+										solvolor.Clases.lib_ef40pdf gen_pdf = new solvolor.Clases.lib_ef40pdf ();
 
 										err_arch_sat = gen_pdf.crea_pdf(eCOMP, out pdf_reten, logo, lee_logotipo, y_ini, y_fin, false, false, param);
 
@@ -461,7 +461,7 @@ namespace sellaTimbra40
 											if (File.Exists (nom_pdf)) {
 												File.Delete (nom_pdf);
 											}
-											err_grabar = Clases.lib_r.R.saveFile5(nom_pdf, pdf_reten);
+											err_grabar = lib_r.R.saveFile5(nom_pdf, pdf_reten);
 											if (err_grabar != "") {
 												errores = "\nError Grabar archivo PDF timbrado " + nom_pdf + "\n";
 											} else {
@@ -501,7 +501,7 @@ namespace sellaTimbra40
 									if (File.Exists (nom_jpg)) {
 										File.Delete (nom_jpg);
 									}
-									err_grabar = Clases.lib_r.R.saveFile5 (nom_jpg, pdf_reten);
+									err_grabar = lib_r.R.saveFile5 (nom_jpg, pdf_reten);
 									if (err_grabar != "") {
 										errores = "\nError Grabar JPG " + nom_jpg + "\n";
 									} else {
@@ -523,7 +523,7 @@ namespace sellaTimbra40
 					File.Delete (arch_sat);
 				}
 				contenido = Encoding.UTF8.GetBytes (errores);
-				err_grabar = Clases.lib_r.R.saveFile5 (arch_sat, contenido);
+				err_grabar = lib_r.R.saveFile5 (arch_sat, contenido);
 			} catch (Exception e) {
 				Console.WriteLine ("Error " + e.ToString ());
 			}
@@ -543,7 +543,7 @@ namespace sellaTimbra40
 			s = rfc + ".jpg";
 			
 			if (File.Exists (s)) {
-				logo = Clases.lib_r.R.file_bytes (s);
+				logo = lib_r.R.file_bytes (s);
 			}
 			
 			s = rfc + ".y";
@@ -552,7 +552,7 @@ namespace sellaTimbra40
 				return;
 			}
 			
-			s = Clases.lib_r.R.lee_arch_ut8 (s);
+			s = lib_r.R.lee_arch_ut8 (s);
 			string[] n = s.Split (new char[] {','});
 			
 			if ((n.Length == 0) || (!lib_q.Q.es_num (n [0]))) {
