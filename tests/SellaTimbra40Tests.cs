@@ -9,12 +9,16 @@ using Xunit;
 public class SellaTimbra40Tests
 {
     /// <summary>Runs the program on the input in a new folder; gives the folder.</summary>
-    public static string Sella(string input, string salida = "NO", string usr = Csd.Rfc, string pwdKey = Csd.Pwd, string wsPwd = Csd.WsPwd, params string[] extra)
+    public static string Sella(string input, string salida = "NO", string usr = Csd.Rfc, string pwdKey = Csd.Pwd, string wsPwd = Csd.WsPwd, string otros = null)
     {
         string d = Run.Dir();
         File.WriteAllText(Path.Combine(d, "f.xml"), input);
         var a = new System.Collections.Generic.List<string> { usr, wsPwd, "f.xml", "pruebas", salida, pwdKey, Csd.Key, Csd.Cer };
-        a.AddRange(extra);
+        if (otros != null)
+        {
+            File.WriteAllText(Path.Combine(d, "otros.txt"), otros);
+            a.Add("otros.txt");
+        }
         Run.Exe(d, "sellaTimbra40.exe", a.ToArray());
         return d;
     }

@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using System.IO;
 using Xunit;
 
@@ -13,17 +12,6 @@ public class XmlImageArchiverTests
   </cfdi:Complemento>
 </cfdi:Comprobante>";
 
-    static string Decode(string image)
-    {
-        var psi = new ProcessStartInfo("zbarimg", "-q --raw \"" + image + "\"") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
-        using (var p = Process.Start(psi))
-        {
-            string o = p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
-            return o.Trim();
-        }
-    }
-
     [Fact]
     public void StampedXmlGivesReadableQr()
     {
@@ -32,7 +20,7 @@ public class XmlImageArchiverTests
         Run.Exe(d, "XmlImageArchiver.exe", "s.xml");
         string img = Path.Combine(d, "s.xml.jpg");
         Assert.True(File.Exists(img));
-        Assert.Equal("https://verificacfdi.facturaelectronica.sat.gob.mx/default.aspx?id=6F1C2A3B-4D5E-4F60-8A9B-0C1D2E3F4A5B&re=EKU9003173C9&rr=XAXX010101000&tt=116.00&fe=NDU2Nzg=", Decode(img));
+        Assert.Equal("https://verificacfdi.facturaelectronica.sat.gob.mx/default.aspx?id=6F1C2A3B-4D5E-4F60-8A9B-0C1D2E3F4A5B&re=EKU9003173C9&rr=XAXX010101000&tt=116.00&fe=NDU2Nzg=", Pdf.Qr(img));
     }
 
     [Fact]
