@@ -30,6 +30,27 @@ public class SellaTimbra40OutputTests
     }
 
     [Fact]
+    public void PdfOfACartaPorteShowsItsComplement()
+    {
+        string d = SellaTimbra40Tests.Sella(File.ReadAllText(Path.Combine(Run.Root, "tests", "data", "cartaporte20.xml")), "PDF");
+        string t = Pdf.Text(Path.Combine(d, "f.xml.pdf"));
+        Assert.Contains("Carta Porte version 2.0", t);
+        Assert.Contains("Placa=ABC1234", t);
+        Assert.Contains("Reforma 5 Juarez", t);
+    }
+
+    [Fact]
+    public void AddressCatalogues()
+    {
+        lib_00.Z.disco = Path.Combine(Run.Out, "data");
+        Assert.Equal("", lib_domicilio.DOM.valida_pais("MEX"));
+        Assert.NotEqual("", lib_domicilio.DOM.valida_pais("QQQ"));
+        Assert.True(lib_domicilio.DOM.valida_cp2("06600"));
+        Assert.False(lib_domicilio.DOM.valida_cp2("17000"));
+        Assert.False(lib_domicilio.DOM.valida_cp2("6600"));
+    }
+
+    [Fact]
     public void JpgIsTheQrOfTheVerificationUrl()
     {
         string d = SellaTimbra40Tests.Sella(Csd.Cfdi40("402"), "CBB");
