@@ -56,6 +56,8 @@ namespace sellaTimbra40.Clases
 		//regresa los datos timbrados de un XML
 		public static string getDatosSat(string xml1)
 		{
+			// A withholding document carries its stamp under retenciones:Complemento.
+			if (xml1.Contains("<retenciones:Retenciones")) return getDatosSatReten(xml1);
 
 			string numserie = lib_r.R.get_xml (xml1, "NoCertificado=");
 			

@@ -111,23 +111,24 @@ namespace sellaTimbra40.Clases
                 xd.LoadXml(xml1);
 
                 XmlNamespaceManager xns = new XmlNamespaceManager(xd.NameTable);
-                xns.AddNamespace("retencion", "http://www.sat.gob.mx/esquemas/retencionpago/1");
+                // Version 1.0 or 2.0 of the withholding namespace, as the document has it.
+                xns.AddNamespace("retencion", xd.DocumentElement.NamespaceURI);
                 xns.AddNamespace("tfd", "http://www.sat.gob.mx/TimbreFiscalDigital");
 
                 string
                     re1 = "", rr1 = "", nr1 = "";
                 // A missing required node makes SelectSingleNode return null and .Value throw.
                 // This is not turned into a message string.
-                re1 = xd.SelectSingleNode("//retencion:Emisor/@RFCEmisor", xns).Value;
+                re1 = xd.SelectSingleNode("//retencion:Emisor/@RFCEmisor | //retencion:Emisor/@RfcE", xns).Value;
                 // The receiver is either Nacional (sent as rr) or Extranjero (sent as nr). If
                 // neither exists, both parameters are left out of the string.
                 if (xd.SelectSingleNode("//retencion:Receptor/retencion:Nacional", xns) != null)
                 {
-                    rr1 = xd.SelectSingleNode("//retencion:Receptor/retencion:Nacional/@RFCRecep", xns).Value;
+                    rr1 = xd.SelectSingleNode("//retencion:Receptor/retencion:Nacional/@RFCRecep | //retencion:Receptor/retencion:Nacional/@RfcR", xns).Value;
                 }
                 else if (xd.SelectSingleNode("//retencion:Receptor/retencion:Extranjero", xns) != null)
                 {
-                    nr1 = xd.SelectSingleNode("//retencion:Receptor/retencion:Extranjero/@NumRegIdTrib", xns).Value;
+                    nr1 = xd.SelectSingleNode("//retencion:Receptor/retencion:Extranjero/@NumRegIdTrib | //retencion:Receptor/retencion:Extranjero/@NumRegIdTribR", xns).Value;
                     nr1 = Q.editc(nr1, "x(20)");
                 }
                 string uuid1 = xd.SelectSingleNode("//tfd:TimbreFiscalDigital/@UUID", xns).Value;

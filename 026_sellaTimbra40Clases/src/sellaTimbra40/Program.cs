@@ -472,6 +472,11 @@ namespace sellaTimbra40
 								}
 							}
 						}
+						else if (OUT == "JPG" && xml_tim.Contains("<retenciones:Retenciones")) {
+							// A withholding document gets its QR through lib_jpg's withholding reader.
+							err_arch_sat = Clases.lib_jpg.jpg33.gen_cbb_arch(xml_cfd1 + ".jpg", xml_tim);
+							errores = err_arch_sat != "" ? "ERR genera JPG " + err_arch_sat : Clases.Apoyo.getDatosSat(xml_tim);
+						}
 						else if (OUT == "JPG") {
 							Clases.lib_ef40.eComprobante40 eCOMP = new Clases.lib_ef40.eComprobante40 ();
 							err_arch_sat = Clases.lib_ef40.eComprobante40.lee_xml (eCOMP, "USER", xml_tim);
