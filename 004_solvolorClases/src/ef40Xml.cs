@@ -490,7 +490,7 @@ namespace solvolor.Clases
                     {
                         n.TotalSueldos = Q.tod(R.xml4("TotalSueldos", n1));
                         n.TotalSeparacionIndemnizacion = Q.tod(R.xml4("TotalSeparacionIndemnizacion", n1));
-                        n.TotalJubiliacionPensionRetiro = Q.tod(R.xml4("TotalJubiliacionPensionRetiro", n1));
+                        n.TotalJubiliacionPensionRetiro = Q.tod(R.xml4("TotalJubilacionPensionRetiro", n1));
                         n.Perc_TotalGravado = Q.tod(R.xml4("TotalGravado", n1));
                         n.Perc_TotalExento = Q.tod(R.xml4("TotalExento", n1));
                         //

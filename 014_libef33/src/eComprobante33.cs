@@ -927,7 +927,7 @@ namespace lib_ef33 {
                     if ( nodeE != null) {
                         nom.TotalSueldos = Q.tod(R.xml4("TotalSueldos", nodeE));
                         nom.TotalSeparacionIndemnizacion = Q.tod(R.xml4("TotalSeparacionIndemnizacion", nodeE));
-                        nom.TotalJubiliacionPensionRetiro = Q.tod(R.xml4("TotalJubiliacionPensionRetiro", nodeE));
+                        nom.TotalJubiliacionPensionRetiro = Q.tod(R.xml4("TotalJubilacionPensionRetiro", nodeE));
                         nom.Perc_TotalGravado = Q.tod(R.xml4("TotalGravado", nodeE));
                         nom.Perc_TotalExento = Q.tod(R.xml4("TotalExento", nodeE));
                         paso = "8";

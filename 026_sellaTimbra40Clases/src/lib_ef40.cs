@@ -1338,7 +1338,7 @@ namespace sellaTimbra40.Clases
                         {
                             p1.TotalSueldos = Q.tod(R.xml4("TotalSueldos", n1));
                             p1.TotalSeparacionIndemnizacion = Q.tod(R.xml4("TotalSeparacionIndemnizacion", n1));
-                            p1.TotalJubiliacionPensionRetiro = Q.tod(R.xml4("TotalJubiliacionPensionRetiro", n1));
+                            p1.TotalJubiliacionPensionRetiro = Q.tod(R.xml4("TotalJubilacionPensionRetiro", n1));
                             p1.Perc_TotalGravado = Q.tod(R.xml4("TotalGravado", n1));
                             p1.Perc_TotalExento = Q.tod(R.xml4("TotalExento", n1));
 
