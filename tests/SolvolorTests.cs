@@ -24,7 +24,7 @@ public class SolvolorTests
     {
         string d = Run.Dir();
         File.WriteAllText(Path.Combine(d, "nom.txt"), input);
-        Run.Exe(d, exe, "nom.txt", host);
+        if (host == null) Run.Exe(d, exe, "nom.txt"); else Run.Exe(d, exe, "nom.txt", host);
         return d;
     }
 
@@ -70,6 +70,14 @@ public class SolvolorTests
         Assert.Contains("Error en formato archivo", Log(Run1("solvolor.exe", Input(extra: "\nXYZ|1"))));
         Assert.Contains("es anterior a fecha a sellar", Log(Run1("solvolor.exe", Input(nom: "NOM|B5510768108|2035-12-15|2035-12-01|2035-12-15"))));
         Assert.Contains("Error desencriptar llave privada", Log(Run1("solvolor.exe", Input(pve: "PVE|mala"))));
+    }
+
+    [Fact]
+    public void BalanceIsCheckedOnTheProductionHost()
+    {
+        string d = Run1("solvolor.exe", Input(ws0: "WS0|XIA190128J61|sinSaldo1"), null);
+        Assert.Contains("no hay suficiente saldo de timbres, hay=0", Log(d));
+        Assert.Empty(Directory.GetFiles(d, "*.xml"));
     }
 
     [Fact]

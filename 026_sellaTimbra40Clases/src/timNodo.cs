@@ -28,11 +28,12 @@ namespace sellaTimbra40.Clases
                     doc.LoadXml(xml1);
 
                     XmlNamespaceManager ns = new XmlNamespaceManager(doc.NameTable);
-                    ns.AddNamespace ("cfdi", "http://www.sat.gob.mx/cfd/4");
+                    // The document's own CFDI namespace (4 or 3.3).
+                    ns.AddNamespace ("cfdi", doc.DocumentElement.NamespaceURI);
                     ns.AddNamespace ("tfd", "http://www.sat.gob.mx/TimbreFiscalDigital" );
 
-                    // The namespace is CFDI 4. If there is no Complemento node, the next line
-                    // throws and the catch returns the "@@@" message.
+                    // If there is no Complemento node, the next line throws and the catch returns
+                    // the "@@@" message.
                     XmlNode nCompl = doc.SelectSingleNode("//cfdi:Comprobante/cfdi:Complemento", ns);
                     XmlNodeList lst_timbre = nCompl.SelectNodes("./tfd:TimbreFiscalDigital", ns);
                     XmlNode nTimbre = null;
