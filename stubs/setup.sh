@@ -51,7 +51,7 @@ if [ ! -f sat.cer ]; then
 fi
 
 # Sample CSD pair of the issuer EKU9003173C9: DER certificate and DER PKCS#8 key (PBES2,
-# des-ede3-cbc) under the password in csd/password.txt.
+# des-ede3-cbc) under the password in csd/password.txt, and the two as a PFX under the same password.
 if [ ! -f csd/EKU9003173C9.cer ]; then
   pass=12345678a
   openssl req -x509 -newkey rsa:2048 -nodes -keyout csd/plain.key -out csd/EKU9003173C9.pem -days 1460 \
@@ -59,6 +59,7 @@ if [ ! -f csd/EKU9003173C9.cer ]; then
     -subj "/CN=ESCUELA KEMPER URGATE SA DE CV/x500UniqueIdentifier=EKU9003173C9 \/ XAXX010101000/serialNumber= \/ XAXX010101000/OU=Matriz/O=ESCUELA KEMPER URGATE SA DE CV" 2>/dev/null
   openssl x509 -in csd/EKU9003173C9.pem -outform DER -out csd/EKU9003173C9.cer
   openssl pkcs8 -topk8 -v2 des3 -in csd/plain.key -outform DER -out csd/EKU9003173C9.key -passout "pass:$pass"
+  openssl pkcs12 -export -inkey csd/plain.key -in csd/EKU9003173C9.pem -out csd/EKU9003173C9.pfx -passout "pass:$pass"
   rm -f csd/plain.key
   printf '%s' "$pass" > csd/password.txt
 fi

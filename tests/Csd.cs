@@ -40,6 +40,15 @@ public static class Csd
         return xml.Replace("<cfdi:Comprobante ", "<cfdi:Comprobante Sello=\"" + Convert.ToBase64String(sello) + "\" ");
     }
 
+    /// <summary>A new CFDI 4.0 signed and stamped at the stand-in; gives its UUID.</summary>
+    public static string Stamp40(string folio)
+    {
+        int cod, saldo; string msg, xml, uuid, errEmail;
+        cte_tim5.T5.timbrarV5Xml("pruebas", Rfc, WsPwd, "XML", Encoding.UTF8.GetBytes(Sign40(Cfdi40(folio))), "", "", out cod, out msg, out xml, out uuid, out saldo, out errEmail);
+        if (cod != 0) throw new Exception(cod + " " + msg);
+        return uuid;
+    }
+
     static void Check(string err)
     {
         if (err != "") throw new Exception(err);

@@ -3,7 +3,9 @@
 // balances in a small JSON file store; stamping checks the credentials, the balance and the
 // signed document (its Sello verified with its Certificado over the original string), adds a
 // TimbreFiscalDigital 1.1 signed with the stand-in's own key, keeps the stamped XML by UUID and
-// lowers the balance; the look-ups and sign-ups read and change the store. Request and answer
+// lowers the balance; cancellation opens the CSD (key and password, PFX, or a signed request),
+// checks it against the issuer RFC, marks the UUIDs cancelled and answers with an acuse signed
+// with the stand-in's key; the look-ups and sign-ups read and change the store. Request and answer
 // formats are the ones the clients of the project write and read. HTTPS on 127.0.0.1:443 and
 // HTTP on 127.0.0.1:80; stubs/setup.sh makes the certificates and maps the host names.
 using System.IO.Compression;
@@ -14,6 +16,7 @@ using System.Text;
 using System.Text.Json;
 using System.Text.RegularExpressions;
 using System.Xml;
+using System.Security.Cryptography.Xml;
 using System.Xml.Xsl;
 
 string run = Environment.GetEnvironmentVariable("PAC_RUN") ?? Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "..", "..", "run"));
@@ -139,6 +142,37 @@ app.MapGet("/validador/rfcValido", (HttpContext c) =>
     bool ok = Pac.RfcValido(rfc) && !store.RfcInvalido(rfc);
     return Pac.Answer(c, "000", ok ? rfc + "|SNCF|valido" : rfc + "|no valido");
 });
+
+// ---- cancellation by UUID: KEY=value lines USER, PWDW, RFCE (cancela3: "RFC "), UUID, PWDK, KEYF+CERT or PFX,
+//      TIPO1 cfdi|reten (cancela3: TIPO cfdi3.2|reten1.0), MOTIVO, [UUIDREL]; the body of the answer is the acuse
+async Task<IResult> CancelarUuid(HttpContext c)
+{
+    var f = Pac.Fields(Encoding.UTF8.GetString(await Pac.Body(c)), '\n');
+    var u = store.Auth(f.GetValueOrDefault("USER"), f.GetValueOrDefault("PWDW"), out string cod);
+    if (u == null) return Pac.Answer(c, cod, cod + " Usuario/password invalido");
+    string rfc = f.GetValueOrDefault("RFCE") ?? f.GetValueOrDefault("RFC") ?? "";
+    string tipo = (f.GetValueOrDefault("TIPO1") ?? f.GetValueOrDefault("TIPO") ?? "").StartsWith("reten") ? "reten" : "cfdi";
+    string err = pac.Csd(f, rfc);
+    if (err != "") return Pac.Answer(c, err.Substring(0, 3), err);
+    var r = pac.Cancel(u, rfc, tipo, new[] { (f.GetValueOrDefault("UUID") ?? "", f.GetValueOrDefault("MOTIVO") ?? "02", f.GetValueOrDefault("UUIDREL") ?? "") });
+    return Pac.Answer(c, r.Codigo, r.Xml, r.Mensaje);
+}
+app.MapPost("/cancela4/cancelarUuid", H(CancelarUuid));
+app.MapPost("/cancela3/cancelarUuid", H(CancelarUuid));
+
+// ---- cancellation by a signed Cancelacion XML: headers usrws, pwdws, tipo; the body the XML
+async Task<IResult> CancelarXml(HttpContext c)
+{
+    var u = store.Auth(c.Request.Headers["usrws"], c.Request.Headers["pwdws"], out string cod);
+    if (u == null) return Pac.Answer(c, cod, cod + " Usuario/password invalido");
+    string tipo = ((string)c.Request.Headers["tipo"] ?? "").StartsWith("reten") ? "reten" : "cfdi";
+    string err = Pac.SolicitudFirmada(await Pac.Body(c), out string rfc, out var folios);
+    if (err != "") return Pac.Answer(c, err.Substring(0, 3), err);
+    var r = pac.Cancel(u, rfc, tipo, folios);
+    return Pac.Answer(c, r.Codigo, r.Xml, r.Mensaje);
+}
+app.MapPost("/cancela4/cancelarXml", H(CancelarXml));
+app.MapPost("/cancela3/cancelarXml", H(CancelarXml));
 
 app.Run();
 
@@ -299,6 +333,131 @@ class Pac
         return new Result("000", "", timbrado, tfd, uuid, saldo);
     }
 
+
+    // ---------------- cancellation
+
+    /// <summary>The RFC of a certificate: the first word of x500UniqueIdentifier (2.5.4.45).</summary>
+    public static string RfcDe(X509Certificate2 x)
+    {
+        foreach (var rdn in x.SubjectName.EnumerateRelativeDistinguishedNames())
+            if (rdn.GetSingleElementType().Value == "2.5.4.45") return rdn.GetSingleElementValue().Trim().Split(' ')[0];
+        return "";
+    }
+
+    /// <summary>The CSD of a cancellation: the key opened with its password and matching the certificate of the issuer RFC.</summary>
+    public string Csd(Dictionary<string, string> f, string rfc)
+    {
+        string pwd = f.GetValueOrDefault("PWDK") ?? "";
+        X509Certificate2 x;
+        try
+        {
+            if (f.ContainsKey("PFX"))
+            {
+                x = X509CertificateLoader.LoadPkcs12(Convert.FromBase64String(f["PFX"]), pwd);
+                if (!x.HasPrivateKey) return "310 CSD invalido: el PFX no trae llave";
+            }
+            else
+            {
+                x = X509CertificateLoader.LoadCertificate(Convert.FromBase64String(f.GetValueOrDefault("CERT") ?? ""));
+                using var key = RSA.Create();
+                key.ImportEncryptedPkcs8PrivateKey(pwd, Convert.FromBase64String(f.GetValueOrDefault("KEYF") ?? ""), out _);
+                if (!key.ExportParameters(false).Modulus.SequenceEqual(x.GetRSAPublicKey().ExportParameters(false).Modulus))
+                    return "310 CSD invalido: la llave no corresponde al certificado";
+            }
+        }
+        catch (Exception) { return "310 CSD invalido: no se abre el certificado o la llave con esa contrasena"; }
+        if (RfcDe(x) != rfc) return "303 El certificado no corresponde al RfcEmisor";
+        if (x.NotAfter < DateTime.Now) return "304 Certificado caduco";
+        return "";
+    }
+
+    /// <summary>A signed Cancelacion request: its signature verified with its own certificate, which must be the issuer's.</summary>
+    public static string SolicitudFirmada(byte[] body, out string rfc, out (string uuid, string motivo, string rel)[] folios)
+    {
+        rfc = ""; folios = null;
+        var d = new XmlDocument { PreserveWhitespace = true, XmlResolver = null };
+        try { d.LoadXml(Encoding.UTF8.GetString(body).TrimStart('\uFEFF')); } catch (Exception) { return "301 XML mal formado"; }
+        rfc = d.DocumentElement.GetAttribute("RfcEmisor");
+        var sig = d.GetElementsByTagName("Signature", SignedXml.XmlDsigNamespaceUrl);
+        if (rfc == "" || sig.Count != 1) return "301 XML mal formado: falta RfcEmisor o Signature";
+        var sx = new SignedXml(d);
+        sx.LoadXml((XmlElement)sig[0]);
+        X509Certificate2 x = null;
+        foreach (KeyInfoClause k in sx.KeyInfo)
+            if (k is KeyInfoX509Data xd && xd.Certificates.Count > 0) x = X509CertificateLoader.LoadCertificate(((X509Certificate)xd.Certificates[0]).GetRawCertData());
+        if (x == null || !sx.CheckSignature(x, true)) return "302 Sello mal formado o invalido";
+        if (RfcDe(x) != rfc) return "303 Sello no corresponde a RfcEmisor";
+        var l = new List<(string, string, string)>();
+        foreach (XmlElement e in d.GetElementsByTagName("Folio", d.DocumentElement.NamespaceURI))
+            l.Add((e.GetAttribute("UUID"), e.GetAttribute("Motivo"), e.GetAttribute("FolioSustitucion")));
+        foreach (XmlElement e in d.GetElementsByTagName("UUID", d.DocumentElement.NamespaceURI))
+            l.Add((e.InnerText.Trim(), "02", ""));
+        if (l.Count == 0) return "301 XML mal formado: no hay Folios";
+        folios = l.ToArray();
+        return "";
+    }
+
+    /// <summary>
+    /// Cancels each folio of the issuer that the user may act for: 201 cancelled, 202 already
+    /// cancelled, 205 unknown, 207 bad reason, 208/209 bad or needless substitute. The answer is
+    /// an acuse signed with the stand-in's key; codigo 000 when every folio is 201, else the first
+    /// other status.
+    /// </summary>
+    public Result Cancel(User u, string rfc, string tipo, (string uuid, string motivo, string rel)[] folios)
+    {
+        string fecha = DateTime.Now.ToString("yyyy-MM-dd'T'HH:mm:ss");
+        var a = new XmlDocument();
+        XmlElement acuse = a.CreateElement("Acuse");
+        acuse.SetAttribute("Fecha", fecha);
+        acuse.SetAttribute("RfcEmisor", rfc);
+        a.AppendChild(acuse);
+        string cod = "000", msg = "";
+        var cancelados = new List<Doc>();
+        foreach (var (uuid, motivo, rel) in folios)
+        {
+            var d = store.Find(uuid);
+            bool reten = d != null && d.xml.Contains("<retenciones:Retenciones");
+            string st = "201";
+            if (d == null || d.rfcEmisor != rfc || reten != (tipo == "reten") || (d.usuario != u.rfc && rfc != u.rfc && !u.empresas.Any(e => e.rfc == rfc))) st = "205";
+            else if (d.estatus == "cancelado") st = "202";
+            else if (!new[] { "01", "02", "03", "04" }.Contains(motivo)) st = "207";
+            else if (motivo == "01" && (store.Find(rel) == null || rel.Equals(uuid, StringComparison.OrdinalIgnoreCase))) st = "208";
+            else if (motivo != "01" && rel != "") st = "209";
+            if (st == "201") cancelados.Add(d);
+            else if (cod == "000") { cod = st; msg = st + " " + Estatus(st) + " " + uuid; }
+            XmlElement fo = a.CreateElement("Folios", "http://cancelacfd.sat.gob.mx");
+            XmlElement eu = a.CreateElement("UUID", "http://cancelacfd.sat.gob.mx");
+            eu.InnerText = (d?.uuid ?? uuid).ToUpper();
+            XmlElement es = a.CreateElement("EstatusUUID", "http://cancelacfd.sat.gob.mx");
+            es.InnerText = st;
+            fo.AppendChild(eu); fo.AppendChild(es);
+            acuse.AppendChild(fo);
+        }
+        var sx = new SignedXml(a) { SigningKey = satKey };
+        sx.Signature.Id = "SelloSAT";
+        var rf = new Reference("") { DigestMethod = SignedXml.XmlDsigSHA256Url };
+        rf.AddTransform(new XmlDsigEnvelopedSignatureTransform());
+        sx.AddReference(rf);
+        sx.SignedInfo.SignatureMethod = SignedXml.XmlDsigRSASHA256Url;
+        sx.KeyInfo = new KeyInfo();
+        sx.KeyInfo.AddClause(new KeyInfoX509Data(satCer));
+        sx.ComputeSignature();
+        acuse.AppendChild(a.ImportNode(sx.GetXml(), true));
+        string xml = "<?xml version=\"1.0\" encoding=\"utf-8\"?>" + a.OuterXml;
+        store.Cancelled(cancelados, xml);
+        return new Result(cod, msg, xml);
+    }
+
+    static string Estatus(string st) => st switch
+    {
+        "202" => "Folio Fiscal Previamente Cancelado",
+        "205" => "Folio Fiscal No Existente",
+        "207" => "Motivo de cancelacion invalido",
+        "208" => "Folio Sustitucion invalido",
+        "209" => "Folio Sustitucion no requerido",
+        _ => "",
+    };
+
     /// <summary>The stamp placed last in the root's Complemento, which is made (before any Addenda) when missing.</summary>
     static string Insert(string xml, XmlElement root, string tfd)
     {
@@ -389,6 +548,11 @@ class Store
     public int Stamped(User u, Doc d)
     {
         lock (l) { docs.Add(d); u.saldo--; Save(); return u.saldo; }
+    }
+
+    public void Cancelled(List<Doc> docs, string acuse)
+    {
+        lock (l) { foreach (var d in docs) { d.estatus = "cancelado"; d.acuse = acuse; } Save(); }
     }
 
     public string AltaEmpresa(User u, string rfc, Dictionary<string, string> f)
