@@ -6,7 +6,7 @@ namespace lib_ss
 {
     /// <summary>
     /// A database session over MariaDB/MySQL: commands, the last inserted id, and one open
-    /// reader whose current row is read by column name.
+    /// reader whose current row is read by column name. A command closes the open reader first.
     /// </summary>
     public class ss
     {
@@ -26,6 +26,7 @@ namespace lib_ss
         /// <summary>Runs a command; the rows it changed, or -1 with err_txt set.</summary>
         public int sql_exec(string cmd)
         {
+            close2();
             err_txt = "";
             try
             {
@@ -41,12 +42,14 @@ namespace lib_ss
         /// <summary>The id that the last insert of this session made.</summary>
         public string last_id()
         {
+            close2();
             using (var c = new MySqlCommand("select last_insert_id()", con)) return Convert.ToString(c.ExecuteScalar());
         }
 
         /// <summary>The first column of the first row as text; "" when there is none.</summary>
         public string sql_chr(string cmd)
         {
+            close2();
             err_txt = "";
             try
             {

@@ -4,9 +4,9 @@ using Xunit;
 /// <summary>CfdiStamper (025): sign and stamp a CFDI 3.3 or a Retenciones 1.0.</summary>
 public class CfdiStamperTests
 {
-    static string Data(string f) => File.ReadAllText(Path.Combine(Run.Root, "tests", "data", f));
+    public static string Data(string f) => File.ReadAllText(Path.Combine(Run.Root, "tests", "data", f));
 
-    static string Sella(string input, string salida = "NO", string pwdKey = Csd.Pwd, string wsPwd = Csd.WsPwd)
+    public static string Sella(string input, string salida = "NO", string pwdKey = Csd.Pwd, string wsPwd = Csd.WsPwd)
     {
         string d = Run.Dir();
         File.WriteAllText(Path.Combine(d, "f.xml"), input);

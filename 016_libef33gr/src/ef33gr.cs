@@ -69,7 +69,7 @@ public class ef33gr
    if (c1.id == 0)
     {
     cmd = "insert into comprobantes( "+
-                 "cm_usr, "+
+                 "cm_user, "+
                  "cm_tipo, "+
                  "cm_serie, "+
                  "cm_folio,"+
@@ -87,8 +87,8 @@ public class ef33gr
                  "ti_serie,"+
                  
                  "ff_factura,"+
-                 "ca_acuse,"+   // 2009-01-26
-                 "ca_fecha,"+
+                 "xa_acuse,"+   // 2009-01-26
+                 "xa_fecha,"+
                  "cm_tipo_fact)"+
         " values (" +
                      Q.sql2(c1.user) + "," +
