@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
-using lib_rt10pdf;
-using lib_rt10;
+using static sellaTimbra40.Clases.lib_rt10pdf;
+using static sellaTimbra40.Clases.lib_rt10;
 using lib_ef33;
 using lib_ef33pdf;
 using lib_ef32;
@@ -135,7 +135,7 @@ namespace lib_genpdf
 					{
 						// The border is always drawn and the cancellation mark never shown,
 						// whatever the caller passed.
-						Result=eRetencionPdf.crea_pdf(c4,ref bPdf,logo1,extLogo,yIni,yFin,true,false);
+						Result=eRetencionPdf.crea_pdf(c4,out bPdf,logo1,extLogo,yIni,yFin,true,false);
 						return Result;
 					}
 				}
