@@ -28,7 +28,7 @@ public class PayrollStamperTests
             Assert.Contains("http://www.sat.gob.mx/cfd/3", xml);
             Assert.Contains(folios, l => l.StartsWith("RES|" + emp + "|" + uuid + "|"));
             Assert.StartsWith("1\nUUID=" + uuid + "\n", File.ReadAllText(Path.ChangeExtension(f, ".sat")));
-            Assert.Contains(uuid, Pdf.Text(Path.ChangeExtension(f, ".pdf")));
+            Assert.Contains("||1.1|" + uuid + "|" + lib_r.R.get_xml(xml, "FechaTimbrado") + "|SPR190613I52|", Pdf.Text(Path.ChangeExtension(f, ".pdf")));
         }
         Assert.Contains("seis mil pesos 01/100 M.N.", Pdf.Text(Directory.GetFiles(d, "*_1001_*.pdf").Single()));
     }

@@ -1271,7 +1271,7 @@ public class PayrollStamper
                             // --------------------------------------------------------
                             R.get_timbre11(nodo, out cfd.uuid,
                               out cfd.fecha_timbre, out cfd.sello_sat, out cfd.serie_sat,
-                              out sello_cfdi, out cfd.cadena_timbre, out cert_sat);
+                              out sello_cfdi, out cfd.rfcPAC, out cert_sat);
                             if (cfd.uuid != uuid_relac)
                             {
                                 ns_sat = "Error UUID distintas en XML y Peticion Timbradoe " +
