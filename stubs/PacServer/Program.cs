@@ -264,11 +264,18 @@ class Pac
         _ => "Retenciones_cadenaoriginal.xslt",
     };
 
+    /// <summary>Each stylesheet compiled once; a compiled transform may be shared between requests.</summary>
+    static readonly System.Collections.Concurrent.ConcurrentDictionary<string, XslCompiledTransform> Transforms = new();
+
     /// <summary>The document's original string, by the stylesheet of its kind.</summary>
     public static string CadenaOriginal(string xml, string ns)
     {
-        var t = new XslCompiledTransform();
-        using (var s = typeof(Pac).Assembly.GetManifestResourceStream(Xslt(ns))) t.Load(XmlReader.Create(s));
+        var t = Transforms.GetOrAdd(Xslt(ns), name =>
+        {
+            var x = new XslCompiledTransform();
+            using (var s = typeof(Pac).Assembly.GetManifestResourceStream(name)) x.Load(XmlReader.Create(s));
+            return x;
+        });
         var w = new StringWriter();
         using (var r = XmlReader.Create(new StringReader(xml), new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore }))
             t.Transform(r, null, w);
