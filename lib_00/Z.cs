@@ -6,10 +6,7 @@ namespace lib_00
     /// <summary>Where the data lives: catalogos/, procesos/ and xsdRet/ sit under disco.</summary>
     public class Z
     {
-        /// <summary>
-        /// The data root: the environment variable EF_DISCO when it is set, else the folder data
-        /// beside the programs.
-        /// </summary>
-        public static string disco = Environment.GetEnvironmentVariable("EF_DISCO") ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
+        /// <summary>The data root: the folder data beside the programs.</summary>
+        public static string disco = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
     }
 }

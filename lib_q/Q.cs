@@ -137,8 +137,8 @@ namespace lib_q
             string txt = a.ToString("F" + md.Length, inv);
             string ent = md.Length > 0 ? txt.Substring(0, txt.IndexOf('.')) : txt;
             string dec = md.Length > 0 ? txt.Substring(txt.IndexOf('.') + 1) : "";
-            if (ent == "0" && mi.IndexOf('9') < 0) ent = "";
             ent = ent.TrimStart('0');
+            if (ent == "" && md.Length > 0) ent = "0";
             char[] res = new char[mi.Length];
             int d = ent.Length - 1;
             int ultimo = -1;

@@ -9,7 +9,7 @@ using QRCoder;
 
 namespace Gma.QrCodeNet.Encoding
 {
-    public enum ErrorCorrectionLevel { L, M, Q, H }
+    public enum ErrorCorrectionLevel { M }
 
     /// <summary>The modules of a code, true for dark, without a quiet zone.</summary>
     public class BitMatrix
@@ -56,7 +56,7 @@ namespace Gma.QrCodeNet.Encoding
 
 namespace Gma.QrCodeNet.Encoding.Windows.Render
 {
-    public enum QuietZoneModules { Zero = 0, Two = 2, Four = 4 }
+    public enum QuietZoneModules { Zero = 0 }
 
     /// <summary>A square image of a fixed size in pixels around a quiet zone of so many modules.</summary>
     public class FixedCodeSize

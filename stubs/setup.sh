@@ -51,7 +51,7 @@ if [ ! -f sat.cer ]; then
 fi
 
 # Sample CSD pair of the issuer EKU9003173C9: DER certificate and DER PKCS#8 key (PBES2,
-# des-ede3-cbc) under the password in csd/password.txt, and the two as a PFX under the same password.
+# des-ede3-cbc) under the password 12345678a, and the two as a PFX under the same password.
 if [ ! -f csd/EKU9003173C9.cer ]; then
   pass=12345678a
   openssl req -x509 -newkey rsa:2048 -nodes -keyout csd/plain.key -out csd/EKU9003173C9.pem -days 1460 \
@@ -61,6 +61,5 @@ if [ ! -f csd/EKU9003173C9.cer ]; then
   openssl pkcs8 -topk8 -v2 des3 -in csd/plain.key -outform DER -out csd/EKU9003173C9.key -passout "pass:$pass"
   openssl pkcs12 -export -inkey csd/plain.key -in csd/EKU9003173C9.pem -out csd/EKU9003173C9.pfx -passout "pass:$pass"
   rm -f csd/plain.key
-  printf '%s' "$pass" > csd/password.txt
 fi
 echo "stand-in setup done: $run"

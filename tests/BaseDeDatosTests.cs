@@ -47,8 +47,9 @@ public class BaseDeDatosTests
         Assert.True(c.id > 0);
         Assert.Equal("", s.reader2("select * from efact.comprobantes where cm_id=" + c.id));
         Assert.True(s.fetch2());
-        Assert.Equal(new[] { "reten", "EKU9003173C9", "URE180429TM6", c.uuid, "1000.000000", "MXN" },
-                     new[] { s.asign2("cm_tipo"), s.asign2("cm_emisor_rfc"), s.asign2("cm_receptor_rfc"), s.asign2("ti_uuid"), s.asign2("cm_total"), s.asign2("cm_moneda") });
+        Assert.Equal(new[] { "reten", "EKU9003173C9", "URE180429TM6", c.uuid, "30001000000500003456", "1000.000000", "MXN" },
+                     new[] { s.asign2("cm_tipo"), s.asign2("cm_emisor_rfc"), s.asign2("cm_receptor_rfc"), s.asign2("ti_uuid"), s.asign2("ti_serie"), s.asign2("cm_total"), s.asign2("cm_moneda") });
+        Assert.NotEqual("", c.sello_sat);
         s.close2();
         Assert.Equal(-1, s.sql_exec("insert into efact.no_existe values (1)"));
         Assert.NotEqual("", s.err_txt);

@@ -48,6 +48,8 @@ public class CfdiStamperTests
         Assert.StartsWith("OK\nUUID=", Sat(d));
         Assert.Contains("NumCert=\"30001000000500003416\"", xml);
         Assert.True(xml.IndexOf("<tfd:TimbreFiscalDigital") > xml.IndexOf("<retenciones:Complemento>"));
+        Assert.Contains("SERIE-SAT=30001000000500003456\n", Sat(d));
+        Assert.Contains("CADENA-TIMBRE=||1.0|" + Uuid(d) + "|" + lib_r.R.get_xml(xml, "FechaTimbrado") + "|" + lib_r.R.get_xml(xml, "selloCFD") + "|30001000000500003456||\n", Sat(d));
         string err, sello = lib_r.R.get_xml(xml, "Sello");
         string cadena = sellaTimbra40.Clases.lib_reten.Retencion.calc_cadena_orig(File.ReadAllText(Path.Combine(d, "f.xml")).Replace("<retenciones:Retenciones ",
             "<retenciones:Retenciones NumCert=\"30001000000500003416\" Cert=\"" + lib_r.R.get_xml(xml, "Cert") + "\" "), out err);

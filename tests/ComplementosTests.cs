@@ -59,6 +59,7 @@ public class ComplementosTests
         var l = new List<lib_pago10.ePago10> { p };
         Assert.Equal("", lib_pago10.ePago10.valida(l));
         Assert.Contains("Monto=\"116.00\"", lib_pago10.ePago10.genXML(l));
+        Assert.Contains("ImpSaldoInsoluto=\"0.00\"", lib_pago10.ePago10.genXML(l));
         p.MonedaP = "QQQ";
         Assert.Equal("PAG099 MonedaP invalida: QQQ", lib_pago10.ePago10.valida(l));
         p.MonedaP = "MXN"; p.Monto = 116.001m;
@@ -71,7 +72,7 @@ public class ComplementosTests
         Assert.Equal("PAG099 MonedaP invalida: QQQ", sellaTimbra40.Clases.lib_pago10.ePago10.valida(l4));
         p4.MonedaP = "MXN";
         Assert.Equal("", sellaTimbra40.Clases.lib_pago10.ePago10.valida(l4));
-        Assert.Contains("Monto=\"116.00\"", sellaTimbra40.Clases.lib_pago10.ePago10.genXML(l4));
+        Assert.Contains("ImpSaldoInsoluto=\"0.00\"", sellaTimbra40.Clases.lib_pago10.ePago10.genXML(l4));
     }
 
     [Fact]
@@ -81,6 +82,7 @@ public class ComplementosTests
         Assert.Equal(2, c.cartaPorte20.ubicaciones.Count);
         string t = porte20txt.creaTxt(c.cartaPorte20, "\n");
         Assert.Contains("ABC1234", t);
+        Assert.Contains("subTipo=CTR004   placa=7KL3390", t);
         Assert.Contains("Reforma", t);
         lib_00.Z.disco = Path.Combine(Run.Out, "data");
         string bad = File.ReadAllText(Path.Combine(Run.Root, "tests", "data", "cartaporte20.xml")).Replace("Pais=\"MEX\" CodigoPostal=\"06600\"", "Pais=\"QQQ\" CodigoPostal=\"06600\"");

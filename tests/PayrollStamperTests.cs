@@ -66,7 +66,7 @@ public class PayrollStamperTests
         string x = Csd.Cfdi40().Replace("cfd/4", "cfd/3").Replace("Version=\"4.0\"", "Version=\"3.3\"").Replace(" Exportacion=\"01\"", "").Replace(" ObjetoImp=\"02\"", "")
             .Replace(" DomicilioFiscalReceptor=\"86991\" RegimenFiscalReceptor=\"601\"", "").Replace("<cfdi:Comprobante ", "<cfdi:Comprobante NoCertificado=\"1\" ");
         Assert.Equal("||3.3|A|101|2026-12-01T10:00:00|01|1|100.00|MXN|116.00|I|PUE|64000|EKU9003173C9|ESCUELA KEMPER URGATE|601|URE180429TM6|UNIVERSIDAD ROBOTICA ESPAÑOLA|G03"
-            + "|01010101|X1|2|H87|Pieza|Libro de texto|50.00|100.00|100.00|002|Tasa|0.160000|16.00|100.00|002|Tasa|0.160000|16.00|16.00||",
+            + "|01010101|X1|2|H87|Pieza|Libro de texto|50.00|100.00|100.00|002|Tasa|0.160000|16.00|002|Tasa|0.160000|16.00|16.00||",
             lib_cfdi33Xslt.cfdi33Xslt.calc_cadena_orig(x, out err));
     }
 

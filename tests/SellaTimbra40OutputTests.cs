@@ -36,6 +36,7 @@ public class SellaTimbra40OutputTests
         string t = Pdf.Text(Path.Combine(d, "f.xml.pdf"));
         Assert.Contains("Carta Porte version 2.0", t);
         Assert.Contains("Placa=ABC1234", t);
+        Assert.Contains("placa=7KL3390", t);
         Assert.Contains("Reforma 5 Juarez", t);
     }
 

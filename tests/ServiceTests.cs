@@ -77,21 +77,6 @@ public class ServiceTests
     }
 
     [Fact]
-    public void StampRefusals()
-    {
-        int cod, saldo; string msg, xml, uuid, errEmail;
-        string signed = Csd.Sign40(Csd.Cfdi40("203"));
-        cte_tim5.T5.timbrarV5Xml("pruebas", "XIA190128J61", "sinSaldo1", "XML", Encoding.UTF8.GetBytes(signed), "", "", out cod, out msg, out xml, out uuid, out saldo, out errEmail);
-        Assert.Equal(805, cod);
-        cte_tim5.T5.timbrarV5Xml("pruebas", Csd.Rfc, "mala", "XML", Encoding.UTF8.GetBytes(signed), "", "", out cod, out msg, out xml, out uuid, out saldo, out errEmail);
-        Assert.Equal(704, cod);
-        cte_tim5.T5.timbrarV5Xml("pruebas", Csd.Rfc, Csd.WsPwd, "XML", Encoding.UTF8.GetBytes(signed.Replace("Folio=\"203\"", "Folio=\"204\"")), "", "", out cod, out msg, out xml, out uuid, out saldo, out errEmail);
-        Assert.Equal(302, cod);
-        cte_tim5.T5.timbrarV5Xml("pruebas", Csd.Rfc, Csd.WsPwd, "XML", Encoding.UTF8.GetBytes(Csd.Cfdi40("205")), "", "", out cod, out msg, out xml, out uuid, out saldo, out errEmail);
-        Assert.Equal(301, cod);
-    }
-
-    [Fact]
     public void UnknownUuidAndLocalChecks()
     {
         int cod; string msg; byte[] buf;

@@ -211,7 +211,7 @@ namespace sellaTimbra40.Clases
                     cp.autotransporte.primaSeguro        = lib_q.Q.tod( xml5("PrimaSeguro", nSeg) );
 
                     cp.autotransporte.remolques.Clear();
-                    XmlNodeList lstRem = nAutot.SelectNodes("./cartaporte20:Remolques",nsmgr);
+                    XmlNodeList lstRem = nAutot.SelectNodes("./cartaporte20:Remolques/cartaporte20:Remolque",nsmgr);
                     foreach( XmlNode n in lstRem)
                     {
                         porte20.Remolque rem = new porte20.Remolque();

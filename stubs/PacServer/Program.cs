@@ -2,12 +2,13 @@
 // end in .example and can't be had). It does the work for real: users with passwords and stamp
 // balances in a small JSON file store; stamping checks the credentials, the balance and the
 // signed document (its Sello verified with its Certificado over the original string), adds a
-// TimbreFiscalDigital 1.1 signed with the stand-in's own key, keeps the stamped XML by UUID and
-// lowers the balance; cancellation opens the CSD (key and password, PFX, or a signed request),
-// checks it against the issuer RFC, marks the UUIDs cancelled and answers with an acuse signed
-// with the stand-in's key; the look-ups and sign-ups read and change the store. Request and answer
-// formats are the ones the clients of the project write and read. HTTPS on 127.0.0.1:443 and
-// HTTP on 127.0.0.1:80; stubs/setup.sh makes the certificates and maps the host names.
+// TimbreFiscalDigital 1.1 (1.0 for a Retenciones 1.0) signed with the stand-in's own key, keeps
+// the stamped XML by UUID and lowers the balance; cancellation opens the CSD (key and password,
+// PFX, or a signed request), checks it against the issuer RFC, marks the UUIDs cancelled and
+// answers with an acuse signed with the stand-in's key; the look-ups and sign-ups read and change
+// the store. Request and answer formats are the ones the clients of the project write and read.
+// HTTPS on 127.0.0.1:443 and HTTP on 127.0.0.1:80; stubs/setup.sh makes the certificates and maps
+// the host names.
 using System.IO.Compression;
 using System.Net;
 using System.Security.Cryptography;
@@ -19,7 +20,7 @@ using System.Xml;
 using System.Security.Cryptography.Xml;
 using System.Xml.Xsl;
 
-string run = Environment.GetEnvironmentVariable("PAC_RUN") ?? Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "..", "..", "run"));
+string run = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "..", "..", "run"));
 var store = Store.Load(Path.Combine(run, "store.json"), Path.Combine(AppContext.BaseDirectory, "seed.json"));
 var pac = new Pac(store, run);
 
@@ -310,18 +311,24 @@ class Pac
         try { cadena = CadenaOriginal(xml, ns); } catch (Exception ex) { return new Result("301", "301 Cadena original " + ex.Message); }
         byte[] firma;
         try { firma = Convert.FromBase64String(sello); } catch (Exception) { return new Result("302", "302 Sello mal formado"); }
-        HashAlgorithmName alg = ns.EndsWith("retencionpago/1") ? HashAlgorithmName.SHA1 : HashAlgorithmName.SHA256;
+        bool v10 = ns.EndsWith("retencionpago/1");
+        HashAlgorithmName alg = v10 ? HashAlgorithmName.SHA1 : HashAlgorithmName.SHA256;
         if (!x.GetRSAPublicKey().VerifyData(Encoding.UTF8.GetBytes(cadena), firma, alg, RSASignaturePadding.Pkcs1))
             return new Result("302", "302 Sello no corresponde al documento");
 
         string uuid = Guid.NewGuid().ToString().ToUpper();
         string fecha = DateTime.Now.ToString("yyyy-MM-dd'T'HH:mm:ss");
-        string cadTim = "||1.1|" + uuid + "|" + fecha + "|" + RfcPac + "|" + sello + "|" + NoCertificadoSat + "||";
-        string selloSat = Convert.ToBase64String(satKey.SignData(Encoding.UTF8.GetBytes(cadTim), HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1));
-        string tfd = "<tfd:TimbreFiscalDigital xmlns:tfd=\"http://www.sat.gob.mx/TimbreFiscalDigital\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\""
-            + " xsi:schemaLocation=\"http://www.sat.gob.mx/TimbreFiscalDigital http://www.sat.gob.mx/sitio_internet/cfd/TimbreFiscalDigital/TimbreFiscalDigitalv11.xsd\""
+        // A Retenciones 1.0 gets a TimbreFiscalDigital 1.0 (lower-case names, no RfcProvCertif), the rest a 1.1.
+        string cadTim = v10 ? "||1.0|" + uuid + "|" + fecha + "|" + sello + "|" + NoCertificadoSat + "||"
+            : "||1.1|" + uuid + "|" + fecha + "|" + RfcPac + "|" + sello + "|" + NoCertificadoSat + "||";
+        string selloSat = Convert.ToBase64String(satKey.SignData(Encoding.UTF8.GetBytes(cadTim), alg, RSASignaturePadding.Pkcs1));
+        string tfd = "<tfd:TimbreFiscalDigital xmlns:tfd=\"http://www.sat.gob.mx/TimbreFiscalDigital\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"" + (v10
+            ? " xsi:schemaLocation=\"http://www.sat.gob.mx/TimbreFiscalDigital http://www.sat.gob.mx/sitio_internet/TimbreFiscalDigital/TimbreFiscalDigital.xsd\""
+            + " version=\"1.0\" UUID=\"" + uuid + "\" FechaTimbrado=\"" + fecha + "\" selloCFD=\"" + sello
+            + "\" noCertificadoSAT=\"" + NoCertificadoSat + "\" selloSAT=\"" + selloSat + "\"/>"
+            : " xsi:schemaLocation=\"http://www.sat.gob.mx/TimbreFiscalDigital http://www.sat.gob.mx/sitio_internet/cfd/TimbreFiscalDigital/TimbreFiscalDigitalv11.xsd\""
             + " Version=\"1.1\" UUID=\"" + uuid + "\" FechaTimbrado=\"" + fecha + "\" RfcProvCertif=\"" + RfcPac + "\" SelloCFD=\"" + sello
-            + "\" NoCertificadoSAT=\"" + NoCertificadoSat + "\" SelloSAT=\"" + selloSat + "\"/>";
+            + "\" NoCertificadoSAT=\"" + NoCertificadoSat + "\" SelloSAT=\"" + selloSat + "\"/>");
         string timbrado = Insert(xml, root, tfd);
 
         XmlElement em = (XmlElement)root.GetElementsByTagName("Emisor", ns).Item(0);
@@ -485,8 +492,6 @@ class Pac
 class Empresa
 {
     public string rfc { get; set; } = "";
-    public string nombre { get; set; } = "";
-    public Dictionary<string, string> datos { get; set; } = new();
 }
 
 class User
@@ -567,7 +572,7 @@ class Store
         lock (l)
         {
             if (u.empresas.Any(e => e.rfc == rfc)) return "052 Empresa ya registrada";
-            u.empresas.Add(new Empresa { rfc = rfc, nombre = f["nombre_contribuyente"], datos = f.Where(k => !k.Key.StartsWith("pwd")).ToDictionary(k => k.Key, k => k.Value) });
+            u.empresas.Add(new Empresa { rfc = rfc });
             string pwd = f.GetValueOrDefault("pwd_asignado") ?? "";
             if (pwd != "" && !users.Any(x => x.rfc == rfc)) users.Add(new User { rfc = rfc, pwd = pwd });
             Save();
