@@ -66,7 +66,7 @@ namespace CancelarUUID.Clases
                 sr.Close();
 
                 // A missing "codigo" header is treated as failure 991 rather than success.
-                if (response2.GetResponseHeader("codigo") == null)
+                if (string.IsNullOrEmpty(response2.GetResponseHeader("codigo")))
                 {
                     codigo = "991";  // fallo
                 }
@@ -188,7 +188,7 @@ namespace CancelarUUID.Clases
 
                 sr.Close();
 
-                if (response2.GetResponseHeader("codigo") == null)
+                if (string.IsNullOrEmpty(response2.GetResponseHeader("codigo")))
                 {
                     codigo = "991";  // fallo
                 }
