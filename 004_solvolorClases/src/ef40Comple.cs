@@ -330,10 +330,9 @@ namespace solvolor.Clases
                         {
                             return "TipoPercepcion no es 019 y hay nodo HorasExtra";
                         }
-                        // An empty but non-null horasExtra list on a non-019 percepcion reaches
-                        // this block. The sum is 0 and the percepcion amount is positive, so it
-                        // fails with the hours-sum message.
-                        if (ed.horasExtra != null)
+                        // Only a non-empty horasExtra list (which means a 019 percepcion) reaches
+                        // this block; an empty list is treated as absent.
+                        if ((ed.horasExtra != null) && (ed.horasExtra.Count > 0))
                         {
                             decimal sum_hex = 0;
                             foreach (eHorasExtra12 hex in ed.horasExtra)
