@@ -483,7 +483,7 @@ namespace solvolor.Clases
                             c.Append("\" ");
 
                             c.Append("NombreACuentaTerceros=\"");
-                            c.Append(c2.terceros_nombre);
+                            c.Append(lib_r.R.b(c2.terceros_nombre));
                             c.Append("\" ");
 
                             c.Append("RegimenFiscalACuentaTerceros=\"");
