@@ -232,9 +232,9 @@ namespace solvolor.Clases {
 
 					i=px.pg_text(t,1650,k+340);
 
-					// 370 is the lowest the fiscal box reaches for the default y_ini. The taller
+					// y_ini+410 is the lowest the fiscal box reaches. The taller
 					// of the two columns wins.
-					k=370;
+					k=y_ini+410;
 					if (k<y) k=y;
 					k+=15;
 					i=px.pg_font("Arial",7,"NEGRO","","N");
@@ -507,7 +507,8 @@ namespace solvolor.Clases {
 						// the new page.
 						if (k<y8) { y8=k; y=k; }
 						if (y8+500>(y_fin-600)) {
-							brincapag(px,400,ref k,y_ini,y_fin);
+							brincapag(px,y_fin,ref k,y_ini,y_fin);
+							y8=k; y=k;
 						}
 						// The QR is placed 500 units below the totals at x 1700. A non-empty
 						// return from barcode2 is an error text.
@@ -715,9 +716,9 @@ namespace solvolor.Clases {
 					if (s1=="") break;
 					i=len1;
 					if (i>=s1.Length) { ss.Add(s1);  break; }
-					// The check reads s1[i+1], which exists because i < s1.Length is known here. A
+					// The check reads s1[i+1] only when it exists. A
 					// cut at a double space keeps the full len1.
-					if (s1[i]!=' ' || s1[i+1]!=' ') {
+					if (s1[i]!=' ' || (i+1<s1.Length && s1[i+1]!=' ')) {
 						y=s1.Substring(0,i).LastIndexOf(' ');
 						// If there is no space after position 0, the line is cut hard at len1.
 						if (y>0) i=y;
@@ -1207,7 +1208,7 @@ namespace solvolor.Clases {
 					brincapag(pf,80,ref y,y_ini,y_fin);
 					y+=50;
 					// y2 fixes the QR position before the chains are printed, so the QR is drawn
-					// at y2+500 even if a page break follows.
+					// at y2+500 beside them unless a page break follows.
 					y2=y+50;
 					i=pf.pg_font("Arial",7,"NEGRO","","BOLD");
 					i=pf.pg_text("Cadena Original del Complemento de Certificacion Digital del SAT:",60,y);
@@ -1227,9 +1228,10 @@ namespace solvolor.Clases {
 					s="https://verificacfdi.facturaelectronica.sat.gob.mx/default.aspx?id="+
 						c1.uuid+"&re="+c1.emisor_rfc+"&rr="+c1.receptor_rfc+"&tt="+Q.dToStr(c1.total)+"&fe="+t;
 					try {
-						// A page break before the QR happens only past row 2400.
-						if (y>2400) {
-							brincapag(pf,400,ref y,y_ini,y_fin);
+						// A page break before the QR happens past row 2400 or when the QR would not fit.
+						if (y>2400 || y2+500+130>y_fin) {
+							brincapag(pf,y_fin,ref y,y_ini,y_fin);
+							y2=y;
 						}
 						s=pf.pdf_doc.barcode2("QR","BLACK",1700,y2+500,130,130,s);
 						if (s!="") return "Error Codigo Barra = "+s+"  y="+y.ToString()+"  y8="+k.ToString();
