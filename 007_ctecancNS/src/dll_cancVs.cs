@@ -222,7 +222,7 @@ namespace cte_cancNS
                 acuse = srd.ReadToEnd();
                 srd.Close();
 
-                if (rsp.GetResponseHeader("codigo") == null) { codigo = "991"; }
+                if (String.IsNullOrEmpty(rsp.GetResponseHeader("codigo"))) { codigo = "991"; }
                 else { codigo = rsp.GetResponseHeader("codigo") ; };
                 if (rsp.GetResponseHeader("errmsg") != null) { errMsg = rsp.GetResponseHeader("errmsg") ; };
                 // Success needs a zero "codigo" header even when the HTTP status is 200. A missing
@@ -285,7 +285,7 @@ namespace cte_cancNS
                 acuse = srd.ReadToEnd();
                 srd.Close();
 
-                if (rsp.GetResponseHeader("codigo") == null) { codigo = "991"; }
+                if (String.IsNullOrEmpty(rsp.GetResponseHeader("codigo"))) { codigo = "991"; }
                 else { codigo = rsp.GetResponseHeader("codigo") ; };
                 if (rsp.GetResponseHeader("errmsg") != null) { errMsg = rsp.GetResponseHeader("errmsg") ; };
                 if (Q.toi(codigo) == 0) { return true; }
