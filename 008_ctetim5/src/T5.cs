@@ -264,6 +264,7 @@ using lib_q;
 	     }
       catch (WebException ex1)
 	     {
+         if (ex1.Response != null) ex1.Response.Close();
          // Only a timeout gives 831, the single code the caller retries.
          if (ex1.Status == WebExceptionStatus.Timeout)
 	        {
