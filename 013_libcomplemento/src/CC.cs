@@ -376,7 +376,7 @@ public class CC {
 
 		sb.Append("rfc=\"");sb.Append(terceros.rfc);sb.Append("\" ");
 		if (terceros.nombre != "") {
-			sb.Append("nombre=\"");sb.Append(terceros.nombre);sb.Append("\" ");
+			sb.Append("nombre=\"");sb.Append(R.b(terceros.nombre));sb.Append("\" ");
 		}
 		sb.Append(" >\n");
 
