@@ -1033,7 +1033,7 @@ namespace lib_ef33pdf
 					}
 					// mast[xx + 1] is read only if the first test fails, which means mast[xx] is a
 					// space.
-					if (mast[xx] != ' ' || mast[xx + 1] != ' ')
+					if (mast[xx] != ' ' || (xx + 1 < mast.Length && mast[xx + 1] != ' '))
 					{
 						idx = mast.Substring(0, xx).LastIndexOf(' ');
 						if (idx > 0)
@@ -1716,6 +1716,7 @@ namespace lib_ef33pdf
 
 					i = pf.pg_text_c(c1.cadena_timbre, 60, y, 1450);
 					y = y + 40 * i;
+					brincapag(pf, 80, ref y, y1, mx);
 
 					i = pf.pg_font("Arial", 7, "NEGRO", "", "BOLD");
 					i = pf.pg_text("Sello CFDI:", 60, y);
@@ -1734,6 +1735,8 @@ namespace lib_ef33pdf
 					try
 					{
 						brincapag(pf, 400, ref y, y1, mx);
+						if (y < y8) y8 = y;
+						brincapag(pf, 500 + 130, ref y8, y1, mx);
 						s = pf.pdf_doc.barcode2("QR", "BLACK", 1700, y8 + 500, 130, 130, url);
 						if (s != "")
 							return "Error Codigo Barra = " + s + "  y=" + y + "  y8=" + y_ini_global;
