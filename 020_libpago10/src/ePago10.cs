@@ -123,8 +123,8 @@ namespace lib_pago10 {
 
         /// <summary>
         /// Null or empty input gives an empty string, so no Pagos element is emitted. Optional text
-        /// fields are written only when not empty, and attribute values are appended without
-        /// escaping.
+        /// fields are written only when not empty, and text attribute values are escaped for
+        /// XML.
         /// </summary>
         public static string genXML(List<ePago10> p1) {
             StringBuilder sb;
@@ -152,8 +152,8 @@ namespace lib_pago10 {
                 sb.Append("<pago10:Pago ");
 
                 sb.Append("FechaPago=\""); sb.Append(R.fecha_xml(px.FechaPago)); sb.Append("\" ");
-                sb.Append("FormaDePagoP=\""); sb.Append(px.FormaDePagoP); sb.Append("\" ");
-                sb.Append("MonedaP=\""); sb.Append(px.MonedaP); sb.Append("\" ");
+                sb.Append("FormaDePagoP=\""); sb.Append(R.b(px.FormaDePagoP)); sb.Append("\" ");
+                sb.Append("MonedaP=\""); sb.Append(R.b(px.MonedaP)); sb.Append("\" ");
 
                 // MXN and XXX carry no exchange rate, so TipoCambioP is written only for other
                 // currencies; valida rejects a rate for them.
@@ -163,16 +163,16 @@ namespace lib_pago10 {
 
                 sb.Append("Monto=\""); sb.Append(Q.editn(px.Monto, xd2).Trim()); sb.Append("\" ");
 
-                if (px.NumOperacion != "") { sb.Append("NumOperacion=\""); sb.Append(px.NumOperacion); sb.Append("\" "); }
-                if (px.RfcEmisorCtaOrd != "") { sb.Append("RfcEmisorCtaOrd=\""); sb.Append(px.RfcEmisorCtaOrd); sb.Append("\" "); }
-                if (px.NomBancoOrdExt != "") { sb.Append("NomBancoOrdExt=\""); sb.Append(px.NomBancoOrdExt); sb.Append("\" "); }
-                if (px.CtaOrdenante != "") { sb.Append("CtaOrdenante=\""); sb.Append(px.CtaOrdenante); sb.Append("\" "); }
-                if (px.RfcEmisorCtaBen != "") { sb.Append("RfcEmisorCtaBen=\""); sb.Append(px.RfcEmisorCtaBen); sb.Append("\" "); }
-                if (px.CtaBeneficiario != "") { sb.Append("CtaBeneficiario=\""); sb.Append(px.CtaBeneficiario); sb.Append("\" "); }
-                if (px.TipoCadPago != "") { sb.Append("TipoCadPago=\""); sb.Append(px.TipoCadPago); sb.Append("\" "); }
-                if (px.CertPago != "") { sb.Append("CertPago=\""); sb.Append(px.CertPago); sb.Append("\" "); }
-                if (px.CadPago != "") { sb.Append("CadPago=\""); sb.Append(px.CadPago); sb.Append("\" "); }
-                if (px.SelloPago != "") { sb.Append("SelloPago=\""); sb.Append(px.SelloPago); sb.Append("\" "); }
+                if (px.NumOperacion != "") { sb.Append("NumOperacion=\""); sb.Append(R.b(px.NumOperacion)); sb.Append("\" "); }
+                if (px.RfcEmisorCtaOrd != "") { sb.Append("RfcEmisorCtaOrd=\""); sb.Append(R.b(px.RfcEmisorCtaOrd)); sb.Append("\" "); }
+                if (px.NomBancoOrdExt != "") { sb.Append("NomBancoOrdExt=\""); sb.Append(R.b(px.NomBancoOrdExt)); sb.Append("\" "); }
+                if (px.CtaOrdenante != "") { sb.Append("CtaOrdenante=\""); sb.Append(R.b(px.CtaOrdenante)); sb.Append("\" "); }
+                if (px.RfcEmisorCtaBen != "") { sb.Append("RfcEmisorCtaBen=\""); sb.Append(R.b(px.RfcEmisorCtaBen)); sb.Append("\" "); }
+                if (px.CtaBeneficiario != "") { sb.Append("CtaBeneficiario=\""); sb.Append(R.b(px.CtaBeneficiario)); sb.Append("\" "); }
+                if (px.TipoCadPago != "") { sb.Append("TipoCadPago=\""); sb.Append(R.b(px.TipoCadPago)); sb.Append("\" "); }
+                if (px.CertPago != "") { sb.Append("CertPago=\""); sb.Append(R.b(px.CertPago)); sb.Append("\" "); }
+                if (px.CadPago != "") { sb.Append("CadPago=\""); sb.Append(R.b(px.CadPago)); sb.Append("\" "); }
+                if (px.SelloPago != "") { sb.Append("SelloPago=\""); sb.Append(R.b(px.SelloPago)); sb.Append("\" "); }
 
                 sb.Append(" >\n");
 
@@ -186,16 +186,16 @@ namespace lib_pago10 {
 
                     sb.Append("<pago10:DoctoRelacionado  ");
 
-                    sb.Append("IdDocumento=\""); sb.Append(dr.IdDocumento); sb.Append("\" ");
-                    if (dr.Serie != "") { sb.Append("Serie=\""); sb.Append(dr.Serie); sb.Append("\" "); }
-                    if (dr.Folio != "") { sb.Append("Folio=\""); sb.Append(dr.Folio); sb.Append("\" "); }
-                    sb.Append("MonedaDR=\""); sb.Append(dr.MonedaDR); sb.Append("\" ");
-                    sb.Append("MetodoDePagoDR=\""); sb.Append(dr.MetodoDePagoDR); sb.Append("\" ");
+                    sb.Append("IdDocumento=\""); sb.Append(R.b(dr.IdDocumento)); sb.Append("\" ");
+                    if (dr.Serie != "") { sb.Append("Serie=\""); sb.Append(R.b(dr.Serie)); sb.Append("\" "); }
+                    if (dr.Folio != "") { sb.Append("Folio=\""); sb.Append(R.b(dr.Folio)); sb.Append("\" "); }
+                    sb.Append("MonedaDR=\""); sb.Append(R.b(dr.MonedaDR)); sb.Append("\" ");
+                    sb.Append("MetodoDePagoDR=\""); sb.Append(R.b(dr.MetodoDePagoDR)); sb.Append("\" ");
 
                     if (dr.NumParcialidad > 0) { sb.Append("NumParcialidad=\""); sb.Append(dr.NumParcialidad.ToString()); sb.Append("\" "); }
-                    // Written only for a foreign currency with a positive rate; for MXN or XXX the
-                    // attribute is left out even when a rate was set.
-                    if (!Q.dentro(dr.MonedaDR, "MXN,XXX") && dr.TipoCambioDR > 0) { sb.Append("TipoCambioDR=\""); sb.Append(Q.editn(dr.TipoCambioDR, xd1).Trim()); sb.Append("\" "); }
+                    // Written only when MonedaDR differs from MonedaP and the rate is positive;
+                    // otherwise the attribute is left out even when a rate was set.
+                    if (dr.MonedaDR != px.MonedaP && dr.TipoCambioDR > 0) { sb.Append("TipoCambioDR=\""); sb.Append(Q.editn(dr.TipoCambioDR, xd1).Trim()); sb.Append("\" "); }
                     if (dr.ImpSaldoAnt > 0) { sb.Append("ImpSaldoAnt=\""); sb.Append(Q.editn(dr.ImpSaldoAnt, xd2).Trim()); sb.Append("\" "); }
                     if (dr.ImpPagado > 0) { sb.Append("ImpPagado=\""); sb.Append(Q.editn(dr.ImpPagado, xd2).Trim()); sb.Append("\" "); }
                     // Zero is written on purpose, since a fully paid document still carries
@@ -257,7 +257,7 @@ namespace lib_pago10 {
 
 
                 foreach (eDoctoRelacionado dx in px.listaDocRel) {
-                    impPago += dx.ImpPagado;
+                    impPago += (px.MonedaP != dx.MonedaDR && dx.TipoCambioDR > 0) ? Math.Round(dx.ImpPagado / dx.TipoCambioDR, dr1) : dx.ImpPagado;
                     // Rejects XXX only on the related document; the message names MonedaP, but the
                     // field checked is MonedaDR.
                     if (dx.MonedaDR == "XXX") return "PAG099 MonedaP no puede ser XXX";
@@ -305,8 +305,8 @@ namespace lib_pago10 {
 
                 } // foreach DocRelacionado
 
-                // impPago sums ImpPagado as entered in each document's own currency, with no
-                // conversion by TipoCambioDR, so the sum is compared with Monto as is. Example:
+                // impPago sums ImpPagado converted to MonedaP by TipoCambioDR when the currencies
+                // differ, rounded to MonedaP's decimals, and the sum is compared with Monto. Example:
                 // two documents paying 600 and 500 against a Monto of 1000 fail.
                 if (impPago > px.Monto) return "PAG099 ago:Monto debe ser menor o igual la suma de Pago:DoctoRelacionado:ImpPagado";
 
