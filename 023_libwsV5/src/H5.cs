@@ -85,7 +85,7 @@ namespace lib_wsV5
 				acuse = resp.ReadToEnd();
 				resp.Close();
 
-				if (webResponse.GetResponseHeader("codigo") == null)
+				if (string.IsNullOrEmpty(webResponse.GetResponseHeader("codigo")))
 						codigo = "991";
 				else    codigo = webResponse.GetResponseHeader("codigo");
 				// An empty body is an error even when the header reports success.
@@ -153,7 +153,7 @@ namespace lib_wsV5
 			resp = respStrm.ReadToEnd();
 			respStrm.Close();
 
-			if (webResponse.GetResponseHeader("codigo") == null)
+			if (string.IsNullOrEmpty(webResponse.GetResponseHeader("codigo")))
 						codigo = "991";
 			else  codigo	= webResponse.GetResponseHeader("codigo");
 
