@@ -24,6 +24,9 @@ public class BalanceChecker {
         if (File.Exists (nombre_f)) {
           File.Delete (nombre_f);
         }
+        if (ret != 0) {
+          return;
+        }
         // Stored as UTF-8 decimal text, so a balance of 1500 becomes the four bytes "1500".
         archivo_ack = R.saveFile5 (nombre_f, System.Text.Encoding.UTF8.GetBytes (saldo.ToString ()));
         // Elapsed time covers the service call and the file write.
