@@ -413,6 +413,13 @@ nada:
 			return;
 		} catch (Exception ex) {
 			Console.WriteLine("Error "+ex.ToString());
+			try {
+				string archsat = args[2]+".sat";
+				if (File.Exists(archsat)) File.Delete(archsat);
+				R.saveFile5(archsat, Encoding.UTF8.GetBytes("Error "+ex.ToString()));
+			} catch (Exception ex2) {
+				Console.WriteLine("Error "+ex2.ToString());
+			}
 		}
 
 	}
