@@ -543,9 +543,8 @@ public partial class lib_complemento
 			res = res + "Nombre= " + cce.Dest_Nombre + lf;
 			res = res + "Calle= " + cce.Dest_Calle + "   ";
 			res = res + "NumeroExterior= " + cce.Dest_NumeroExterior + "   ";
-			// The NumeroInterior label shows Dest_NumeroExterior, so both labels print the same
-			// value.
-			res = res + "NumeroInterior= " + cce.Dest_NumeroExterior + lf;
+			// The NumeroInterior label shows Dest_NumeroInterior.
+			res = res + "NumeroInterior= " + cce.Dest_NumeroInterior + lf;
 			res = res + "Colonia= " + cce.Dest_Colonia + lf;
 			res = res + "Localidad= " + cce.Dest_Localidad + lf;
 			res = res + "Referencia= " + cce.Dest_Referencia + lf;
