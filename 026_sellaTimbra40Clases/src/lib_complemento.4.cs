@@ -50,7 +50,7 @@ namespace sellaTimbra40.Clases
                         if (c.ieps_tasa > 1) return "Tasa de IEPS va de 0 a 1";
                         str.Append("<consumodecombustibles:ConceptoConsumoDeCombustibles ");
                         str.Append("identificador=\"");
-                        str.Append(c.identificador);
+                        str.Append(R.b(c.identificador));
                         str.Append("\" ");
                         str.Append("fecha=\"");
                         // The date passes through R.fecha_gmt here, while the 1.1 statement uses
@@ -66,7 +66,7 @@ namespace sellaTimbra40.Clases
                             str.Append("\" ");
                         }
                         str.Append("claveEstacion=\"");
-                        str.Append(c.claveEstacion);
+                        str.Append(R.b(c.claveEstacion));
                         str.Append("\" ");
                         str.Append("cantidad=\"");
                         str.Append(c.cantidad.ToString());
@@ -74,7 +74,7 @@ namespace sellaTimbra40.Clases
                         if (c.nombreCombustible != "")
                         {
                             str.Append("nombreCombustible=\"");
-                            str.Append(c.nombreCombustible);
+                            str.Append(R.b(c.nombreCombustible));
                             str.Append("\" ");
                         }
                         str.Append("folioOperacion=\"");
@@ -185,12 +185,12 @@ namespace sellaTimbra40.Clases
                         str.Append(c.Cantidad.ToString());
                         str.Append("\" ");
                         str.Append("Unidad=\"");
-                        str.Append(c.Unidad);
+                        str.Append(R.b(c.Unidad));
                         str.Append("\" ");
                         if (c.NombreCombustible != "")
                         {
                             str.Append("NombreCombustible=\"");
-                            str.Append(c.NombreCombustible);
+                            str.Append(R.b(c.NombreCombustible));
                             str.Append("\" ");
                         }
                         str.Append("FolioOperacion=\"");
