@@ -786,9 +786,9 @@ namespace sellaTimbra40.Clases
                 {
                     buff.Append("<leyendasFisc:Leyenda  disposicionFiscal=\"" + e.disposicionFiscal + "\" ");
                     buff.Append("norma=\"" + e.norma + "\" ");
-                    // The legend text is appended as given, without passing through lib_r.R.b like
-                    // the name and address fields elsewhere.
-                    buff.Append("textoLeyenda=\"" + e.textoLeyenda + "\" />\n");
+                    // The legend text passes through lib_r.R.b like the name and address fields
+                    // elsewhere.
+                    buff.Append("textoLeyenda=\"" + lib_r.R.b(e.textoLeyenda) + "\" />\n");
                 }
                 buff.Append("</leyendasFisc:LeyendasFiscales>\n");
 
