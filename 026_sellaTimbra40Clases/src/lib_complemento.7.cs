@@ -212,16 +212,16 @@ namespace sellaTimbra40.Clases
 					sb.Append( "</cce11:Receptor>\n" );
 
 					// Propietario appears only when at least one of its two fields is filled. A
-					// tax id without a residence makes the method stop and return the error text
+					// field without the other makes the method stop and return the error text
 					// instead of any XML.
 					if( cce.Propietario_NumRegIdTrib == "" && cce.Propietario_ResidenciaFiscal == "" ) { }
 					else
 					{
-						if( cce.Propietario_NumRegIdTrib != "" && cce.Propietario_ResidenciaFiscal == "" )
+						if( cce.Propietario_NumRegIdTrib == "" || cce.Propietario_ResidenciaFiscal == "" )
 							return "Error Propietario debe haber ambos TaxId y Pais";
 						sb.Append( "<cce11:Propietario " );
-						// When only the residence is given, this branch is skipped and the output
-						// is an empty Propietario element.
+						// Both fields are present here, so both attributes are always
+						// written.
 						if( cce.Propietario_NumRegIdTrib != "" )
 						{
 							sb.Append( "NumRegIdTrib=\"" );
@@ -604,12 +604,12 @@ namespace sellaTimbra40.Clases
 					sb.Append( "<terceros:PorCuentadeTerceros  " );
 					sb.Append( "version=\"1.1\" " );
 					sb.Append( "rfc=\"" );
-					sb.Append( terceros.rfc );
+					sb.Append( lib_r.R.b( terceros.rfc ) );
 					sb.Append( "\" " );
 					if( terceros.nombre != "" )
 					{
 						sb.Append( "nombre=\"" );
-						sb.Append( terceros.nombre );
+						sb.Append( lib_r.R.b( terceros.nombre ) );
 						sb.Append( "\" " );
 					}
 					sb.Append( " >\n" );
@@ -868,7 +868,7 @@ namespace sellaTimbra40.Clases
 					// This message has no trailing newline, so the next error is joined onto the
 					// same line.
 					if( det.term_dias <= 0 ) xerrs += "PaymentTerm Days ZERO";
-					if( !lib_q.Q.dentro( det.ACharge_Type, "ALLOWNCE_GLOBAL,CHARGE_GLOBAL" ) ) xerrs += "AllowanceCharge Type invalid\n";
+					if( !lib_q.Q.dentro( det.ACharge_Type, "ALLOWANCE_GLOBAL,CHARGE_GLOBAL" ) ) xerrs += "AllowanceCharge Type invalid\n";
 					if( !lib_q.Q.dentro( det.ACharge_settlement, "BILL_BACK,OFF_INVOICE" ) ) xerrs += "AllowanceCharge settlement invalid\n";
 					// The services list contains EAB twice. The repeat does not change the result
 					// of the membership test.
