@@ -343,10 +343,10 @@ namespace sellaTimbra40.Clases
                                     return "TipoPercepcion no es 019 y hay nodo HorasExtra";
                         }
 
-                        // Overtime nodes are checked whenever the list is present. Their
-                        // ImportePagado values must add up to exactly the perception's taxed plus
-                        // exempt amount.
-                        if(perc.horasExtra!=null)
+                        // Overtime nodes are checked whenever the list is present and not empty.
+                        // Their ImportePagado values must add up to exactly the perception's taxed
+                        // plus exempt amount.
+                        if(perc.horasExtra!=null && perc.horasExtra.Count>0)
                         {
                             decimal totalimphoras=0;
                             foreach(eHorasExtra12 hr in perc.horasExtra)
@@ -803,7 +803,7 @@ namespace sellaTimbra40.Clases
 
                     // estado must be one of the listed state codes. The value is appended to the
                     // message.
-                    if(!Q.dentro(en.estado,"AGU,BCN,BCS,CAM,CHP,CHH,COA,COL,DIF,DUR,GUA,GRO,HID,JAL,MEX,MIC,MOR,NAY,NLE,OAX,PUE,QTO,ROO,SLP,SIN,SON,TAB,TAM,TLA,VER,YUC,ZAC"))
+                    if(!Q.dentro(en.estado,"AGU,BCN,BCS,CAM,CHP,CHH,COA,COL,DIF,DUR,GUA,GRO,HID,JAL,MEX,MIC,MOR,NAY,NLE,OAX,PUE,QUE,ROO,SLP,SIN,SON,TAB,TAM,TLA,VER,YUC,ZAC"))
                         m += "estado invalido" + en.estado+"\n";
                 }
 
