@@ -186,7 +186,7 @@ namespace sellaTimbra40.Clases {
         if(dd.shipmentDetail != "") {
           ret.Append("<detallista:shipmentDetail>");
           ret.Append(dd.shipmentDetail);
-          ret.Append("\">\n");
+          ret.Append("</detallista:shipmentDetail>\n");
         }
 
         if(dd.ACharge_percentage > 0.0m || dd.ACharge_Number != "") {
@@ -571,11 +571,15 @@ namespace sellaTimbra40.Clases {
         str.Append(" >\n");
         if(renova.TipoDeDecreto == "01") {
           str.Append("<decreto:DecretoRenovVehicular ");
+          bool primero = true;
           foreach(RenovacionVehiculos2 renova2 in renova.veh) {
-            str.Append("VehEnaj=\"");
-            str.Append(renova2.VehEnaj);
-            str.Append("\" ");
-            str.Append(" >\n");
+            if(primero) {
+              str.Append("VehEnaj=\"");
+              str.Append(renova2.VehEnaj);
+              str.Append("\" ");
+              str.Append(" >\n");
+              primero = false;
+            }
             str.Append("<decreto:VehiculosUsadosEnajenadoPermAlFab ");
             str.Append("PrecioVehUsado=\"");
             str.Append(renova2.PrecioVehUsado.ToString());
@@ -658,11 +662,15 @@ namespace sellaTimbra40.Clases {
         }
         if(renova.TipoDeDecreto == "02") {
           str.Append("<decreto:DecretoSustitVehicular ");
+          bool primero = true;
           foreach(RenovacionVehiculos2 renova2 in renova.veh) {
-            str.Append("VehEnaj=\"");
-            str.Append(renova2.VehEnaj);
-            str.Append("\" ");
-            str.Append(" >\n");
+            if(primero) {
+              str.Append("VehEnaj=\"");
+              str.Append(renova2.VehEnaj);
+              str.Append("\" ");
+              str.Append(" >\n");
+              primero = false;
+            }
             str.Append("<decreto:VehiculoUsadoEnajenadoPermAlFab ");
             str.Append("PrecioVehUsado=\"");
             str.Append(renova2.PrecioVehUsado.ToString());
