@@ -158,7 +158,7 @@ namespace sellaTimbra40.Clases
                 xd.LoadXml(xml1);
 
                 XmlNamespaceManager xns = new XmlNamespaceManager(xd.NameTable);
-                xns.AddNamespace("cfdi", "http://www.sat.gob.mx/cfd/4");
+                xns.AddNamespace("cfdi", "http://www.sat.gob.mx/cfd/3");
                 xns.AddNamespace("tfd", "http://www.sat.gob.mx/TimbreFiscalDigital");
                 string ree = xd.SelectSingleNode("//cfdi:Emisor/@rfc", xns).Value;
                 string rer = xd.SelectSingleNode("//cfdi:Receptor/@rfc", xns).Value;
@@ -179,7 +179,8 @@ namespace sellaTimbra40.Clases
                 xd.LoadXml(xml1);
 
                 XmlNamespaceManager xns = new XmlNamespaceManager(xd.NameTable);
-                xns.AddNamespace("cfdi", "http://www.sat.gob.mx/cfd/4");
+                // The 3.3 and 4.0 documents that carry a 1.1 stamp differ only in their namespace.
+                xns.AddNamespace("cfdi", xd.DocumentElement.NamespaceURI);
                 xns.AddNamespace("tfd", "http://www.sat.gob.mx/TimbreFiscalDigital");
 
                 // Version 3.3 attributes are capitalized (Rfc, Total, Sello), where 3.2 uses
