@@ -270,7 +270,7 @@ namespace sellaTimbra40.Clases
 
                         // The rate is written only when it is positive, even for a foreign
                         // currency. valida is what rejects a missing rate.
-                        if (!Q.dentro(y.MonedaDR, "MXN,XXX") && y.TipoCambioDR > 0)
+                        if (x.MonedaP != y.MonedaDR && y.TipoCambioDR > 0)
                         {
                             sb.Append("TipoCambioDR=\""); sb.Append(Q.editn(y.TipoCambioDR, patron_numero).Trim()); sb.Append("\" ");
                         }
