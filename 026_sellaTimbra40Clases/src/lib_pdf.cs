@@ -571,11 +571,11 @@ public class lib_pdf
         if (abierto != 'S')
           return -1;
         int px, py;
-        // Width and height go through the same conversion as a position, so each must lie within
-        // 10..page size. Height is also flipped from the page height, so a template is sized as
-        // page height minus largo, not largo itself.
-        if (conv_mm_p(ancho, largo, out px, out py) < 0)
+        // Width and height are converted as sizes, so each must lie within 10..page size.
+        px = conv_mm2(ancho);
+        if (px < 0 || largo < 10 || largo > size_y)
           return -2;
+        py = (int)(largo / 3.5277777);
         template = cb.CreateTemplate(px, py);
         return 0;
       }
