@@ -479,12 +479,12 @@ namespace sellaTimbra40.Clases
                     string paso = ex.ToString();
                     // The message is cut before the first " at System" stack frame and then after
                     // the first ':' to drop the exception type; e.g. "System.FormatException: Bad
-                    // value at System..." gives " Bad value". If no such frame is found, an empty
-                    // string (success) is returned.
+                    // value at System..." gives " Bad value". If no such frame is found, the
+                    // exception message is returned.
                     int p1 = paso.IndexOf(" at System");
                     if (p1 < 0)
                         {
-                        return "";
+                        return ex.Message;
                         }
                     paso = paso.Substring(0, p1);
                     p1 = paso.IndexOf(":");
