@@ -120,9 +120,9 @@ namespace sellaTimbra40.Clases
                         + "&tt=" + lib_q.Q.editn(c1.monto_reten, "9(10).999999") + "&id=" + c1.uuid;
                     try
                         {
-                        // Starts a new page when fewer than 400 units are left, so the QR code is
+                        // Starts a new page when fewer than 630 units are left, so the QR code is
                         // not split across a page break.
-                        brincapag(pf, 400, ref Y, y_ini, y_fin);
+                        brincapag(pf, 630, ref Y, y_ini, y_fin);
                         err = pf.pdf_doc.barcode2("QR", "BLACK", 1700, Y + 500, 130, 130, buffer2);
                         if (err != "")
                             {
@@ -172,8 +172,8 @@ namespace sellaTimbra40.Clases
                 }
 
             /// <summary>
-            /// Only adds a page when y + i passes y_fin; y is not reset, so content after the break
-            /// keeps the same Y.
+            /// Only adds a page when y + i passes y_fin; y is then reset to y_ini, so content after
+            /// the break starts at the top of the new page.
             /// </summary>
             static void brincapag(Pdf_imp pf, int i, ref int y, int y_ini, int y_fin)
                 {
@@ -181,6 +181,7 @@ namespace sellaTimbra40.Clases
                     {
                     pf.pg_pagina();
                     pag++;
+                    y = y_ini;
                     }
                 }
             }
