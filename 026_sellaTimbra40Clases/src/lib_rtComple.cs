@@ -216,7 +216,7 @@ namespace sellaTimbra40.Clases
 				x.Append("<dividendos:Dividendos xmlns:dividendos=\"http://www.sat.gob.mx/esquemas/retencionpago/1/dividendos\"  xsi:schemaLocation=\"http://www.sat.gob.mx/esquemas/retencionpago/1/dividendos http://www.sat.gob.mx/esquemas/retencionpago/1/dividendos/dividendos.xsd\" Version=\"1.0\">\n");
 
 				x.Append("<dividendos:DividOUtil CveTipDivOUtil=\"");
-				x.Append(d1.clave);
+				x.Append(lib_r.R.b(d1.clave));
 				x.Append("\" MontISRAcredRetMexico=\"");
 				// Decimal.ToString() uses the current thread culture, so under a culture with a
 				// comma decimal separator the attribute gets "12,5" instead of "12.5"; the same
@@ -227,7 +227,7 @@ namespace sellaTimbra40.Clases
 				x.Append("\" MontRetExtDivExt=\"");
 				x.Append(d1.ret_ext.ToString());
 				x.Append("\" TipoSocDistrDiv=\"");
-				x.Append(d1.tipo_doc);
+				x.Append(lib_r.R.b(d1.tipo_doc));
 				x.Append("\" MontISRAcredNal=\"");
 				x.Append(d1.isr.ToString());
 				x.Append("\" MontDivAcumNal=\"");
@@ -305,7 +305,7 @@ namespace sellaTimbra40.Clases
 				if (r1.DescrMontOtrosConceptDistr != "")
 				{
 					x.Append("DescrMontOtrosConceptDistr=\"");
-					x.Append(r1.DescrMontOtrosConceptDistr);
+					x.Append(lib_r.R.b(r1.DescrMontOtrosConceptDistr));
 					x.Append("\" ");
 
 				}
@@ -333,10 +333,10 @@ namespace sellaTimbra40.Clases
 				x.Append("<enajenaciondeacciones:EnajenaciondeAcciones xmlns:enajenaciondeacciones=\"http://www.sat.gob.mx/esquemas/retencionpago/1/enajenaciondeacciones\" ");
 				x.Append("xsi:schemaLocation=\"http://www.sat.gob.mx/esquemas/retencionpago/1/enajenaciondeacciones http://www.sat.gob.mx/esquemas/retencionpago/1/enajenaciondeacciones/enajenaciondeacciones.xsd\" ");
 				x.Append("Version=\"1.0\" ContratoIntermediacion=\"");
-				// Text values are inserted without escaping, so a quote, ampersand or angle
-				// bracket in any string field yields malformed XML; this applies to every string
+				// Text values are escaped, so a quote, ampersand or angle bracket in any string
+				// field stays inside its attribute; this applies to every string
 				// attribute in this class.
-				x.Append(r1.descContrato);
+				x.Append(lib_r.R.b(r1.descContrato));
 				x.Append("\" ");
 				x.Append("Ganancia=\"");
 				x.Append(r1.ganancia.ToString());
@@ -520,18 +520,18 @@ namespace sellaTimbra40.Clases
 				x.Append("xsi:schemaLocation=\"http://www.sat.gob.mx/esquemas/retencionpago/1/sectorfinanciero http://www.sat.gob.mx/esquemas/retencionpago/1/sectorfinanciero/sectorfinanciero.xsd\" ");
 				x.Append("Version=\"1.0\" ");
 				x.Append("IdFideicom=\"");
-				x.Append(r1.IdFideicom);
+				x.Append(lib_r.R.b(r1.IdFideicom));
 				x.Append("\" ");
 				// Only NomFideicom is optional; IdFideicom and DescripFideicom are written even
 				// when empty.
 				if (r1.NomFideicom != "")
 				{
 					x.Append("NomFideicom=\"");
-					x.Append(r1.NomFideicom);
+					x.Append(lib_r.R.b(r1.NomFideicom));
 					x.Append("\" ");
 				}
 				x.Append("DescripFideicom=\"");
-				x.Append(r1.DescripFideicom);
+				x.Append(lib_r.R.b(r1.DescripFideicom));
 				x.Append("\" ");
 				x.Append("/>\n");
 				return x.ToString();
@@ -551,7 +551,7 @@ namespace sellaTimbra40.Clases
 				x.Append("xsi:schemaLocation=\"http://www.sat.gob.mx/esquemas/retencionpago/1/planesderetiro http://www.sat.gob.mx/esquemas/retencionpago/1/planesderetiro/planesderetiro.xsd\" ");
 				x.Append("Version=\"1.0\" ");
 				x.Append("SistemaFinanc=\"");
-				x.Append(r1.SistemaFinanc);
+				x.Append(lib_r.R.b(r1.SistemaFinanc));
 				x.Append("\" ");
 				// Optional retirement amounts are emitted only when positive, while
 				// MontIntRealesDevengAniooInmAnt and both yes/no flags are always written.
@@ -567,7 +567,7 @@ namespace sellaTimbra40.Clases
 				// The flag is copied as given; nothing here checks that it agrees with whether the
 				// related withdrawn amount was emitted.
 				x.Append("HuboRetirosAnioInmAntPer=\"");
-				x.Append(r1.HuboRetirosAnioInmAntPer);
+				x.Append(lib_r.R.b(r1.HuboRetirosAnioInmAntPer));
 				x.Append("\" ");
 				if (r1.MontTotRetiradoAnioInmAntPer>0)
 				{
@@ -588,7 +588,7 @@ namespace sellaTimbra40.Clases
 				x.Append("\" ");
 				}
 				x.Append("HuboRetirosAnioInmAnt=\"");
-				x.Append(r1.HuboRetirosAnioInmAnt);
+				x.Append(lib_r.R.b(r1.HuboRetirosAnioInmAnt));
 				x.Append("\" ");
 				if (r1.MontTotRetiradoAnioInmAnt>0)
 				{
@@ -614,7 +614,7 @@ namespace sellaTimbra40.Clases
 				x.Append("xsi:schemaLocation=\"http://www.sat.gob.mx/esquemas/retencionpago/1/premios http://www.sat.gob.mx/esquemas/retencionpago/1/premios/premios.xsd\" ");
 				x.Append("Version=\"1.0\" ");
 				x.Append("EntidadFederativa=\"");
-				x.Append(r1.EntidadFederativa);
+				x.Append(lib_r.R.b(r1.EntidadFederativa));
 				x.Append("\" ");
 				x.Append("MontTotPago=\"");
 				x.Append(r1.MontTotPago.ToString());
@@ -643,7 +643,7 @@ namespace sellaTimbra40.Clases
 				x.Append("xsi:schemaLocation=\"http://www.sat.gob.mx/esquemas/retencionpago/1/intereseshipotecarios  http://www.sat.gob.mx/esquemas/retencionpago/1/intereseshipotecarios/intereseshipotecarios.xsd\" ");
 				x.Append("Version=\"1.0\" ");
 				x.Append("CreditoDeInstFinanc=\"");
-				x.Append(r1.CreditoDeInstFinanc);
+				x.Append(lib_r.R.b(r1.CreditoDeInstFinanc));
 				x.Append("\" ");
 				x.Append("SaldoInsoluto=\"");
 				x.Append(r1.SaldoInsoluto.ToString());
@@ -672,7 +672,7 @@ namespace sellaTimbra40.Clases
 				if (r1.NumContrato != "") 
 				{
 					x.Append("NumContrato=\"");
-					x.Append(r1.NumContrato);
+					x.Append(lib_r.R.b(r1.NumContrato));
 					x.Append("\" ");	
 				}
 
@@ -696,11 +696,11 @@ namespace sellaTimbra40.Clases
 				// Every intereses attribute is always emitted, including zero amounts and the
 				// default "NO" flags.
 				x.Append("SistFinanciero=\"");
-				x.Append(r1.SistFinanciero);
+				x.Append(lib_r.R.b(r1.SistFinanciero));
 				x.Append("\" RetiroAORESRetInt=\"");
-				x.Append(r1.RetiroAORESRetInt);
+				x.Append(lib_r.R.b(r1.RetiroAORESRetInt));
 				x.Append("\" OperFinancDerivad=\"");
-				x.Append(r1.OperFinancDerivad);
+				x.Append(lib_r.R.b(r1.OperFinancDerivad));
 				x.Append("\" MontIntNominal=\"");
 				x.Append(r1.MontIntNominal.ToString());
 				x.Append("\" MontIntReal=\"");
@@ -724,36 +724,39 @@ namespace sellaTimbra40.Clases
 				// Unlike the others, this element has child elements, so it opens with ">" and
 				// needs the closing tag written at the end.
 				x.Append("<pagosaextranjeros:Pagosaextranjeros xmlns:pagosaextranjeros=\"http://www.sat.gob.mx/esquemas/retencionpago/1/pagosaextranjeros\" xsi:schemaLocation=\"http://www.sat.gob.mx/esquemas/retencionpago/1/pagosaextranjeros http://www.sat.gob.mx/esquemas/retencionpago/1/pagosaextranjeros/pagosaextranjeros.xsd\" Version=\"1.0\" EsBenefEfectDelCobro=\"");
-				x.Append(r1.mismo_benef);
+				x.Append(lib_r.R.b(r1.mismo_benef));
 				x.Append("\">\n");
-				// NoBeneficiario is always written, even when the RFC is filled and a Beneficiario
-				// element follows.
+				// NoBeneficiario is written only when no RFC is given, so it never appears
+				// together with a Beneficiario element.
+				if (r1.rfc == "")
+				{
 				x.Append("<pagosaextranjeros:NoBeneficiario PaisDeResidParaEfecFisc=\"");
-				x.Append(r1.PaisDeResidParaEfecFisc);
+				x.Append(lib_r.R.b(r1.PaisDeResidParaEfecFisc));
 				x.Append("\" ConceptoPago=\"");
-				x.Append(r1.ConceptoPago);
+				x.Append(lib_r.R.b(r1.ConceptoPago));
 				x.Append("\" DescripcionConcepto=\"");
-				x.Append(r1.DescripcionConcepto);
+				x.Append(lib_r.R.b(r1.DescripcionConcepto));
 				x.Append("\"/>\n");
+				}
 				// Beneficiario is written only when an RFC is present; the name and CURP are then
 				// written as they stand, even if empty. A null RFC also passes this test.
 				if (r1.rfc != "")
 				{
 				x.Append("<pagosaextranjeros:Beneficiario RFC=\"");
-				x.Append(r1.rfc);
+				x.Append(lib_r.R.b(r1.rfc));
 				x.Append("\" NomDenRazSocB=\"");
-				x.Append(r1.nombre);
+				x.Append(lib_r.R.b(r1.nombre));
 				x.Append("\" ");
 				x.Append("CURP=\"");
-				x.Append(r1.curp);
+				x.Append(lib_r.R.b(r1.curp));
 				x.Append("\" ");
-				// The payment concept and description are the same values already written on
-				// NoBeneficiario.
+				// The payment concept and description are the same values NoBeneficiario
+				// would carry.
 				x.Append("ConceptoPago=\"");
-				x.Append(r1.ConceptoPago);
+				x.Append(lib_r.R.b(r1.ConceptoPago));
 				x.Append("\" ");
 				x.Append("DescripcionConcepto=\"");
-				x.Append(r1.DescripcionConcepto);
+				x.Append(lib_r.R.b(r1.DescripcionConcepto));
 				x.Append("\" ");
 				x.Append("/>\n");
 				}
@@ -785,7 +788,7 @@ namespace sellaTimbra40.Clases
 				x.Append(r1.PropDelMontTot.ToString());
 				x.Append("\" >\n");
 				x.Append("<fideicomisonoempresarial:IntegracIngresos Concepto=\"");
-				x.Append(r1.Concepto);
+				x.Append(lib_r.R.b(r1.Concepto));
 				x.Append("\" />\n");
 				x.Append("</fideicomisonoempresarial:IngresosOEntradas>\n");
 				x.Append("<fideicomisonoempresarial:DeduccOSalidas MontTotEgresPeriodo=\"");
@@ -800,13 +803,13 @@ namespace sellaTimbra40.Clases
 				// The attribute name here is ConceptoS, while the income child above uses
 				// Concepto.
 				x.Append("<fideicomisonoempresarial:IntegracEgresos ConceptoS=\"");
-				x.Append(r1.Concepto2);
+				x.Append(lib_r.R.b(r1.Concepto2));
 				x.Append("\" />\n");
 				x.Append("</fideicomisonoempresarial:DeduccOSalidas>\n");
 				x.Append("<fideicomisonoempresarial:RetEfectFideicomiso MontRetRelPagFideic=\"");
 				x.Append(r1.MontRetRelPagFideic.ToString());
 				x.Append("\" DescRetRelPagFideic=\"");
-				x.Append(r1.DescRetRelPagFideic);
+				x.Append(lib_r.R.b(r1.DescRetRelPagFideic));
 				x.Append("\" />\n");
 				x.Append("</fideicomisonoempresarial:Fideicomisonoempresarial>\n");
 				return x.ToString();
