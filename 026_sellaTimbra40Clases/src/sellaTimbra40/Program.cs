@@ -531,6 +531,10 @@ namespace sellaTimbra40
 				err_grabar = lib_r.R.saveFile5 (arch_sat, contenido);
 			} catch (Exception e) {
 				Console.WriteLine ("Error " + e.ToString ());
+				try {
+					File.WriteAllBytes (args [2] + ".sat", Encoding.UTF8.GetBytes ("Error " + e.Message));
+				} catch (Exception) {
+				}
 			}
 			
 		}
