@@ -224,7 +224,7 @@ namespace solvolor.Clases
                   if (respuesta.GetResponseHeader("erremail") != null) errEmail = respuesta.GetResponseHeader("erremail");
 
                   // A response without a "codigo" header gets 991, even when XML was returned.
-                  if (respuesta.GetResponseHeader("codigo") == null) codigo = 991;  //falta codigo 
+                  if (string.IsNullOrEmpty(respuesta.GetResponseHeader("codigo"))) codigo = 991;  //falta codigo 
                   else
                   {
                      valo = respuesta.GetResponseHeader("codigo");

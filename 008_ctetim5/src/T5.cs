@@ -251,7 +251,7 @@ using lib_q;
 			}
 
          // A reply without a "codigo" header is reported as 991 even when HTTP status was OK.
-         if (respuesta.GetResponseHeader("codigo") == null)
+         if (string.IsNullOrEmpty(respuesta.GetResponseHeader("codigo")))
 	        {
 	        codigo = 991;
 	        }

@@ -117,7 +117,7 @@ namespace lib_wsV5
 				resp.Close();
 				// A missing "codigo" header is reported as 991 even if the body parsed, so saldo
 				// stays 0.
-				if (webResponse.GetResponseHeader("codigo") == null)
+				if (string.IsNullOrEmpty(webResponse.GetResponseHeader("codigo")))
 				{
 					codigo = 991;
 					mensaje = "No viene codigo error";
@@ -208,7 +208,7 @@ namespace lib_wsV5
 				StreamReader resp = new StreamReader(webResponse.GetResponseStream());
 				mensaje = resp.ReadToEnd();
 				resp.Close();
-				if (webResponse.GetResponseHeader("codigo") == null)
+				if (string.IsNullOrEmpty(webResponse.GetResponseHeader("codigo")))
 				{
 					codigo = 991;
 					mensaje = "No viene codigo error";

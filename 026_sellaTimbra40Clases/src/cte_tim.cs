@@ -196,7 +196,7 @@ namespace sellaTimbra40.Clases
 									errEmail = response.GetResponseHeader ("erremail");
 								
 								//error de PAC
-								if (response.GetResponseHeader ("erremail") == null)
+								if (string.IsNullOrEmpty(response.GetResponseHeader ("codigo")))
 									codigo = 991;
 								else {
 									v = response.GetResponseHeader("codigo");

@@ -45,7 +45,7 @@ namespace CancelarListaNomina.Clases
                 sr.Close();
                 // A missing "codigo" header gives "991", which is non-zero, so the call counts as
                 // failed even though the acknowledgment body was read.
-                if (response1.GetResponseHeader("codigo") == null)
+                if (string.IsNullOrEmpty(response1.GetResponseHeader("codigo")))
                 {
                     codigo = "991";
                 }
@@ -132,7 +132,7 @@ namespace CancelarListaNomina.Clases
                 System.IO.StreamReader sr = new StreamReader(response1.GetResponseStream());
                 acuse = sr.ReadToEnd();                
                 sr.Close();
-                if (response1.GetResponseHeader("codigo") == null)
+                if (string.IsNullOrEmpty(response1.GetResponseHeader("codigo")))
                 {
                     codigo = "991";
                 }
