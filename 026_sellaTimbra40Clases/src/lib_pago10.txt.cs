@@ -357,7 +357,7 @@ namespace sellaTimbra40.Clases
 
                     foreach (eDoctoRelacionado y in x.listaDocRel)
                     {
-                        SUMxDR += y.ImpPagado;
+                        SUMxDR += (x.MonedaP != y.MonedaDR && y.TipoCambioDR > 0) ? Math.Round(y.ImpPagado / y.TipoCambioDR, decs1) : y.ImpPagado;
 
                         if (y.MonedaDR == "XXX") return "PAG099 MonedaP no puede ser XXX";
                         if (CfdiCatalog.valida_moneda(y.MonedaDR) != "") return "PAG099 MonedaDR invalida " + y.MonedaDR;
@@ -404,7 +404,8 @@ namespace sellaTimbra40.Clases
                     }
 
 
-                    // The sum of ImpPagado over this payment's documents may not exceed Monto. For
+                    // The sum of ImpPagado over this payment's documents, each divided by its
+                    // TipoCambioDR when its currency differs from MonedaP, may not exceed Monto. For
                     // example, with Monto 500 and documents paying 300 and 250, the sum is 550 and
                     // the payment is rejected. Equal or smaller sums pass.
                     if (SUMxDR > x.Monto) return "PAG099 ago:Monto debe ser menor o igual la suma de Pago:DoctoRelacionado:ImpPagado";
