@@ -62,5 +62,6 @@ public class CfdiStamperTests
         Assert.StartsWith("Error Schema Location Invalido no es 3.3", Sat(Sella(Data("cfdi33.xml").Replace("cfd/3/cfdv33.xsd", "cfd/4/cfdv40.xsd"))));
         Assert.StartsWith("Error Desencriptar CSD", Sat(Sella(Data("cfdi33.xml"), pwdKey: "mala")));
         Assert.Contains("  704  704 Usuario/password invalido", Sat(Sella(Data("cfdi33.xml"), wsPwd: "mala")));
+        Assert.StartsWith("Error ", Sat(Sella("<a/>")));
     }
 }

@@ -36,6 +36,9 @@ public class ComplementosTests
         var ine = new Ine { proceso = "precampana", contaOrd = 1 };
         Assert.StartsWith("183 ", CC.valida(ine));
         Assert.Equal("Nomina TotalPercepciones y TotalOtrosPagos estan en cero", CC.valida(new Nomina12()));
+        var estatal = new Ine { comite = "estatal" };
+        estatal.entidades.Add(new IneEntidad { estado = "QUE" });
+        Assert.Equal("", CC.valida(estatal));
     }
 
     [Fact]
@@ -64,6 +67,11 @@ public class ComplementosTests
         Assert.Equal("PAG099 MonedaP invalida: QQQ", lib_pago10.ePago10.valida(l));
         p.MonedaP = "MXN"; p.Monto = 116.001m;
         Assert.StartsWith("PAG099 Pago:Monto tiene mas decimales de 2", lib_pago10.ePago10.valida(l));
+        // A dollar payment of a peso invoice: 2000 MXN at 20 per dollar is a Monto of 100 USD.
+        p.MonedaP = "USD"; p.TipoCambioP = 20m; p.Monto = 100m;
+        p.listaDocRel[0].TipoCambioDR = 20m; p.listaDocRel[0].ImpSaldoAnt = 2000m; p.listaDocRel[0].ImpPagado = 2000m;
+        Assert.Equal("", lib_pago10.ePago10.valida(l));
+        Assert.Contains("TipoCambioDR=\"20", lib_pago10.ePago10.genXML(l));
 
         // 026's copy checks the currencies against the 4.0 catalogue.
         var p4 = new sellaTimbra40.Clases.lib_pago10.ePago10 { FechaPago = new DateTime(2026, 12, 2), FormaDePagoP = "03", MonedaP = "QQQ", Monto = 116.00m };
@@ -73,6 +81,10 @@ public class ComplementosTests
         p4.MonedaP = "MXN";
         Assert.Equal("", sellaTimbra40.Clases.lib_pago10.ePago10.valida(l4));
         Assert.Contains("ImpSaldoInsoluto=\"0.00\"", sellaTimbra40.Clases.lib_pago10.ePago10.genXML(l4));
+        p4.MonedaP = "USD"; p4.TipoCambioP = 20m; p4.Monto = 100m;
+        p4.listaDocRel[0].TipoCambioDR = 20m; p4.listaDocRel[0].ImpSaldoAnt = 2000m; p4.listaDocRel[0].ImpPagado = 2000m;
+        Assert.Equal("", sellaTimbra40.Clases.lib_pago10.ePago10.valida(l4));
+        Assert.Contains("TipoCambioDR=\"20", sellaTimbra40.Clases.lib_pago10.ePago10.genXML(l4));
     }
 
     [Fact]

@@ -22,8 +22,11 @@ public class ServiceTests
     [Fact]
     public void BalanceErrorsKeepTheServiceCode()
     {
-        string o = Run.Exe(Run.Dir(), "cd_saldo.exe", Csd.Rfc, "otra");
+        string d = Run.Dir();
+        File.WriteAllText(Path.Combine(d, Csd.Rfc + ".saldo"), "1000");
+        string o = Run.Exe(d, "cd_saldo.exe", Csd.Rfc, "otra");
         Assert.Contains("702", o);
+        Assert.False(File.Exists(Path.Combine(d, Csd.Rfc + ".saldo")));
         int cod, saldo; string msg;
         wsV5.getSaldo("XXX010101XXX", "x", out cod, out msg, out saldo);
         Assert.Equal(704, cod);

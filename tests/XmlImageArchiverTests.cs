@@ -15,12 +15,16 @@ public class XmlImageArchiverTests
     [Fact]
     public void StampedXmlGivesReadableQr()
     {
-        string d = Run.Dir();
-        File.WriteAllText(Path.Combine(d, "s.xml"), Stamped40);
-        Run.Exe(d, "XmlImageArchiver.exe", "s.xml");
-        string img = Path.Combine(d, "s.xml.jpg");
-        Assert.True(File.Exists(img));
-        Assert.Equal("https://verificacfdi.facturaelectronica.sat.gob.mx/default.aspx?id=6F1C2A3B-4D5E-4F60-8A9B-0C1D2E3F4A5B&re=EKU9003173C9&rr=XAXX010101000&tt=116.00&fe=NDU2Nzg=", Pdf.Qr(img));
+        // A CFDI 3.3 carries the same 1.1 stamp in the cfd/3 namespace.
+        foreach (string xml in new[] { Stamped40, Stamped40.Replace("cfd/4", "cfd/3").Replace("Version=\"4.0\"", "Version=\"3.3\"") })
+        {
+            string d = Run.Dir();
+            File.WriteAllText(Path.Combine(d, "s.xml"), xml);
+            Run.Exe(d, "XmlImageArchiver.exe", "s.xml");
+            string img = Path.Combine(d, "s.xml.jpg");
+            Assert.True(File.Exists(img));
+            Assert.Equal("https://verificacfdi.facturaelectronica.sat.gob.mx/default.aspx?id=6F1C2A3B-4D5E-4F60-8A9B-0C1D2E3F4A5B&re=EKU9003173C9&rr=XAXX010101000&tt=116.00&fe=NDU2Nzg=", Pdf.Qr(img));
+        }
     }
 
     [Fact]
