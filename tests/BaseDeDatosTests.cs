@@ -3,7 +3,7 @@ using System.IO;
 using lib_ss;
 using Xunit;
 
-/// <summary>Saving stamped documents: lib_ss.ss over the local MariaDB, ef33gr (016) and lib_reten's GrabaGalera (026).</summary>
+/// <summary>Saving stamped documents: lib_ss.ss over the local MariaDB, ef33gr and lib_reten's GrabaGalera.</summary>
 public class BaseDeDatosTests
 {
     public const string Conexion = "Server=127.0.0.1;User ID=efact;Password=efact;Database=efact33xf";

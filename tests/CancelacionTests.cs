@@ -6,7 +6,7 @@ using System.Text;
 using System.Xml;
 using Xunit;
 
-/// <summary>Cancellation: CancelarListaNomina (001), CancelarUUID (002), cte_cancNS (007) and CAN3 (010).</summary>
+/// <summary>Cancellation: CancelarListaNomina, CancelarUUID, cte_cancNS and CAN3.</summary>
 public class CancelacionTests
 {
     static string B64(string f) => Convert.ToBase64String(File.ReadAllBytes(f));

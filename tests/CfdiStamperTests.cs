@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-/// <summary>CfdiStamper (025): sign and stamp a CFDI 3.3 or a Retenciones 1.0.</summary>
+/// <summary>CfdiStamper: sign and stamp a CFDI 3.3 or a Retenciones 1.0.</summary>
 public class CfdiStamperTests
 {
     public static string Data(string f) => File.ReadAllText(Path.Combine(Run.Root, "tests", "data", f));

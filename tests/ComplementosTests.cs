@@ -73,7 +73,7 @@ public class ComplementosTests
         Assert.Equal("", lib_pago10.ePago10.valida(l));
         Assert.Contains("TipoCambioDR=\"20", lib_pago10.ePago10.genXML(l));
 
-        // 026's copy checks the currencies against the 4.0 catalogue.
+        // sellaTimbra40's copy checks the currencies against the 4.0 catalogue.
         var p4 = new sellaTimbra40.Clases.lib_pago10.ePago10 { FechaPago = new DateTime(2026, 12, 2), FormaDePagoP = "03", MonedaP = "QQQ", Monto = 116.00m };
         p4.listaDocRel.Add(new sellaTimbra40.Clases.lib_pago10.eDoctoRelacionado { IdDocumento = "6F1C2A3B-4D5E-4F60-8A9B-0C1D2E3F4A5B", MonedaDR = "MXN", MetodoDePagoDR = "PPD", NumParcialidad = 1, ImpSaldoAnt = 116m, ImpPagado = 116m });
         var l4 = new List<sellaTimbra40.Clases.lib_pago10.ePago10> { p4 };

@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-/// <summary>genpdf (018): the PDF of a stamped CFDI 3.2, 3.3 or Retenciones, with the extra-fields text.</summary>
+/// <summary>genpdf: the PDF of a stamped CFDI 3.2, 3.3 or Retenciones, with the extra-fields text.</summary>
 public class GenPdfTests
 {
     static string Text(string xml, string campos = "")

@@ -2,7 +2,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-/// <summary>PayrollStamper (003) and the CFDI 3.3 libraries: payroll CFDI 3.3 from a text file.</summary>
+/// <summary>PayrollStamper and the CFDI 3.3 libraries: payroll CFDI 3.3 from a text file.</summary>
 public class PayrollStamperTests
 {
     /// <summary>solvolor's input in 3.3 form: E01 field 26 is the related UUID, and the subsidy is paid.</summary>

@@ -2,7 +2,7 @@ using System.IO;
 using sellaTimbra40.Clases;
 using Xunit;
 
-/// <summary>Withholdings (Retenciones) in sellaTimbra40 (026): sign, stamp, PDF, JPG, original string and schema check.</summary>
+/// <summary>Withholdings (Retenciones) in sellaTimbra40: sign, stamp, PDF, JPG, original string and schema check.</summary>
 public class RetencionesTests
 {
     static string Data(string f) => File.ReadAllText(Path.Combine(Run.Root, "tests", "data", f));

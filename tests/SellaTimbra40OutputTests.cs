@@ -2,7 +2,7 @@ using System.IO;
 using sellaTimbra40.Clases;
 using Xunit;
 
-/// <summary>sellaTimbra40 (026): the PDF and JPG outputs of a stamped CFDI 4.0.</summary>
+/// <summary>sellaTimbra40: the PDF and JPG outputs of a stamped CFDI 4.0.</summary>
 public class SellaTimbra40OutputTests
 {
     static string Uuid(string d) => SellaTimbra40Tests.Sat(d).Split('\n')[1].Substring(5);

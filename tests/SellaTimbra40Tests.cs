@@ -5,7 +5,7 @@ using sellaTimbra40.Clases;
 using Sella26 = sellaTimbra40.Clases.lib_sella;
 using Xunit;
 
-/// <summary>sellaTimbra40 (026): sign and stamp a CFDI 4.0, and the rules it rests on.</summary>
+/// <summary>sellaTimbra40: sign and stamp a CFDI 4.0, and the rules it rests on.</summary>
 public class SellaTimbra40Tests
 {
     /// <summary>Runs the program on the input in a new folder; gives the folder.</summary>

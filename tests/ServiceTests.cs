@@ -4,7 +4,7 @@ using System.Text;
 using lib_wsV5;
 using Xunit;
 
-/// <summary>BalanceChecker (024) and the lib_wsV5 and cte_tim5 clients against the running stand-in.</summary>
+/// <summary>BalanceChecker and the lib_wsV5 and cte_tim5 clients against the running stand-in.</summary>
 public class ServiceTests
 {
     [Fact]

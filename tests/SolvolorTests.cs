@@ -2,7 +2,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-/// <summary>solvolor (004): payroll CFDI 4.0 with Nómina 1.2 from a text file.</summary>
+/// <summary>solvolor: payroll CFDI 4.0 with Nómina 1.2 from a text file.</summary>
 public class SolvolorTests
 {
     /// <summary>The payroll input of two employees; the header lines can be replaced.</summary>
