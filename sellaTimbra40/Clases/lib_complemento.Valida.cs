@@ -782,18 +782,18 @@ namespace sellaTimbra40.Clases
                 }
 
                 // An account number is reported when R.dec1 of the value exceeds 6.
-                if (R.dec1((decimal)ine.contaOrd) > 6)
+                if (R.dec1(ine.contaOrd) > 6)
                     m += "Numero Conta Ordinaria mas de 6 digitos" + "\n";
 
                 foreach (IneEntidad en  in ine.entidades)
                 {
-                    if (R.dec1((decimal)en.conta1) > 6)
+                    if (R.dec1(en.conta1) > 6)
                         m += "Numero Conta 1 mas de 6 digitos" + "\n";
 
-                    if (R.dec1((decimal)en.conta2) > 6)
+                    if (R.dec1(en.conta2) > 6)
                         m += "Numero Conta 2 mas de 6 digitos" + "\n";
 
-                    if (R.dec1((decimal)en.conta3) > 6)
+                    if (R.dec1(en.conta3) > 6)
                         m += "Numero Conta 3 mas de 6 digitos" + "\n";
 
 

@@ -160,7 +160,7 @@ namespace solvolor.Clases
 
         if (tc <= 0)
           return false;
-        decimal porc = (decimal)get_moneda_porc(moneda);
+        decimal porc = get_moneda_porc(moneda);
         if (porc <= 0)
         {
           log("validaTC getPorc mon=" + moneda + " CERO");
