@@ -1256,7 +1256,7 @@ namespace sellaTimbra40.Clases
                         // 
                         //**********************************
                         paso = "4";
-                        nn = nodoZ.SelectSingleNode("./nomina12:EntidadSNCF", nsmgr);
+                        nn = nodoZ.SelectSingleNode("./nomina12:Emisor/nomina12:EntidadSNCF", nsmgr);
                         if (nn != null)
                         {
                             p1.SNCF_OrigenRecurso = R.xml4("OrigenRecurso", nn);
@@ -1837,6 +1837,7 @@ namespace sellaTimbra40.Clases
                         }
 
                     }
+                    c.ine.entidades.Add(ee);
 
                 }
                 return "";
