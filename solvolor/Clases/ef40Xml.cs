@@ -425,7 +425,7 @@ namespace solvolor.Clases
                         n.RfcPatronOrigen = R.xml4("RfcPatronOrigen", n1);
                     }
                     x_err = "4";
-                    n2 = n40.SelectSingleNode("./nomina12:EntidadSNCF", nsmgr);
+                    n2 = n40.SelectSingleNode("./nomina12:Emisor/nomina12:EntidadSNCF", nsmgr);
                     if (n2 != null)
                     {
                         n.SNCF_OrigenRecurso = R.xml4("OrigenRecurso", n2);
