@@ -505,12 +505,12 @@ namespace sellaTimbra40.Clases
                 StringBuilder buf = new StringBuilder();
                 buf.Append("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n");
                 buf.Append("<retenciones:Retenciones ");
-                buf.Append("xmlns:retenciones=\"http://www.sat.gob.mx/esquemas/retencionpago/1\"\n");
+                buf.Append("xmlns:retenciones=\"http://www.sat.gob.mx/esquemas/retencionpago/2\"\n");
                 buf.Append("xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"\n");
-                buf.Append("xsi:schemaLocation=\"http://www.sat.gob.mx/esquemas/retencionpago/1 http://www.sat.gob.mx/esquemas/retencionpago/1/retencionpagov1.xsd\"\n");
+                buf.Append("xsi:schemaLocation=\"http://www.sat.gob.mx/esquemas/retencionpago/2 http://www.sat.gob.mx/esquemas/retencionpago/2/retencionpagov2.xsd\"\n");
 
-                buf.Append("Version=\"1.0\" FechaExp=\"");
-                buf.Append(lib_r.R.fecha_gmt(r1.fecha));
+                buf.Append("Version=\"2.0\" FechaExp=\"");
+                buf.Append(lib_r.R.fecha_xml(r1.fecha));
                 buf.Append("\" FolioInt=\"");
                 // Free-text values go through lib_r.R.b before being written, while clave,
                 // nacionalidad, Impuesto and TipoPagoRet are written as is.
@@ -529,7 +529,7 @@ namespace sellaTimbra40.Clases
                 //======== Emisor
                 buf.Append("<retenciones:Emisor NomDenRazSocE=\"");
                 buf.Append(lib_r.R.b(r1.emisor_nom));
-                buf.Append("\" RFCEmisor=\"");
+                buf.Append("\" RfcE=\"");
                 buf.Append(lib_r.R.b(r1.emisor_rfc));
                 buf.Append("\" ");
                 if (r1.emisor_curp != "")
@@ -541,12 +541,12 @@ namespace sellaTimbra40.Clases
                 buf.Append(" />\n");
                 
                 //======== Receptor
-                buf.Append("<retenciones:Receptor Nacionalidad=\"");
+                buf.Append("<retenciones:Receptor NacionalidadR=\"");
                 buf.Append(r1.receptor_nacionalidad );
                 buf.Append("\" >\n");
 
                 if (r1.receptor_nacionalidad == "Nacional"){
-                    buf.Append("<retenciones:Nacional RFCRecep=\"");
+                    buf.Append("<retenciones:Nacional RfcR=\"");
                     buf.Append(lib_r.R.b(r1.receptor_rfc));
                     buf.Append("\" NomDenRazSocR=\"");
                     buf.Append(lib_r.R.b(r1.receptor_nom));
@@ -579,7 +579,7 @@ namespace sellaTimbra40.Clases
                 buf.Append(lib_q.Q.editn(r1.mes_ini, "99"));
                 buf.Append("\" MesFin=\"");
                 buf.Append(lib_q.Q.editn(r1.mes_fin, "99"));
-                buf.Append("\" Ejerc=\"");
+                buf.Append("\" Ejercicio=\"");
                 buf.Append(lib_q.Q.editn(r1.anio, "9999"));
                 buf.Append("\" />\n");
 
@@ -608,7 +608,7 @@ namespace sellaTimbra40.Clases
                     buf.Append(P.Impuesto);
                     buf.Append("\" ");
                     if (P.montoRet != 0){
-                        buf.Append("montoRet=\"");
+                        buf.Append("MontoRet=\"");
                         buf.Append(lib_r.R.t_importe(P.montoRet));
                         buf.Append("\" ");
                     }
