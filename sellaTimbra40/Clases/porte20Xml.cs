@@ -387,9 +387,7 @@ namespace sellaTimbra40.Clases
                         {
                             porte20.PartesTransporte parte = new porte20.PartesTransporte();
 
-                            // The attribute is TipoParte, even though the field is named
-                            // parteTransporte.
-                            parte.parteTransporte =  xml5("TipoParte" , nParte);
+                            parte.parteTransporte =  xml5("ParteTransporte" , nParte);
                             fig.partes.Add(parte);
                         }
                     }
