@@ -536,7 +536,7 @@ namespace sellaTimbra40.Clases
                         importes_deducciones += ded.Importe;
 
                         // Type 002 deductions are summed into ded_006. All other types are summed
-                        // into suma__ded_exenta. Together the two cover every deduction imported.
+                        // into suma__ded_exenta.
                         if (ded.TipoDeduccion == "002")
                             ded_006 += ded.Importe;
                         else
@@ -549,7 +549,8 @@ namespace sellaTimbra40.Clases
                     }
                 }
 
-                if (ded_006 + suma__ded_exenta != importes_deducciones)
+                // Each part of the split must equal its declared total.
+                if (ded_006 != nom5.Deduc_TotalImpuestosRetenidos || suma__ded_exenta != nom5.Deduc_TotalOtrasDeducciones)
                     return "No coincide totales de deducciones";
                 // When there is no type 002 deduction, TotalImpuestosRetenidos must be zero.
                 if(ded_006==0)

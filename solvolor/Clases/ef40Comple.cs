@@ -523,7 +523,7 @@ namespace solvolor.Clases
 
                         tot_deduc += dc.Importe;
                         // Type 002 is counted as retained tax and every other type as other
-                        // deductions, so isr_retenido + otras_deducciones always equals tot_deduc.
+                        // deductions.
                         if (dc.TipoDeduccion == "002")
                         {
                             isr_retenido += dc.Importe;
@@ -540,9 +540,8 @@ namespace solvolor.Clases
                         }
                     }
                 }
-                // Given the split above, this check cannot fail; the real comparison against the
-                // declared total happens at the end.
-                if ((isr_retenido + otras_deducciones) != tot_deduc)
+                // Each part of the split must equal its declared total.
+                if ((isr_retenido != nom5.Deduc_TotalImpuestosRetenidos) || (otras_deducciones != nom5.Deduc_TotalOtrasDeducciones))
                 {
                     return "No coincide totales de deducciones";
                 }
