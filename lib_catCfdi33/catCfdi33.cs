@@ -257,10 +257,8 @@ namespace lib_catCfdi33
           if(TipoCadPago!="") return "CRP216 El campo TipoCadPago no se debe registrar.";
         }
         
-        // The foreign generic RFC needs the bank name. Forms 05 and 06 forbid that name, and
-        // because this check runs first, an 05 or 06 payment with that RFC and no bank name gets
-        // CRP211, not the 05/06 message.
-        if(RfcEmisorCtaOrd=="XEXX010101000")
+        // The foreign generic RFC needs the bank name, except for forms 05 and 06, which forbid it.
+        if(RfcEmisorCtaOrd=="XEXX010101000" && !Fpago.dentro("05,06"))
         { if(NomBancoOrdExt=="") return "CRP211 El campo NomBancoOrdExt se debe registrar.";}
 
         // These payment forms involve no bank account, so every ordering and beneficiary field

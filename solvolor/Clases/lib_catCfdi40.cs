@@ -301,7 +301,7 @@ namespace solvolor.Clases
           if (TipoCadPago != "")
             return "CRP216 El campo TipoCadPago no se debe registrar.";
         }
-        if (RfcEmisorCtaOrd == "XEXX010101000")
+        if (RfcEmisorCtaOrd == "XEXX010101000" && !Q.dentro(Fpago, "05,06"))
         {
           if (NomBancoOrdExt == "")
             return "CRP211 El campo NomBancoOrdExt se debe registrar.";
