@@ -220,6 +220,7 @@ public class ef33gr
   string datos;
   datos = "";
   datos = s.asign2("cm_datos");
+  s.close2();
   // The optional extras are unpacked after the fixed columns. The result of lee_datos is not
   // checked, so this method returns an empty string even when unpacking reports a problem.
   res=lee_datos(s,c1,datos); //pasamos el campo cm_datos que tiene archivos importantes
