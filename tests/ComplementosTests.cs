@@ -22,12 +22,16 @@ public class ComplementosTests
     [Fact]
     public void IneIsValidatedGeneratedStampedAndReadBack()
     {
-        var ine = new Ine { proceso = "ordinario", comite = "nacional", contaOrd = 123456 };
-        Assert.Equal("", CC.valida(ine));
-        string xml = Csd.Cfdi40("701", extra: "<cfdi:Complemento>" + CC.genXML(ine) + "</cfdi:Complemento>\n")
-            .Replace("xmlns:cfdi=", CC.getNS("NS", ine).Trim() + " xmlns:cfdi=").Replace("cfdv40.xsd\"", "cfdv40.xsd" + CC.getNS("", ine) + "\"");
-        var c = StampAndRead(xml);
+        Func<Ine, string, lib_ef40.eComprobante40> stamp = (ine, folio) => StampAndRead(Csd.Cfdi40(folio, extra: "<cfdi:Complemento>" + CC.genXML(ine) + "</cfdi:Complemento>\n")
+            .Replace("xmlns:cfdi=", CC.getNS("NS", ine).Trim() + " xmlns:cfdi=").Replace("cfdv40.xsd\"", "cfdv40.xsd" + CC.getNS("", ine) + "\""));
+        var nacional = new Ine { proceso = "ordinario", comite = "nacional", contaOrd = 123456 };
+        Assert.Equal("", CC.valida(nacional));
+        var c = stamp(nacional, "701");
         Assert.Equal(new object[] { "1.1", "Ordinario", "Ejecutivo Nacional", 123456 }, new object[] { c.ine.version, c.ine.proceso, c.ine.comite, c.ine.contaOrd });
+        var estatal = new Ine { proceso = "ordinario", comite = "estatal" };
+        estatal.entidades.Add(new IneEntidad { estado = "QUE", conta1 = 77 });
+        c = stamp(estatal, "704");
+        Assert.Equal(new object[] { 1, "QUE", 77 }, new object[] { c.ine.entidades.Count, c.ine.entidades[0].estado, c.ine.entidades[0].conta1 });
     }
 
     [Fact]
@@ -90,9 +94,11 @@ public class ComplementosTests
     [Fact]
     public void CartaPorteReadAndExportedAsText()
     {
-        var c = StampAndRead(File.ReadAllText(Path.Combine(Run.Root, "tests", "data", "cartaporte20.xml")));
+        var c = StampAndRead(File.ReadAllText(Path.Combine(Run.Root, "tests", "data", "cartaporte20.xml")).Replace("</cartaporte20:FiguraTransporte>",
+            "<cartaporte20:TiposFigura TipoFigura=\"02\" RFCFigura=\"URE180429TM6\" NombreFigura=\"Arrendadora\"><cartaporte20:PartesTransporte ParteTransporte=\"PT05\"/></cartaporte20:TiposFigura></cartaporte20:FiguraTransporte>"));
         Assert.Equal(2, c.cartaPorte20.ubicaciones.Count);
         string t = porte20txt.creaTxt(c.cartaPorte20, "\n");
+        Assert.Contains("Parte Transporte= PT05", t);
         Assert.Contains("ABC1234", t);
         Assert.Contains("subTipo=CTR004   placa=7KL3390", t);
         Assert.Contains("Reforma", t);
@@ -124,6 +130,8 @@ public class ComplementosTests
         Assert.NotEqual("", solvolor.Clases.lib_catCfdi40.CfdiCatalog.valida_moneda("QQQ"));
         Assert.True(solvolor.Clases.lib_catCfdi40.CfdiCatalog.RegimenFiscal_valida("626"));
         Assert.False(solvolor.Clases.lib_catCfdi40.CfdiCatalog.RegimenFiscal_valida("609"));
+        Assert.Equal("", solvolor.Clases.lib_catCfdi40.CfdiCatalog.valida_Bancarizado("06", "XEXX010101000", "", "", "", "", ""));
+        Assert.StartsWith("CRP211 ", solvolor.Clases.lib_catCfdi40.CfdiCatalog.valida_Bancarizado("03", "XEXX010101000", "", "", "", "", ""));
     }
 
     [Fact]

@@ -31,6 +31,14 @@ public class PayrollStamperTests
             Assert.Contains("||1.1|" + uuid + "|" + lib_r.R.get_xml(xml, "FechaTimbrado") + "|SPR190613I52|", Pdf.Text(Path.ChangeExtension(f, ".pdf")));
         }
         Assert.Contains("seis mil pesos 01/100 M.N.", Pdf.Text(Directory.GetFiles(d, "*_1001_*.pdf").Single()));
+
+        // A declared split of the deductions that differs from the deductions themselves fails.
+        var c = new lib_ef33.eComprobante33();
+        Assert.Equal("", lib_ef33.eComprobante33.lee_xml(c, "USR", File.ReadAllText(Directory.GetFiles(d, "*_1001_*.xml").Single())));
+        var n = c.nominas12[0];
+        Assert.Equal("", sellaTimbra40.Clases.lib_complemento.CC.valida(n));
+        n.Deduc_TotalImpuestosRetenidos -= 100; n.Deduc_TotalOtrasDeducciones += 100;
+        Assert.Equal("No coincide totales de deducciones", sellaTimbra40.Clases.lib_complemento.CC.valida(n));
     }
 
     [Fact]
@@ -80,5 +88,8 @@ public class PayrollStamperTests
         Assert.False(lib_catCfdi33.catCfdi33.RegimenFiscal_valida("999"));
         Assert.True(lib_catCfdi33.catCfdi33.ProdServIva8("43211500"));
         Assert.False(lib_catCfdi33.catCfdi33.ProdServIva8("01010101"));
+        // A 05 payment from the generic foreign RFC carries no bank name.
+        Assert.Equal("", lib_catCfdi33.catCfdi33.valida_Bancarizado("05", "XEXX010101000", "", "", "", "", ""));
+        Assert.StartsWith("CRP211 ", lib_catCfdi33.catCfdi33.valida_Bancarizado("03", "XEXX010101000", "", "", "", "", ""));
     }
 }

@@ -18,6 +18,13 @@ public class RetencionesTests
         Assert.True(comp > 0 && tfd > comp);
         Assert.Contains("UUID=\"" + uuid + "\"", xml);
         Assert.Contains("SERIE-CER=30001000000500003416\n", sat);
+
+        // The document read back and written again is one that the reader takes.
+        var r = new lib_rt10.eRetencion();
+        Assert.Equal("", lib_rt10.eRetencion.lee_xml(r, "1", "USER", xml));
+        var r2 = new lib_rt10.eRetencion();
+        Assert.Equal("", lib_rt10.eRetencion.lee_xml(r2, "1", "USER", lib_rt10.eRetencion.genera_xml(r)));
+        Assert.Equal(new object[] { "EKU9003173C9", "Nacional", "URE180429TM6", 2026, 1000.00m }, new object[] { r2.emisor_rfc, r2.receptor_nacionalidad, r2.receptor_rfc, r2.anio, r2.lImpRetenido[0].montoRet });
     }
 
     [Fact]

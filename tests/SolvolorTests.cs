@@ -31,7 +31,7 @@ public class SolvolorTests
     [Fact]
     public void WholeRunStampsBothReceipts()
     {
-        string d = Run1("solvolor.exe", Input());
+        string d = Run1("solvolor.exe", Input().Replace("P01|001|SUE|Sueldo|6000.00", "SNC|IP|\nP01|001|SUE|Sueldo|6000.00"));
         string[] folios = File.ReadAllLines(Path.Combine(d, "nom.txt.folios"));
         Assert.Equal(2, folios.Length);
         foreach (var emp in new[] { "1001", "1002" })
@@ -47,6 +47,17 @@ public class SolvolorTests
             Assert.Contains(emp == "1001" ? "JUAN PEREZ LOPEZ" : "MARIA GARCIA RUIZ", t);
         }
         Assert.Contains("seis mil pesos 00/100 M.N.", Pdf.Text(Directory.GetFiles(d, "*_1001_*.pdf").Single()));
+        Assert.Contains("SNCF: OrigenRecurso=IP", Pdf.Text(Directory.GetFiles(d, "*_1001_*.pdf").Single()));
+
+        // The payroll read back passes the rules; a declared split of the deductions that differs
+        // from the deductions themselves does not, even with the same total.
+        var c = new solvolor.Clases.Cfdi40Models.eComprobante40();
+        Assert.Equal("", solvolor.Clases.ef40Xml.lee_xml(c, "USR", File.ReadAllText(Directory.GetFiles(d, "*_1001_*.xml").Single())));
+        var n = c.nominas12[0];
+        Assert.Equal("IP", n.SNCF_OrigenRecurso);
+        Assert.Equal("", solvolor.Clases.ef40Comple.valida(n));
+        n.Deduc_TotalImpuestosRetenidos -= 100; n.Deduc_TotalOtrasDeducciones += 100;
+        Assert.Equal("No coincide totales de deducciones", solvolor.Clases.ef40Comple.valida(n));
     }
 
     [Fact]
