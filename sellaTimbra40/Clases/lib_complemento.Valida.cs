@@ -549,9 +549,6 @@ namespace sellaTimbra40.Clases
                     }
                 }
 
-                // Each part of the split must equal its declared total.
-                if (ded_006 != nom5.Deduc_TotalImpuestosRetenidos || suma__ded_exenta != nom5.Deduc_TotalOtrasDeducciones)
-                    return "No coincide totales de deducciones";
                 // When there is no type 002 deduction, TotalImpuestosRetenidos must be zero.
                 if(ded_006==0)
                 {
@@ -560,6 +557,9 @@ namespace sellaTimbra40.Clases
                         return "NO debe haber atributo TotalImpuestosRetenidos en Deducciones si no hay Deduccion con TipoDeduccion=002";
                     }
                 }
+                // Each part of the split must equal its declared total.
+                if (ded_006 != nom5.Deduc_TotalImpuestosRetenidos || suma__ded_exenta != nom5.Deduc_TotalOtrasDeducciones)
+                    return "No coincide totales de deducciones";
 
                 // With no OtrosPagos list, TotalOtrosPagos must not be positive.
                 if(nom5.otrosPagos==null)

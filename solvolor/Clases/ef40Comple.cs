@@ -540,14 +540,14 @@ namespace solvolor.Clases
                         }
                     }
                 }
-                // Each part of the split must equal its declared total.
-                if ((isr_retenido != nom5.Deduc_TotalImpuestosRetenidos) || (otras_deducciones != nom5.Deduc_TotalOtrasDeducciones))
-                {
-                    return "No coincide totales de deducciones";
-                }
-                else if ((isr_retenido == 0) && (nom5.Deduc_TotalImpuestosRetenidos != 0))
+                if ((isr_retenido == 0) && (nom5.Deduc_TotalImpuestosRetenidos != 0))
                 {
                     return "NO debe haber atributo TotalImpuestosRetenidos en Deducciones si no hay Deduccion con TipoDeduccion=002";
+                }
+                // Each part of the split must equal its declared total.
+                else if ((isr_retenido != nom5.Deduc_TotalImpuestosRetenidos) || (otras_deducciones != nom5.Deduc_TotalOtrasDeducciones))
+                {
+                    return "No coincide totales de deducciones";
                 }
                 //OtrosPagos
                 if (nom5.otrosPagos == null)
