@@ -46,8 +46,9 @@ public class SolvolorTests
             Assert.Contains(uuid, t);
             Assert.Contains(emp == "1001" ? "JUAN PEREZ LOPEZ" : "MARIA GARCIA RUIZ", t);
         }
-        Assert.Contains("seis mil pesos 00/100 M.N.", Pdf.Text(Directory.GetFiles(d, "*_1001_*.pdf").Single()));
-        Assert.Contains("SNCF: OrigenRecurso=IP", Pdf.Text(Directory.GetFiles(d, "*_1001_*.pdf").Single()));
+        string pdf1001 = Pdf.Text(Directory.GetFiles(d, "*_1001_*.pdf").Single());
+        Assert.Contains("seis mil pesos 00/100 M.N.", pdf1001);
+        Assert.Contains("SNCF: OrigenRecurso=IP", pdf1001);
 
         // The payroll read back passes the rules; a declared split of the deductions that differs
         // from the deductions themselves does not, even with the same total.
